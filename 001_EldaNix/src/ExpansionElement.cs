@@ -1,0 +1,9 @@
+using System;
+
+namespace EldaNix
+{
+    public class ExpansionElement
+    {
+        public String Name;
+    }
+}
