@@ -1,6 +1,5 @@
 #region using
 
-using Microsoft.WindowsAPICodePack.Shell;
 using System;
 using System.Globalization;
 using System.IO;
