@@ -1057,12 +1057,13 @@ namespace LandeTec
             // SpecifyKind stops the "s" format from applying any conversion; the offset suffix
             // carries the zone.
             d = DateTime.SpecifyKind(d, DateTimeKind.Utc);
-            // Negative offsets put the sign on the hour part only. The "00;00" format drops the
-            // minus from the minute part, so -90 gives "-01:30".
+            // The sign is written once, before hours and minutes of the offset's size, so -90
+            // gives "-01:30" and -30 gives "-00:30".
             formatted = d.ToString("s", CultureInfo.InvariantCulture)
-                  + (UTCTimeOffset / 60).ToString("+00;-00")
+                  + (UTCTimeOffset < 0 ? "-" : "+")
+                  + (Math.Abs(UTCTimeOffset) / 60).ToString("00")
                   + ":"
-                  + (UTCTimeOffset % 60).ToString("00;00");
+                  + (Math.Abs(UTCTimeOffset) % 60).ToString("00");
          }
          else
          {

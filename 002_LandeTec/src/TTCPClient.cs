@@ -159,8 +159,13 @@ namespace LandeTec
                     object[] buffObj = ( object[] )ar.AsyncState;
                     TTCPClient localThis = ( TTCPClient )buffObj[0];
                     byte[] buff = ( byte[] )buffObj[1];
-                    // A read of 0 bytes is still passed on as received data.
                     int n = localThis.Client.Client.EndReceive( ar );
+                    // A read of 0 bytes means the peer has closed the connection.
+                    if (n == 0)
+                    {
+                        Close();
+                        return;
+                    }
                     ReceivedData( buff, n );
                     if (Client != null && Client.Connected)
                     {

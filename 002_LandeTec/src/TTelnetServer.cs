@@ -205,8 +205,9 @@ namespace LandeTec
 
         /// <summary>
         /// Removes IAC (0xFF) sequences from the buffer. An escaped 0xFF 0xFF keeps one 0xFF as
-        /// data, and subnegotiations (0xFF 0xFA) run up to 0xF0. A command split across reads is
-        /// not put together again.
+        /// data, WILL/WONT/DO/DONT (0xFB-0xFE) take their option byte, and subnegotiations
+        /// (0xFF 0xFA) run up to 0xF0 or the end of the read. A command split across reads is not
+        /// put together again.
         /// </summary>
         private void ProcessTelnetCommands( ref byte[] xBuffer )
         {
@@ -221,7 +222,7 @@ namespace LandeTec
                     startCommand = iCurrPos;
                     if (xBuffer[iCurrPos + 1] == 0xFA) // We have a huge command, go til end
                     {
-                        while (iCurrPos < xBuffer.Length && xBuffer[iCurrPos] != 0xF0) iCurrPos++;
+                        while (iCurrPos < xBuffer.Length - 1 && xBuffer[iCurrPos] != 0xF0) iCurrPos++;
                     }
                     else
                     if (xBuffer[iCurrPos + 1] == 0xFF)
@@ -229,7 +230,7 @@ namespace LandeTec
                         startCommand++;
                         iCurrPos++;
                     }
-                    else iCurrPos++;
+                    else iCurrPos += ( xBuffer[iCurrPos + 1] >= 0xFB && xBuffer[iCurrPos + 1] <= 0xFE && iCurrPos + 2 < xBuffer.Length ) ? 2 : 1;
                     // Length of the removed sequence; for an escaped 0xFF it is 1, so one data
                     // byte is kept.
                     endCommand = iCurrPos - startCommand + 1;

@@ -964,7 +964,7 @@ namespace LandeTec {
         }
 
         protected byte[] RedirectTo(TRequestInfo ri, string cLocation, int StatusCode = 307 /*Temporary Redirect*/ ) {
-            ri.Status = StatusCode.ToString("000") + " Temporary Redirect";
+            ri.Status = StatusCode.ToString("000") + " " + System.Web.HttpWorkerRequest.GetStatusDescription(StatusCode);
             ri.ResponseHeader += "Location: " + cLocation + "\r\n";
             return new byte[0];
         }

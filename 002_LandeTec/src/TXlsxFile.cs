@@ -43,8 +43,7 @@ namespace LandeTec {
                 return ( false );
             }
 
-            // Each child of sheets is one sheet; its list position is used later to pick the sheet
-            // file.
+            // Each child of sheets is one sheet; its r:id names the sheet file in workbook.xml.rels.
             Sheets = xmlwb.Item( "workbook" ).Item( "sheets" ).Childs;
             return ( true );
         }
@@ -77,9 +76,10 @@ namespace LandeTec {
             // Cerca il nome del foglio
             for( int i = 0; i < Sheets.Count; i++ ) {
                 if( Sheets[i].GetString( "name", "" ) == cWorksheet ) {
-                    // The sheet file is chosen by position, so the first listed sheet is read from
-                    // sheet1.xml.
-                    xmlws = GetXmlFile( "xl/worksheets/sheet" + ( i + 1 ).ToString() + ".xml" );
+                    // The sheet file is the Target of the relationship that the sheet's r:id names.
+                    XmlTag rel = GetXmlFile( "xl/_rels/workbook.xml.rels" ).Item( "Relationships" ).Items( "Relationship" ).Find( r => r.GetString( "Id" ) == Sheets[i].GetString( "r:id" ) );
+                    string cTarget = rel.GetString( "Target" );
+                    xmlws = GetXmlFile( cTarget.StartsWith( "/" ) ? cTarget.Substring( 1 ) : "xl/" + cTarget );
                     // Throws if that file is absent, because the null result is dereferenced
                     // before any check.
                     xmlws = xmlws.Item( "worksheet" );
@@ -133,8 +133,10 @@ namespace LandeTec {
 
                 if( Childs[i].Name == "si" ) {
                     // Only si entries are counted, keeping list positions aligned with the
-                    // shared-string indexes cells store.
-                    Texts.Add( Childs[i].GetString( "t", "" ) );
+                    // shared-string indexes cells store. Rich text holds its text in runs (r).
+                    string cText = Childs[i].GetString( "t", "" );
+                    foreach( XmlTag run in Childs[i].Items( "r" ) ) cText += run.GetString( "t", "" );
+                    Texts.Add( cText );
                 }
             }
         }

@@ -103,20 +103,18 @@ namespace LandeTec {
             // array type
             if (type.IsArray) {
                 Type elementType = type.GetElementType();
-                // The size counts attribute children too, and slots are indexed by position in
-                // Childs, so an attribute leaves a null or default slot in the array.
-                Array retList = Array.CreateInstance(elementType, Count(tk.Childs));
+                // Only element children are items; attributes (t, k, dbg_idx) take no slot.
+                List<XmlParser.XmlTag> items = tk.GetSubTagList();
+                Array retList = Array.CreateInstance(elementType, items.Count);
 
-                for (int i = 0; i < Count(tk.Childs); i++) {
-                    if (tk.Childs[i].IsAttribute) continue; // skip DictKeyAttribute
-
-                    Type TypeByName = GetTypeByName(tk.Childs[i],elementType);
-                    object element = CreateInstance(TypeByName, tk.Childs[i]);
+                for (int i = 0; i < items.Count; i++) {
+                    Type TypeByName = GetTypeByName(items[i],elementType);
+                    object element = CreateInstance(TypeByName, items[i]);
                     if (element != null) {
                         // An element whose runtime type is not assignable is reported and its slot
                         // left unset.
                         if (elementType.IsAssignableFrom(element.GetType()) == false) {
-                            AddParseError(2, "Expected type '"+ elementType.FullName+"'", tk.Childs[i]);
+                            AddParseError(2, "Expected type '"+ elementType.FullName+"'", items[i]);
                         } else {
                             retList.SetValue(element, i);
                         }
@@ -364,10 +362,14 @@ namespace LandeTec {
         }
 
         private string GetTypeName(Type t) {
-            // Element names cannot contain "`", so List<Foo> is written as "ListOfFoo". That name
-            // is not found on load, so the declared type is used instead.
-            if(t.Name == "List`1") {                
-                return "ListOf" + t.GenericTypeArguments[0].Name;
+            // Element names cannot contain "`" or "[]", so List<Foo> is written as "ListOfFoo",
+            // Dictionary<string,int> as "DictionaryOfStringAndInt32" and int[] as "ArrayOfInt32".
+            // Only array names are resolved on load; for the others the declared type is used.
+            if (t.IsArray) {
+                return "ArrayOf" + GetTypeName(t.GetElementType());
+            }
+            if (t.IsGenericType) {
+                return t.Name.Substring(0, t.Name.IndexOf('`')) + "Of" + string.Join("And", t.GenericTypeArguments.Select(GetTypeName));
             }
 
             return t.Name;
@@ -379,6 +381,7 @@ namespace LandeTec {
                 // different namespaces wins.
                 if (type.Name == cType) return type;
             }
+            if (cType.StartsWith("ArrayOf")) return FindType(cType.Substring(7), lst)?.MakeArrayType();
             return null;
         }
 
@@ -513,8 +516,8 @@ namespace LandeTec {
                         string DictAttr = "";
 
                         if(AddListIndex) {
-                            // The debug index attribute has no special handling on load: in lists
-                            // it is skipped as an attribute, but it also takes an array slot.
+                            // The debug index attribute has no special handling on load: it is
+                            // skipped as an attribute.
                             DictAttr = " dbg_idx=\"" + iIndex + "\" ";
                         }
 
@@ -572,10 +575,6 @@ namespace LandeTec {
 
 
                     if (ShouldSerializeField(xField, Value)) {
-                        // Members equal to their default are left out, so on load they keep the
-                        // value set by the constructor.
-                        if (IsDefault(xField, Value)) continue;
-
                         if (NoneSaved) {
                             if (Compact == false) sb.AppendLine();
                         } else {
