@@ -369,7 +369,7 @@ namespace LandeTec {
                 return "ArrayOf" + GetTypeName(t.GetElementType());
             }
             if (t.IsGenericType) {
-                return t.Name.Substring(0, t.Name.IndexOf('`')) + "Of" + string.Join("And", t.GenericTypeArguments.Select(GetTypeName));
+                return t.Name.Split('`')[0] + "Of" + string.Join("And", t.GenericTypeArguments.Select(GetTypeName));
             }
 
             return t.Name;

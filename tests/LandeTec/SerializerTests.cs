@@ -39,7 +39,7 @@ namespace LandeTecTests
          c.Level = -42;
          c.Flag = true;
          c.Big = 1L << 40;
-         c.Ratio = -1.25e-3;
+         c.Ratio = -1.25e-30;
          c.Sep = ';';
          c.Color = TColor.Blue;
          c.When = new DateTime(2021, 3, 4, 5, 6, 7, DateTimeKind.Utc);
@@ -54,7 +54,7 @@ namespace LandeTecTests
          Assert.Equal("a \"quoted\"\nline \\ ü", c.Text);
          Assert.Equal(-42, c.Level);
          Assert.Equal(1L << 40, c.Big);
-         Assert.Equal(-1.25e-3, c.Ratio);
+         Assert.Equal(-1.25e-30, c.Ratio);
          Assert.Equal(';', c.Sep);
          Assert.Equal(TColor.Blue, c.Color);
          Assert.Equal(new DateTime(2021, 3, 4, 5, 6, 7), c.When.ToUniversalTime());
