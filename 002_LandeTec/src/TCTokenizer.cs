@@ -42,7 +42,8 @@ namespace LandeTec
          if (c == '0' && (n == 'x' || n == 'X'))
             return MakeToken(TTokenType.TOKEN_INTEGER, 2 + RunLength(2, Uri.IsHexDigit));
 
-         bool Signed = c == '-' && char.IsDigit(n) && (LastToken == null || LastToken.Type == TTokenType.TOKEN_SYMBOL || LastToken.Type == TTokenType.TOKEN_OPEN_BRACKET);
+         // an opening bracket is the last token as TOKEN_GROUP (or still TOKEN_OPEN_BRACKET after a method name)
+         bool Signed = c == '-' && char.IsDigit(n) && (LastToken == null || LastToken.Type == TTokenType.TOKEN_SYMBOL || LastToken.Type == TTokenType.TOKEN_OPEN_BRACKET || LastToken.Type == TTokenType.TOKEN_GROUP);
          if (char.IsDigit(c) || Signed)
          {
             int Len = (Signed ? 1 : 0) + RunLength(Signed ? 1 : 0, char.IsDigit);

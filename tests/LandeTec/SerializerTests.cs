@@ -71,6 +71,7 @@ namespace LandeTecTests
          string cJson = ser.SaveParamsToString(Sample());
          Assert.Contains("/*   1 */", cJson);
          AssertSample(JSerializer.LoadJsonParamsFromString(cJson, new TConfig()));
+         Assert.Equal(new long[] { -1, -2 }, JSerializer.LoadJsonParamsFromString("[-1, -2]", new long[0]));
 
          // any tokenizer error gives the Default, with the error kept
          TConfig Default = new TConfig();
