@@ -766,7 +766,7 @@ namespace VelneLin
                 ProgressPos = Pos;
             }
 
-            CallDelegateThreadSafeAsync(ReportProgress, ProgressPercent, ProgressDescr);
+            LandeTec.Utils.CallDelegateThreadSafeAsync(ReportProgress, ProgressPercent, ProgressDescr);
         }
 
         #region "Copy dir recursively from PC to MyK"

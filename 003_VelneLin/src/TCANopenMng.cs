@@ -1531,7 +1531,7 @@ namespace VelneLin
 
             }
             else if (Len >= 5 && ((data[0] & 0xF2) == 0x42) && //Read Response
-                (req.Mode == 1 || req.Mode == 5) && req.VarAddress == ((((int)data[1]) << 8) | ((int)data[2]) << 16 | ((int)data[3])))
+                (req.Mode == 1 || req.Mode == 5 || req.Mode == 9) && req.VarAddress == ((((int)data[1]) << 8) | ((int)data[2]) << 16 | ((int)data[3])))
             {
                 int DataLen;
                 if ((data[0] & 0x1) != 0)

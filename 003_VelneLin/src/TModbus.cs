@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Threading;
-using LandeTec.TLog;
+using static LandeTec.TLog;
 using LandeTec;
 using System.IO.Ports;
 
@@ -17,7 +17,7 @@ namespace VelneLin
         public string UserApplicationName = "";
         public int SwVersion;
 
-        public int ResponseTimeout { get { return ComTimeout; } set { ComTimeout = value; } }
+        public int ResponseTimeout { get { return RequestTimeout; } set { RequestTimeout = value; } }
 
         protected bool MasterMode { get { return NodeID < 0; } }
         public int DelayBetweenPackets = 20;
@@ -216,7 +216,7 @@ namespace VelneLin
             TCANrequest r = null;
             lock(CANRequest)
             {
-                r = FindNotStartedRequest(DestNode, VarAddress, RequestTypes.OutgoingRead);
+                r = FindNotStartedRequest(DestNode, VarAddress, 0x5);
                 if(r == null)
                 {
                     r = new TModbusRequest();
@@ -590,8 +590,8 @@ namespace VelneLin
             else if(data[1] == 6 && !req.IsIncoming && req.IsWrite && Len == 8)
             {
                 int val = req.GetValueAsInt32();
-                if(data[2] == (byte)(req.ModbusAddress >> 8) &&
-                    data[3] == (byte)req.ModbusAddress &&
+                if(data[2] == (byte)(req.VarAddress >> 8) &&
+                    data[3] == (byte)req.VarAddress &&
                     data[4] == (byte)(val >> 8) &&
                     data[5] == (byte)val)
                 {
@@ -609,8 +609,8 @@ namespace VelneLin
             else if(data[1] == 16 && !req.IsIncoming && req.IsWrite && Len == 8)
             {
 
-                if(data[2] == (byte)(req.ModbusAddress >> 8) &&
-                    data[3] == (byte)req.ModbusAddress &&
+                if(data[2] == (byte)(req.VarAddress >> 8) &&
+                    data[3] == (byte)req.VarAddress &&
                     data[4] == 0 &&
                     data[5] == (byte)(req.Data.Length / 2))
                 {

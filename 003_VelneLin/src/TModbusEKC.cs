@@ -141,9 +141,8 @@ namespace VelneLin
         sendArray[8] = 0; // record length high byte
         sendArray[9] = 8; // record length low byte
         ushort crc = CRCModbus(sendArray, sendArray.Length - 2);
-        // Unlike the RTU replies above, this frame puts the CRC high byte first.
-        sendArray[sendArray.Length - 1] = (byte) crc;
-        sendArray[sendArray.Length - 2] = (byte) (crc >> 8);
+        sendArray[sendArray.Length - 2] = (byte) crc;
+        sendArray[sendArray.Length - 1] = (byte) (crc >> 8);
         req.NextDataPointer = 300;
         req.LastReqTime = DateTime.Now;
         req.CommStartTime = DateTime.Now;

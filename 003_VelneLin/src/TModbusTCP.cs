@@ -249,6 +249,12 @@ namespace VelneLin
 
 
           int read = sock.EndReceive(ar);
+          // 0 bytes: the device hung up.
+          if (read == 0)
+          {
+            Disconnect();
+            return;
+          }
           offset += read;
           // got header, now receive data                
           int cmdLen = offset >= 6 ? (IOBuffer[4] << 8 | IOBuffer[5]) : 0;
