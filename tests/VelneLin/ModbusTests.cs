@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using VelneLin;
@@ -17,18 +15,19 @@ namespace VelneLinTests
         [Fact]
         public void TcpMasterReadsAndWritesSlaveRegisters()
         {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-
+            // a port below the range the system hands out, so no other test's listener takes it
+            int port = 15020;
             TModbusTCP slave = new TModbusTCP() { NodeID = 1, PublicServer = false, ServerPort = port };
             TestLink.ServeRegisters(slave)[200] = 11;
             slave.StartSlave();
             TModbusTCP master = new TModbusTCP();
             try
             {
-                master.Connect("127.0.0.1", port);
+                for (int i = 0; i < 40 && !master.IsConnectedToSlave; i++)
+                {
+                    Thread.Sleep(50);
+                    master.Connect("127.0.0.1", port);
+                }
                 int v = 0;
                 Assert.Equal(0, master.ReadVar(1, 200, ref v));
                 Assert.Equal(11, v);

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading;
 using VelneLin;
@@ -6,11 +8,19 @@ namespace VelneLinTests
 {
     /// <summary>
     /// Two drivers joined like a cable: the CAN frames and serial packets one writes, the other
-    /// receives, on another thread as from a port.
+    /// receives, in order, on the receiver's own thread as from a port.
     /// </summary>
     public class TestLink : TCommDriver
     {
         public TestLink Peer;
+        private BlockingCollection<Action> Received = new BlockingCollection<Action>();
+
+        public TestLink()
+        {
+            Thread t = new Thread(() => { foreach (Action a in Received.GetConsumingEnumerable()) a(); });
+            t.IsBackground = true;
+            t.Start();
+        }
 
         public static TestLink[] Pair()
         {
@@ -28,14 +38,14 @@ namespace VelneLinTests
         public override bool CanWrite(uint CobID, bool Extended, int Len, byte[] Data)
         {
             byte[] d = (byte[])Data.Clone();
-            ThreadPool.QueueUserWorkItem(_ => Peer.Raise_OnReceivedCANframeEvent(CobID, Extended, (byte)Len, d, 0));
+            Peer.Received.Add(() => Peer.Raise_OnReceivedCANframeEvent(CobID, Extended, (byte)Len, d, 0));
             return true;
         }
 
         public override bool ComWrite(int Port, int Len, byte[] data)
         {
             byte[] d = (byte[])data.Clone();
-            ThreadPool.QueueUserWorkItem(_ => Peer.Raise_OnReceivedCOMframeEvent(Port, Len, d));
+            Peer.Received.Add(() => Peer.Raise_OnReceivedCOMframeEvent(Port, Len, d));
             return true;
         }
 
