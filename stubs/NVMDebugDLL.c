@@ -94,7 +94,7 @@ static char *find(char *text, const char *name)
 static int node_id(char *text)
 {
     char *v = text ? find(text, "node") : NULL;
-    return v ? (int)strtol(v, NULL, 0) : -1;
+    return v ? (int)strtol(v, NULL, 10) : -1;
 }
 
 /* Replaces the value of the line of register reg and writes the file back. */
@@ -135,7 +135,7 @@ static void handle_request(uint32_t cob, uint8_t len, const uint8_t *data)
         else if (!value)
             answer(reply, data, 0x80, ABORT_NO_OBJECT);
         else if (data[0] == 0x40)
-            answer(reply, data, 0x43, (uint32_t)strtoll(value, NULL, 0));
+            answer(reply, data, 0x43, (uint32_t)strtoll(value, NULL, 10));
         else
         {
             int32_t v = (int32_t)(data[4] | (data[5] << 8) | (data[6] << 16) | ((uint32_t)data[7] << 24));
