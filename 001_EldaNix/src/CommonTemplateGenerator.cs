@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using NetBiterTemplate;
+using static EldaNix.NetBiterTemplate;
 
 namespace EldaNix
 {

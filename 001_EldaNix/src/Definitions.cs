@@ -9,6 +9,70 @@ namespace EldaNix
         PartialStandard = 1,
         CloseControlFamily = 2,
         PC550Family = 3,
+        CampAppEasy = 4,
+    }
+
+    /// <summary>
+    /// Other names for values of the ApplicationType byte, as the forms compare them.
+    /// </summary>
+    public enum ApplicationType
+    {
+        EVOLUTION_GW = 2,
+    }
+
+    public enum MCXApplicationType
+    {
+        mApNormal = 0,
+        mApHVAC = 2,
+        mApGeneric = 3,
+    }
+
+    public enum TApplicationSubType
+    {
+        mApStGarage = 0,
+    }
+
+    public enum AppTypeEnum
+    {
+        RemoteUnit = 5,
+        AirCooledCondenser = 6,
+    }
+
+    public static class APPLICATION_TYPE
+    {
+        public const ConversionTypeEnum PROCESS_TANGO_OBD = (ConversionTypeEnum)7;
+    }
+
+    /// <summary>
+    /// The conversion targets of the C source generator, compared with the ApplicationType byte
+    /// (ConversionBasic.ConversionType); the order matters.
+    /// </summary>
+    public static class Structure
+    {
+        public static class ConversionTypeEnum
+        {
+            public const int Advanced = 1;
+            public const int MCXAQ_200 = 3;
+            public const int MCXAQ_211_02 = 4;
+        }
+    }
+
+    /// <summary>
+    /// Permission levels are plain int constants, compared with frmOne's int m_PermissionLevel.
+    /// </summary>
+    public static class PermissionLevelEnum
+    {
+        public const int Development = 4;
+    }
+
+    public static class PermissionLevels
+    {
+        public const int AdvancedAccess = 4;
+    }
+
+    public enum IOTypesEnum
+    {
+        NotUsed = 0,
     }
 
     public enum IOCategoryEnum

@@ -3,7 +3,7 @@ using System.IO;
 using System.Globalization;
 using System.Web;
 using System.Collections.Specialized;
-using NetBiterTemplate;
+using static EldaNix.NetBiterTemplate;
 
 
 namespace EldaNix
@@ -16,24 +16,9 @@ namespace EldaNix
         /// Holds the base Modbus indexes for each I/O kind, the hidden address ranges, and whether
         /// alarms are packed into bit arrays.
         /// </summary>
-        public NetBiterTemplateConfig Config = new global::NetBiterTemplate.NetBiterTemplateConfig();
+        public NetBiterTemplateConfig Config = new NetBiterTemplate.NetBiterTemplateConfig();
         public bool TranslatePaScale = false;      
-   		public class THideVar
-        {
-            public int address;
-            public int count;
-			public THideVar()
-            {   
-            }
-        };
         public bool Pack = false;
-        public class TExportedVar
-        {
-            public string VariableName;
-			public TExportedVar()
-            {   
-            }
-        };
 
         System.Globalization.CultureInfo OrigCultureInfo;
 
@@ -71,7 +56,7 @@ namespace EldaNix
        		return r;
 		}
 
-		public void WriteEnumTextValue(Utils.StreamWriterIndented sw, string TextValues)
+		public void WriteEnumTextValue(Utils1.StreamWriterIndented sw, string TextValues)
 		{
 			if(TextValues.Length>0)
 			{
@@ -128,7 +113,7 @@ namespace EldaNix
 			else
 				return true;
 		}
-    public void SetTemplateInfo(Utils.StreamWriterIndented sw, int incrcounter, string VariableName, int ModbusIndex, string Unit, string TextEnumValues, string vType, string label, string Description, uint bitmask, 
+    public void SetTemplateInfo(Utils1.StreamWriterIndented sw, int incrcounter, string VariableName, int ModbusIndex, string Unit, string TextEnumValues, string vType, string label, string Description, uint bitmask, 
     int Decimals, string min, string max, string vDefault, int RW, string vVisibility, int vAccess, bool bConst,
     StringCollection vGroup, string passstring, string AlarGroup, MCXWebTemplate.en_TypeInformation VarTypeInformation)
 		{
@@ -182,7 +167,7 @@ namespace EldaNix
             sw.Write("<VarScale>" + scale.ToString() + "</VarScale>");
             sw.Write("<VarOffset>" + offset.ToString() + "</VarOffset>");
             sw.Write("<VarDecimal>" + Decimals.ToString() + "</VarDecimal>");
-            if (Utils.isNumber(min) && Utils.isNumber(max))
+            if (Utils1.isNumber(min) && Utils1.isNumber(max))
             {
                 sw.Write("<VarMax>" + Translate2MCXWeb(max.ToString()) + "</VarMax>");
                 sw.Write("<VarMin>" + Translate2MCXWeb(min.ToString()) + "</VarMin>");
@@ -259,7 +244,7 @@ namespace EldaNix
 			}
             try
             {
-                using (Utils.StreamWriterIndented sw = new Utils.StreamWriterIndented(strname))
+                using (Utils1.StreamWriterIndented sw = new Utils1.StreamWriterIndented(strname))
                 {
                     // The header declares UTF-8, which matches StreamWriter's default encoding
                     // when it is given only a path.
@@ -313,7 +298,7 @@ namespace EldaNix
                         if ((AIConfig.VariableName != "") && (AIConfig.VariableName != "AI_Not_Used") && (AIConfig.TypeCode != "NO"))
                         {
                             
-                            invalidInformation = Utils.GetIODescr(mcxdata.AnalogInputInstance.AIFunctionList, AIConfig.VariableName);
+                            invalidInformation = Utils1.GetIODescr(mcxdata.AnalogInputInstance.AIFunctionList, AIConfig.VariableName);
 
                             // Analog channels each take their own register, counted up from the
                             // base index.
@@ -344,7 +329,7 @@ namespace EldaNix
                             // index 9, so 1<<1 shifted left 16 = 0x00020000. Indexes above 31 make
                             // the shift negative, so the I/O count must stay at 32 or below.
                             bitmask = (uint)(1 << (int)(bitmask % 8)) << (int)(8 * (3 - bitmask / 8));
-                            invalidInformation = Utils.GetIODescr(mcxdata.DigitalInputInstance.DIFunctionList, DIConfig.VariableName);
+                            invalidInformation = Utils1.GetIODescr(mcxdata.DigitalInputInstance.DIFunctionList, DIConfig.VariableName);
 
                             // Every digital input shares the single BaseDIIndex register; only the
                             // bit mask tells them apart. Digital outputs work the same way with
@@ -367,7 +352,7 @@ namespace EldaNix
                         {
                             uint bitmask = (uint)i - 1;
                             bitmask = (uint)(1 << (int)(bitmask % 8)) << (int)(8 * (3 - bitmask / 8));
-                            invalidInformation = Utils.GetIODescr(mcxdata.DigitalOutputInstance.DOFunctionList, DOConfig.VariableName);
+                            invalidInformation = Utils1.GetIODescr(mcxdata.DigitalOutputInstance.DOFunctionList, DOConfig.VariableName);
 
                             SetTemplateInfo(sw,incrcounter2, DOConfig.VariableName, Config.BaseDOIndex, StringEmpty, StringTextValues, "u32", "DO" + i.ToString(), invalidInformation, bitmask, 0, "0", "1", "0", 1, "1", 0, true, strColGroAlar, 0.ToString(), "", en_TypeInformation.en_IO);
 
@@ -387,7 +372,7 @@ namespace EldaNix
 
                         if ((AOConfig.VariableName != "") && (AOConfig.VariableName != "AO_Not_Used"))
                         {
-                            invalidInformation = Utils.GetIODescr(mcxdata.AnalogOutputInstance.AOFunctionList, AOConfig.VariableName);
+                            invalidInformation = Utils1.GetIODescr(mcxdata.AnalogOutputInstance.AOFunctionList, AOConfig.VariableName);
 
                             SetTemplateInfo(sw,incrcounter2, AOConfig.VariableName, Config.BaseAOIndex + i - 1, StringEmpty, StringEmpty, "u16", "AO" + i.ToString(), invalidInformation, 0, 0, "0", "0", "0", 1, "1", 0, true, strColGroAlar, 0.ToString(), "", en_TypeInformation.en_IO);
 
@@ -588,7 +573,7 @@ namespace EldaNix
         }
 	}
 
-    public class Utils
+    public class Utils1
     {
         /// <summary>
         /// Only the first character is checked: a leading sign or digit counts as a number, so

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System;
-using Utils1;
+using static EldaNix.Utils1;
 using System.Globalization;
 using System.Web;
 using System.Threading;

@@ -1,4 +1,3 @@
-using EldaNix.OEMTool.Basic;
 using EldaNix.OEMTool.Models;
 using EldaNix.OEMTool.Utilities;
 using System;

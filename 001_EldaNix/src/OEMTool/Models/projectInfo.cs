@@ -1,4 +1,3 @@
-using EldaNix.OEMTool.Basic;
 
 namespace EldaNix.OEMTool.Models
 {

@@ -1,4 +1,3 @@
-using MCX330;
 using System;
 using System.Collections.Generic;
 
