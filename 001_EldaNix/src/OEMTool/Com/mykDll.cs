@@ -39,15 +39,15 @@ namespace EldaNix.OEMTool.Com
             _myk.GatewayMode = true;  // operating in gateway mode
 
             eventMykStatus = new DllEventHandlerMyKStatusChanged(MyKStatusChanged);
+            _myk.MyKStatusChanged += eventMykStatus;
 
             eventReadVar = new DllEventHandlerReadVar(onNewVarEvent);
             _myk.newValueVar += eventReadVar; // subscribe to the event OnReadvar
             eventDeviceStatus = new DllEventHandlerDeviceStatusChanged(DeviceStatusChanged);
             _myk.DeviceStatusChanged += eventDeviceStatus;
             _controllerList = new Dictionary<int, controllerInfoWithAddr>();
-            // Starts with no permits; each DeviceStatusChanged adds one, up to 50, and Release
-            // throws SemaphoreFullException once 50 permits are pending.
-            _semNodeChange = new System.Threading.Semaphore(0, DELAYTIME);
+            // Starts with no permits; each DeviceStatusChanged adds one.
+            _semNodeChange = new System.Threading.Semaphore(0, int.MaxValue);
 
             // Node scanning runs for the life of the process on its own task and blocks until the
             // first device status change.
