@@ -1,9 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Torleren_AK_PT_50.Forms;
 using System.IO;
-using EldaNix.FormMcxTools;
-using VelneLin.Conversions;
 using LandeTec;
 using System.Globalization;
 using System.Threading;

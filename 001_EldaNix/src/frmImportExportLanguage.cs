@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using Microsoft.Office.Interop.Excel;
 
-using MyFunctions;
 using LandeTec;
 
 namespace EldaNix

@@ -13,11 +13,10 @@ using LandeTec;
 using EldaNix.OEMTool;
 using EldaNix.OEMTool.Models;
 using EldaNix.OEMTool.Utilities;
-using EldaNix.OEMTool.OEMToolOnline;
+using static EldaNix.OEMTool.OEMToolOnline;
 using EldaNix.OEMTool.Com;
 using EldaNix.OEMTool.UI;
-using MyK;
-using LandeTec.TFormTranslator;
+using static LandeTec.TFormTranslator;
 using EldaNix.Properties;
 using static LandeTec.ZipArchive;
 
@@ -179,7 +178,7 @@ namespace EldaNix
                 if (par.Link == -1 && !par.StatusVarSelected && par.Enabled &&
                     UsefulFunctions.IsValidForDependence(mcxData, par.Dependence))
                 {
-                    double val = EldaNix.OEMTool.Utilities.ConversionBasic.GetParamValue(par.DefaultValue);
+                    double val = ConversionBasic.GetParamValue(par.DefaultValue);
                     val *= Math.Pow(10, par.Decimals);
                     sw.WriteLine(par.ModbusIndex + "=" + val.ToString("0"));
                 }

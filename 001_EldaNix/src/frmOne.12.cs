@@ -12,7 +12,6 @@ using System.Xml.Serialization;
 using System.Xml.Schema;
 using Microsoft.Win32;
 using LandeTec;
-using NetBiterTemplate;
 
 namespace EldaNix
 {
@@ -430,7 +429,7 @@ namespace EldaNix
             // output is disabled gets deleted right after it is written.
             if (mcxData.GatewayData.EnableNetBiterFileSaving || mcxData.GatewayData.EnableCanRs485FileSaving)
             {
-                NetBiterTemplate.NetBiterTemplate myNetBiter = new NetBiterTemplate.NetBiterTemplate();
+                NetBiterTemplate myNetBiter = new NetBiterTemplate();
                 if (templateFileExists)
                 {
                     // load gateway settings from a xml file
@@ -462,7 +461,7 @@ namespace EldaNix
 
             if (mcxData.GatewayData.EnableLonWorksFileSaving)
             {
-                NetBiterTemplate.LonWorksTemplate myLonWorks = new NetBiterTemplate.LonWorksTemplate();
+                LonWorksTemplate myLonWorks = new LonWorksTemplate();
                 if (templateFileExists)
                 {
                     // load gateway settings from a xml file
@@ -480,7 +479,7 @@ namespace EldaNix
 
             if (mcxData.GatewayData.EnableBACnetFileSaving)
             {
-                NetBiterTemplate.BACnetTemplate myBACnet = new NetBiterTemplate.BACnetTemplate();
+                BACnetTemplate myBACnet = new BACnetTemplate();
                 if (templateFileExists)
                 {
                     // load gateway settings from a xml file

@@ -7,7 +7,6 @@ using System.Diagnostics;
 
 using System.IO;
 
-using MCXLib;
 
 using System.Collections.Generic;
 using System.Linq;

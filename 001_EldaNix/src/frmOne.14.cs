@@ -1,5 +1,4 @@
 using LandeTec;
-using MyKPlugin;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.IO.Ports;
-using ReportingTool;
 using System.Linq;
 using ICSharpCode.SharpZipLib.Zip;
 using LandeTec;

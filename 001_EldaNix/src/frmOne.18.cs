@@ -1,5 +1,4 @@
 using LandeTec;
-using MyKDocument;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,12 +7,9 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Windows.Forms;
 using VelneLin;
-using Microsoft.Office.Interop.Excel;
 using System.IO.Compression;
 using System.Web;
 using Microsoft.CSharp.RuntimeBinder;
-using _Excel;
-using Excel = Microsoft.Office.Interop.Excel;
 
 namespace EldaNix
 {

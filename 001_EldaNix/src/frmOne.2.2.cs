@@ -1,8 +1,6 @@
 using EldaNix.OEMTool;
 using EldaNix.OEMTool.Models;
-using EldaNix.OEMTool.ModbusElementEditor;
 using EldaNix.OEMTool.Utilities;
-using EldaNix.OEMTool.Xml;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -4,12 +4,6 @@ using System.IO;
 using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
 using EldaNix.OEMTool.Utilities;
-using EldaNix.OEMTool.Dialog;
-using VelneLin.KLib.Link;
-using VelneLin.KLib.Link.Connections.Serial;
-using VelneLin.KLib.Link.Messages.Rid;
-using VelneLin.KLib.Link.Messages.Rid.Commands;
-using VelneLin.KLib.Link.UpgradeTypes;
 using TColorTheme;
 using System.IO.Ports;
 

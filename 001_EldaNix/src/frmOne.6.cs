@@ -1,5 +1,4 @@
 using LandeTec;
-using GraphicLibrary;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,13 +6,11 @@ using System.Reflection;
 using System.Linq;
 
 using EldaNix.OEMTool;
-using EldaNix.Params;
 using System.Drawing;
 
 
 using TColorTheme;
 using LandeTec;
-using MyK;
 
 namespace EldaNix
 {

@@ -2,12 +2,9 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Excel;
-using DEIT.MyKey;
 using ICSharpCode.SharpZipLib.Zip;
-using Microsoft.Reporting.WinForms;
 
 using System.IO.Compression;
-using DEIT.MyK;
 
 namespace EldaNix
 {

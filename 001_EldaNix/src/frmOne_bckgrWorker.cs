@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using EldaNix.OEMTool.Com;
-using EldaNix.OEMTool.OEMToolComm;
+using static EldaNix.OEMTool.OEMToolComm;
 using EldaNix.OEMTool.Utilities;
 using EldaNix.OEMTool.Models;
 
@@ -43,7 +43,7 @@ namespace EldaNix
 
                         if (isRead == false)
                         {
-                            commIncrCommError(ComDirection.READ);
+                            commIncrCommError(ComDirection.READ, Param);
                             // A single failed read ends the whole pass, so the remaining
                             // parameters keep their previous values until the next pass.
                             break;
@@ -92,7 +92,7 @@ namespace EldaNix
 
                         if (isRead == false)
                         {
-                            commIncrCommError(ComDirection.READ);
+                            commIncrCommError(ComDirection.READ, null);
                             break;
                         }
 
@@ -184,7 +184,7 @@ namespace EldaNix
 
             if (isConnectionReady())
             {
-                commRead<Parameter>(parameterReadList, LIST2READ_TYPE.PARAM_GRID_LIST);
+                OemToolPartialFrmOne_commRead<Parameter>(parameterReadList, LIST2READ_TYPE.PARAM_GRID_LIST);
             }
         }
 
@@ -316,7 +316,7 @@ namespace EldaNix
 
             if (isConnectionReady())
             {
-                commRead<comDataRec>(comDataRecList2Read, LIST2READ_TYPE.ALARM_LIST);
+                OemToolPartialFrmOne_commRead<comDataRec>(comDataRecList2Read, LIST2READ_TYPE.ALARM_LIST);
             }
         }
         #endregion
@@ -383,7 +383,7 @@ namespace EldaNix
                             {
                                 _curOnlineModeState = ONLINE_MODE_STATE.ONLINE_READING;
                                 m_ChangeValueGridConfigIO = false;
-                                nIndex = DIConfigGridDrawRow(nIndex, row);
+                                nIndex = frmOne_DIConfigGridDrawRow(nIndex, row);
                                 m_ChangeValueGridConfigIO = true;
                                 _curOnlineModeState = ONLINE_MODE_STATE.ONLINE_IDLE;
                             }
@@ -445,7 +445,7 @@ namespace EldaNix
 
             if (isConnectionReady())
             {
-                commRead<Parameter>(_IOReadingList, LIST2READ_TYPE.DI_LIST);
+                OemToolPartialFrmOne_commRead<Parameter>(_IOReadingList, LIST2READ_TYPE.DI_LIST);
             }
         }
         /// <summary>
@@ -535,7 +535,7 @@ namespace EldaNix
                             {
                                 _curOnlineModeState = ONLINE_MODE_STATE.ONLINE_READING;
                                 m_ChangeValueGridConfigIO = false;
-                                nIndex = DOGridDrawRow(nIndex, row);
+                                nIndex = frmOne_DOGridDrawRow(nIndex, row);
                                 m_ChangeValueGridConfigIO = true;
                                 _curOnlineModeState = ONLINE_MODE_STATE.ONLINE_IDLE;
                             }
@@ -587,7 +587,7 @@ namespace EldaNix
 
             if (isConnectionReady())
             {
-                commRead<Parameter>(_IOReadingList, LIST2READ_TYPE.DO_LIST);
+                OemToolPartialFrmOne_commRead<Parameter>(_IOReadingList, LIST2READ_TYPE.DO_LIST);
             }
         }
 
@@ -829,7 +829,7 @@ namespace EldaNix
 
             if (isConnectionReady())
             {
-                commRead<Parameter>(_IOReadingList, LIST2READ_TYPE.AI_LIST);
+                OemToolPartialFrmOne_commRead<Parameter>(_IOReadingList, LIST2READ_TYPE.AI_LIST);
             }
         }
         #endregion
@@ -935,7 +935,7 @@ namespace EldaNix
 
             if (isConnectionReady())
             {
-                commRead<Parameter>(_IOReadingList, LIST2READ_TYPE.AO_LIST);
+                OemToolPartialFrmOne_commRead<Parameter>(_IOReadingList, LIST2READ_TYPE.AO_LIST);
             }
         }
 

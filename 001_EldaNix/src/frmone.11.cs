@@ -8,12 +8,7 @@ using System.Xml.Serialization;
 using System.Xml;
 using System.Text;
 
-using TParamManager;
-using TFileManager;
 using TColorTheme;
-using MyK_Wizard;
-using MyK_DLLManager;
-using MyK_Utils;
 
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
@@ -22,7 +17,6 @@ using ICSharpCode.SharpZipLib.Zip;
 
 using System.Globalization;
 using Microsoft.Win32;
-using Microsoft.Reporting.WinForms;
 
 
 #endregion

@@ -6,7 +6,6 @@ using EldaNix.OEMTool.Models;
 using System.Xml.Xsl;
 using EldaNix.OEMTool.Utilities;
 using LandeTec;
-using EldaNix.OEMTool.Properties;
 
 namespace EldaNix.OEMTool.UI
 {

@@ -1,6 +1,5 @@
 using EldaNix.OEMTool.Com;
 using EldaNix.OEMTool.Models;
-using EldaNix.OEMTool.Properties;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,7 +1,5 @@
 using EldaNix.OEMTool.Com;
 using EldaNix.OEMTool.Models;
-using EldaNix.OEMTool.Properties;
-using EldaNix.OEMTool.SupplementClass;
 using EldaNix.OEMTool.Utilities;
 using System;
 using System.Collections.Generic;
