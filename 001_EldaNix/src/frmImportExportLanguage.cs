@@ -511,5 +511,188 @@ namespace EldaNix
             DialogResult = DialogResult.Cancel;
             Close();
         }
+        /// <summary>
+        /// Every sheet of a language workbook has in row 1 "Variable", "Default" and then one
+        /// column per language, headed by the language's name; each following row is one text (its
+        /// variable name, its default text, its translations).
+        /// </summary>
+        private const int FirstLangColumn = 3;
+
+        /// <summary>
+        /// The project languages that the workbook has a column for (in its "Menu" sheet); an
+        /// empty list when the file can't be read.
+        /// </summary>
+        private List<LanguageElement> GetLanguagesInXLS(EldaNixData dat, string xlsPath)
+        {
+            List<LanguageElement> res = new List<LanguageElement>();
+            try
+            {
+                objExcelLanguage = new Microsoft.Office.Interop.Excel.Application();
+                theWorkbookLanguage = objExcelLanguage.Workbooks.Open(xlsPath, 0, true, 5, "", "", true, XlPlatform.xlWindows, "\t", false, false, 0, true, 0, 0);
+                worksheetLanguage = (Worksheet)theWorkbookLanguage.Worksheets["Menu"];
+                for (int col = FirstLangColumn; col < FirstLangColumn + MaxLanguages; col++)
+                {
+                    string name = CellText(1, col);
+                    if (name == "") break;
+                    LanguageElement l = dat.LanguageList.Find(x => string.Equals(x.Name, name, StringComparison.OrdinalIgnoreCase));
+                    if (l != null && !res.Contains(l)) res.Add(l);
+                }
+                theWorkbookLanguage.Close(false, "", false);
+                objExcelLanguage.Quit();
+            }
+            catch (Exception)
+            {
+            }
+            worksheetLanguage = null;
+            theWorkbookLanguage = null;
+            objExcelLanguage = null;
+            return res;
+        }
+
+        private string CellText(int row, int col)
+        {
+            return (worksheetLanguage.Cells[row, col] as Range).Text.ToString().Trim();
+        }
+
+        /// <summary>
+        /// Reads one sheet: fn gives for each row's variable name and default text the list to
+        /// fill, and the row's texts of the chosen languages (ImportLang) go into it. A missing
+        /// sheet or a wrong header is a bad format. The rows end after MaxEmptyLines empty rows.
+        /// </summary>
+        private bool ProcessSheet(string SheetName, ProcessSheetSpecificFn fn)
+        {
+            try
+            {
+                worksheetLanguage = (Worksheet)theSheetsLanguage[SheetName];
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+            if (CellText(1, 1) != "Variable" || CellText(1, 2) != "Default") return false;
+
+            Dictionary<int, string> langCols = new Dictionary<int, string>();
+            for (int col = FirstLangColumn; col < FirstLangColumn + MaxLanguages; col++)
+            {
+                string name = CellText(1, col);
+                if (name == "") break;
+                LanguageElement l = ImportLang.Find(x => string.Equals(x.Name, name, StringComparison.OrdinalIgnoreCase));
+                if (l != null) langCols[col] = l.Code;
+            }
+
+            int empty = 0;
+            for (int row = 2; row < MaxLines && empty < MaxEmptyLines; row++)
+            {
+                string varName = CellText(row, 1);
+                string defDescr = CellText(row, 2);
+                if (varName == "" && defDescr == "")
+                {
+                    empty++;
+                    continue;
+                }
+                empty = 0;
+                List<LanguageDescription> ml_list;
+                fn(varName, defDescr, out ml_list);
+                if (ml_list == null) continue;
+                foreach (KeyValuePair<int, string> lc in langCols)
+                {
+                    string text = CellText(row, lc.Key);
+                    LanguageDescription ld = ml_list.Find(x => x.LanguageID == lc.Value);
+                    if (ld != null && text != "") ld.Description = text;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Fills a copy of the LanguageModule.xls template with the six sheets, for the chosen
+        /// languages, and saves it as ImportExportFile.
+        /// </summary>
+        private void ExportLanguage2()
+        {
+            Cursor.Current = Cursors.WaitCursor;
+            try
+            {
+                objExcelLanguage = new Microsoft.Office.Interop.Excel.Application();
+                theWorkbookLanguage = objExcelLanguage.Workbooks.Open(ExcelTemplateFile, 0, false, 5, "", "", true, XlPlatform.xlWindows, "\t", false, false, 0, true, 0, 0);
+                theSheetsLanguage = theWorkbookLanguage.Worksheets;
+
+                List<object[]> rows = new List<object[]>();
+                foreach (MenuElement m in mcxData.MenuList) rows.Add(new object[] { m.VariableName, m.Description, m.LanguageDescriptionList });
+                ExportSheet("Menu", rows);
+                rows.Clear();
+                foreach (Parameter p in mcxData.ParamList)
+                    if (p.Link < 0) rows.Add(new object[] { p.VariableName, p.Description, p.LanguageDescriptionList });
+                ExportSheet("Parameters", rows);
+                rows.Clear();
+                foreach (Parameter p in mcxData.ParamList)
+                {
+                    if (p.Link >= 0 || string.IsNullOrEmpty(p.TextValues)) continue;
+                    string labels = EnumListNoValues(p.TextValues);
+                    if (rows.Exists(x => (string)x[1] == labels)) continue;
+                    List<LanguageDescription> ll = new List<LanguageDescription>();
+                    foreach (LanguageDescription ld in p.LanguageTextValueList)
+                    {
+                        LanguageDescription l2 = new LanguageDescription();
+                        l2.LanguageID = ld.LanguageID;
+                        l2.Description = string.IsNullOrEmpty(ld.Description) ? "" : EnumListNoValues(ld.Description);
+                        ll.Add(l2);
+                    }
+                    rows.Add(new object[] { p.VariableName, labels, ll });
+                }
+                ExportSheet("TextValues", rows);
+                rows.Clear();
+                foreach (Alarm a in mcxData.AlarmList) rows.Add(new object[] { a.VariableName, a.Description, a.LanguageDescriptionList });
+                ExportSheet("Alarms", rows);
+                rows.Clear();
+                foreach (DescriptionStructure d in mcxData.GeneralStringsInstance.AppStringList) rows.Add(new object[] { d.VariableName, d.Name, d.LanguageDescriptionList });
+                ExportSheet("Strings", rows);
+                rows.Clear();
+                foreach (List<IOFunction> fl in new List<IOFunction>[] { mcxData.DigitalInputInstance.DIFunctionList, mcxData.DigitalOutputInstance.DOFunctionList,
+                    mcxData.AnalogInputInstance.AIFunctionList, mcxData.AnalogOutputInstance.AOFunctionList })
+                    foreach (IOFunction f in fl) rows.Add(new object[] { f.FunctionDefine, f.FunctionDescription, f.LanguageDescriptionList });
+                ExportSheet("VirtualIO", rows);
+
+                theWorkbookLanguage.SaveAs(ImportExportFile);
+                theWorkbookLanguage.Close(false, "", false);
+                objExcelLanguage.Quit();
+                progressBar1.Value = progressBar1.Maximum;
+                MessageBox.Show("Export completed!", "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Export error: " + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
+            worksheetLanguage = null;
+            theSheetsLanguage = null;
+            theWorkbookLanguage = null;
+            objExcelLanguage = null;
+            Cursor.Current = Cursors.Default;
+        }
+
+        /// <summary>
+        /// Writes the header and one row per { variable name, default text, language list }.
+        /// </summary>
+        private void ExportSheet(string SheetName, List<object[]> rows)
+        {
+            worksheetLanguage = (Worksheet)theSheetsLanguage[SheetName];
+            (worksheetLanguage.Cells[1, 1] as Range).Value2 = "Variable";
+            (worksheetLanguage.Cells[1, 2] as Range).Value2 = "Default";
+            for (int i = 0; i < ImportLang.Count; i++) (worksheetLanguage.Cells[1, FirstLangColumn + i] as Range).Value2 = ImportLang[i].Name;
+            int row = 2;
+            foreach (object[] r in rows)
+            {
+                (worksheetLanguage.Cells[row, 1] as Range).Value2 = r[0] ?? "";
+                (worksheetLanguage.Cells[row, 2] as Range).Value2 = r[1] ?? "";
+                List<LanguageDescription> ll = (List<LanguageDescription>)r[2];
+                for (int i = 0; i < ImportLang.Count; i++)
+                {
+                    LanguageDescription ld = ll.Find(x => x.LanguageID == ImportLang[i].Code);
+                    (worksheetLanguage.Cells[row, FirstLangColumn + i] as Range).Value2 = (ld != null) ? (ld.Description ?? "") : "";
+                }
+                row++;
+            }
+            progressBar1.Value = Math.Min(progressBar1.Maximum, progressBar1.Value + 1000);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
@@ -233,5 +234,175 @@ namespace EldaNix
 
             return(alarmDest);
         }
+
+        #region Excel project sheets
+        /// <summary>
+        /// Column names (row 1) of the two sheets that hold a project in a workbook: "Menu" and
+        /// "Parameters". Each following row is one entry, up to the first row whose first three
+        /// cells are empty. The "Menu" column of a parameter is the MenuID it belongs to.
+        /// </summary>
+        private static readonly string[] XlsMenuColumns = { "MenuID", "ParentID", "Label", "Description", "Level", "VariableName" };
+        private static readonly string[] XlsParamColumns = { "Menu", "Label", "Description", "Min", "Max", "Default", "Unit", "Decimals", "Level", "RW", "TextValues", "VariableName", "ModbusIndex" };
+
+        private List<string[]> ReadXlsSheet(Sheets sheets, string sheetName, string[] columns)
+        {
+            Worksheet ws = (Worksheet)sheets[sheetName];
+            int[] col = Array.ConvertAll(columns, c => FindColByDescr(ws.UsedRange, c));
+            List<string[]> rows = new List<string[]>();
+            for (int row = 2; IsValidRow(ws, row); row++)
+                rows.Add(Array.ConvertAll(col, c => (c < 0) ? "" : (ws.Cells[row, c] as Range).Text.ToString().Trim()));
+            return rows;
+        }
+
+        /// <summary>
+        /// The non-empty cells of a sheet row overwrite the element; a description goes to the
+        /// selected language too.
+        /// </summary>
+        private void ApplyXlsMenuRow(MenuElement m, string[] r)
+        {
+            if (r[1] != "") m.ParentID = Convert.ToInt32(r[1]);
+            if (r[2] != "") m.Label = r[2];
+            if (r[3] != "") m.Description = r[3];
+            if (r[4] != "") m.Level = Convert.ToByte(r[4]);
+            if (r[5] != "") m.VariableName = r[5];
+            if (r[3] != "") SetXlsDescription(m.LanguageDescriptionList, r[3]);
+        }
+
+        private void ApplyXlsParamRow(Parameter p, string[] r)
+        {
+            if (r[0] != "") p.ParentID = Convert.ToInt32(r[0]);
+            if (r[1] != "") p.Label = r[1];
+            if (r[2] != "") p.Description = r[2];
+            if (r[3] != "") p.Min = r[3];
+            if (r[4] != "") p.Max = r[4];
+            if (r[5] != "") p.DefaultValue = r[5];
+            if (r[6] != "") p.Unit = r[6];
+            if (r[7] != "") p.Decimals = Convert.ToByte(r[7]);
+            if (r[8] != "") p.Level = Convert.ToByte(r[8]);
+            if (r[9] != "") p.RW = Convert.ToByte(r[9]);
+            if (r[10] != "") p.TextValues = r[10];
+            if (r[11] != "") p.VariableName = r[11];
+            if (r[12] != "") p.ModbusIndex = Convert.ToInt32(r[12]);
+            if (r[2] != "") SetXlsDescription(p.LanguageDescriptionList, r[2]);
+            if (r[10] != "") SetXlsDescription(p.LanguageTextValueList, r[10]);
+        }
+
+        /// <summary>
+        /// A new element's list gets the text in every language; an existing one only in the
+        /// selected language.
+        /// </summary>
+        private void SetXlsDescription(List<LanguageDescription> list, string text)
+        {
+            if (list.Count == 0)
+            {
+                for (int lang = 0; lang < mcxData.LanguageList.Count; lang++)
+                {
+                    LanguageDescription ld = new LanguageDescription();
+                    ld.LanguageID = GetLanguageCode(lang);
+                    ld.Description = text;
+                    list.Add(ld);
+                }
+            }
+            else
+            {
+                foreach (LanguageDescription ld in list)
+                    if (ld.LanguageID == GetLanguageCode(mcxData.SelectedLanguage)) ld.Description = text;
+            }
+        }
+
+        /// <summary>
+        /// Builds a new project from the imported workbook (theSheets) and EldaNixAppCfg.xml
+        /// (mcxAppCfg). Every decode type reads the same two sheets.
+        /// </summary>
+        private void DecodeXlsFile(byte decodeXlsType)
+        {
+            InitializeNewProject();
+            mcxData.AppName = mcxAppCfg.AppName;
+            mcxData.MCXModel = mcxAppCfg.MCXModel;
+            mcxData.MCXExpansion = mcxAppCfg.MCXExpansion;
+            mcxData.ApplicationType = mcxAppCfg.ApplicationType;
+            mcxData.ApplicationSubtype = mcxAppCfg.ApplicationSubtype;
+            mcxData.Multilanguages = mcxAppCfg.Multilanguages;
+            mcxData.SelectedLanguage = mcxAppCfg.SelectedLanguage;
+
+            foreach (string[] r in ReadXlsSheet(theSheets, "Menu", XlsMenuColumns))
+            {
+                MenuElement m = new MenuElement();
+                m.MenuID = Convert.ToInt32(r[0]);
+                m.Enabled = true;
+                ApplyXlsMenuRow(m, r);
+                if (m.MenuID > 1) mcxData.MenuList.Add(m);
+            }
+            int paramID = 0;
+            foreach (string[] r in ReadXlsSheet(theSheets, "Parameters", XlsParamColumns))
+            {
+                Parameter p = new Parameter();
+                p.ParamID = ++paramID;
+                p.Enabled = true;
+                ApplyXlsParamRow(p, r);
+                mcxData.ParamList.Add(p);
+            }
+        }
+
+        /// <summary>
+        /// Takes over into the project what the workbook's sheets hold for its menus (by MenuID)
+        /// and parameters (by variable name, else by label); entries the project lacks are skipped.
+        /// </summary>
+        private void MergeWithExcelFile(string xlsPath)
+        {
+            try
+            {
+                objExcelMerge = new Microsoft.Office.Interop.Excel.Application();
+                theWorkbookMerge = objExcelMerge.Workbooks.Open(xlsPath, 0, true, 5, "", "", true, XlPlatform.xlWindows, "\t", false, false, 0, true, 0, 0);
+                theSheetsMerge = theWorkbookMerge.Worksheets;
+                foreach (string[] r in ReadXlsSheet(theSheetsMerge, "Menu", XlsMenuColumns))
+                {
+                    MenuElement m = mcxData.MenuList.Find(x => x.MenuID.ToString() == r[0]);
+                    if (m != null) ApplyXlsMenuRow(m, r);
+                }
+                foreach (string[] r in ReadXlsSheet(theSheetsMerge, "Parameters", XlsParamColumns))
+                {
+                    Parameter p = mcxData.ParamList.Find(x => x.Link < 0 && ((r[11] != "") ? x.VariableName == r[11] : x.Label == r[1]));
+                    if (p != null) ApplyXlsParamRow(p, r);
+                }
+                theWorkbookMerge.Close(false, "", false);
+                objExcelMerge.Quit();
+                DrawMcxData();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Merge", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            }
+        }
+
+        /// <summary>
+        /// Writes the menu tree as the "Menu" sheet of a new workbook, which Import and Merge read
+        /// back.
+        /// </summary>
+        private void ExportMenuStructureToExcel()
+        {
+            SaveFileDialog dlg = new SaveFileDialog();
+            dlg.InitialDirectory = m_CurrentCompilePath;
+            dlg.Filter = "XLS files (*.XLS)|*.XLS";
+            dlg.FileName = "menu_structure";
+            if (dlg.ShowDialog() != DialogResult.OK) return;
+
+            objExcel = new Microsoft.Office.Interop.Excel.Application();
+            theWorkbook = objExcel.Workbooks.Add();
+            worksheet = (Worksheet)theWorkbook.Worksheets[1];
+            worksheet.Name = "Menu";
+            for (int c = 0; c < XlsMenuColumns.Length; c++) (worksheet.Cells[1, c + 1] as Range).Value2 = XlsMenuColumns[c];
+            int row = 2;
+            foreach (MenuElement m in mcxData.MenuList)
+            {
+                object[] values = { m.MenuID, m.ParentID, m.Label, m.Description, m.Level, m.VariableName };
+                for (int c = 0; c < values.Length; c++) (worksheet.Cells[row, c + 1] as Range).Value2 = values[c];
+                row++;
+            }
+            theWorkbook.SaveAs(dlg.FileName);
+            theWorkbook.Close(false, "", false);
+            objExcel.Quit();
+        }
+        #endregion
 	}
 }
