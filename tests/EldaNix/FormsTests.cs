@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using EldaNix;
+using LandeTec;
+using Xunit;
+
+namespace EldaNixTests
+{
+    public class FormsTests
+    {
+        [Fact]
+        public void TranslatorTranslatesFormFromTable()
+        {
+            Form frm = new Form();
+            frm.Text = "Main window";
+            Label lbl = new Label();
+            lbl.Text = "Hello";
+            Button btn = new Button();
+            btn.Text = "Cancel";
+            MenuStrip mnu = new MenuStrip();
+            ToolStripMenuItem file = new ToolStripMenuItem("File");
+            file.DropDownItems.Add("Open");
+            mnu.Items.Add(file);
+            DataGridView grid = new DataGridView();
+            grid.Columns.Add("colName", "Name");
+            frm.Controls.AddRange(new Control[] { lbl, btn, mnu, grid });
+
+            TFormTranslator.Translator.SetLanguage("Hello\tCiao\tHallo\nFile\tFile_it\tDatei\r\nOpen\tApri\tÖffnen\nName\tNome\tName\nCancel\t\tAbbrechen\n", 1);
+            TFormTranslator.Translator.TranslateForm(frm);
+
+            Assert.Equal("Ciao", lbl.Text);
+            Assert.Equal("File_it", file.Text);
+            Assert.Equal("Apri", file.DropDownItems[0].Text);
+            Assert.Equal("Nome", grid.Columns[0].HeaderText);
+            // no text in the chosen column: kept, and listed as missing
+            Assert.Equal("Cancel", btn.Text);
+            Assert.Contains("Cancel", TFormTranslator.Translator.NotFound);
+            Assert.Contains("Main window", TFormTranslator.Translator.NotFound);
+            Assert.DoesNotContain("Hello", TFormTranslator.Translator.NotFound);
+        }
+
+        /// <summary>
+        /// Main menu, one submenu with a parameter (an enum), a status variable and one digital input.
+        /// </summary>
+        static EldaNixData SampleProject()
+        {
+            EldaNixData d = new EldaNixData();
+            d.MenuList.Add(new MenuElement { MenuID = 1, ParentID = 0, Label = "---", Description = "MAIN MENU" });
+            d.MenuList.Add(new MenuElement { MenuID = 2, ParentID = 1, Label = "r--", Description = "Regulation" });
+            d.ParamList.Add(new Parameter { ParamID = 1, ParentID = 2, Label = "r01", Description = "Mode", Min = "0", Max = "2", DefaultValue = "2",
+                TextValues = "0=Off;1=On;2=Auto", RW = 0, ModbusIndex = 101 });
+            d.ParamList.Add(new Parameter { ParamID = 2, ParentID = 2, Label = "u01", Description = "Temperature", Min = "0", Max = "100", DefaultValue = "0",
+                Unit = "°C", RW = 1, ModbusIndex = 201, StatusVarSelected = true });
+            d.DigitalInputInstance.AvailableDigitalInputNumber = 1;
+            d.DigitalInputInstance.DIConfigList.Add(new DigitalIOConfig { Index = 1, VariableName = "DI_DOOR", Polarity = 1 });
+            d.DigitalInputInstance.DIFunctionList.Add(new IOFunction { FunctionDefine = "DI_DOOR", FunctionDescription = "Door switch" });
+            return d;
+        }
+
+        static List<string[]> Report(byte reportType)
+        {
+            frmReport r = new frmReport();
+            r.ReportType = reportType;
+            r.mcxDataReport = SampleProject();
+            return r.BuildReport();
+        }
+
+        [Fact]
+        public void OemReportListsParametersThenIOConfiguration()
+        {
+            List<string[]> rows = Report(6);
+
+            Assert.Equal(new[] { "Label", "Description", "MinValue", "MaxValue", "DefaultValue", "Unit", "RW", "Address" }, rows[0]);
+            Assert.Equal(new[] { "r--", "Regulation" }, rows[1].Take(2));
+            string[] mode = rows[2];
+            Assert.Equal(new[] { "r01", "Mode", "2=Auto", "Enum 1", "RW", "101" }, new[] { mode[0], mode[1], mode[4], mode[5], mode[6], mode[7] });
+            Assert.DoesNotContain(rows, x => x[0] == "u01");
+            Assert.Equal("I/O CONFIGURATION", rows[3][1]);
+            int di = rows.FindIndex(x => x[1] == "DIGITAL INPUTS");
+            Assert.Equal(new[] { "1", "Door switch", "0", "1", "N.O." }, rows[di + 1].Take(5));
+        }
+
+        [Fact]
+        public void StatusVariableReportKeepsOnlyStatusVariables()
+        {
+            List<string[]> rows = Report((byte)ClassReport.ReportType.Alarm_History_Parameter);
+
+            Assert.Equal(3, rows.Count);
+            Assert.Equal(new[] { "u01", "Temperature" }, rows[2].Take(2));
+            Assert.Equal(new[] { "°C", "Read", "201" }, rows[2].Skip(5));
+        }
+    }
+}
