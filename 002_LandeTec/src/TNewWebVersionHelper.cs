@@ -18,7 +18,7 @@ namespace LandeTec
         /// Downloads the record from url; null when the service can't be reached or answers
         /// something else.
         /// </summary>
-        public static TWebVersionChecker Download(string url)
+        internal static TWebVersionChecker Download(string url)
         {
             try
             {
@@ -34,7 +34,7 @@ namespace LandeTec
             }
         }
 
-        public bool IsNewerThan(Version v)
+        internal bool IsNewerThan(Version v)
         {
             Version web;
             return System.Version.TryParse(Version, out web) && web > v;
