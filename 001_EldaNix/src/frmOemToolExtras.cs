@@ -79,7 +79,9 @@ namespace EldaNix
             Program.HideParamOnMenuTree = true; 
 
 			//Controller Definition Files dir      
-			OemToolExtras._controllerDefinitionDir = dataDirStr + "\\app";
+			// Joined as the file system names it: installed packages are looked up again by the
+			// full names that GetFiles returns.
+			OemToolExtras._controllerDefinitionDir = Path.Combine(dataDirStr, "app");
             if (!Directory.Exists(OemToolExtras._controllerDefinitionDir))
                 Directory.CreateDirectory(OemToolExtras._controllerDefinitionDir);
             
