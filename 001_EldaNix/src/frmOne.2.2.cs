@@ -776,6 +776,10 @@ namespace EldaNix
                     _curOnlineModeState = ONLINE_MODE_STATE.ONLINE_IDLE;
                     Console.WriteLine(ex);
                 }
+                finally
+                {
+                    Monitor.Exit(_commLock);
+                }
                 return true;
             }
             else { return true; }

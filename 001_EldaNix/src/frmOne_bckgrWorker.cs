@@ -136,7 +136,13 @@ namespace EldaNix
                     // can tell a redraw from a user edit. It is always set back to idle
                     // afterwards.
                     _curOnlineModeState = ONLINE_MODE_STATE.ONLINE_READING;
-                    DrawSingleParameter(row, Param, true);
+                    // Mono raises CellValueChanged also for an equal value, so a forced draw ran
+                    // the handler at the first cell drawn, and it reloaded the row's old value;
+                    // the handler runs once the row is drawn, when the value shown changed.
+                    object shownValue = row.Cells[ColumnValue.Index].Value;
+                    DrawSingleParameter(row, Param);
+                    if (!Equals(shownValue, row.Cells[ColumnValue.Index].Value))
+                        dataGridViewParam_CellValueChanged_Handler(row_index, ColumnValue.Index, true);
                     _curOnlineModeState = ONLINE_MODE_STATE.ONLINE_IDLE;
 
                 }
