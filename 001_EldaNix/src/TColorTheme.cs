@@ -37,6 +37,7 @@ namespace TColorTheme
             DataGridViewCellStyle style = new DataGridViewCellStyle();
             style.BackColor = back;
             style.ForeColor = fore;
+            style.Font = SystemFonts.DefaultFont;
             style.SelectionBackColor = SystemColors.Highlight;
             style.SelectionForeColor = SystemColors.HighlightText;
             return style;

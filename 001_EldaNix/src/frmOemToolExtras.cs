@@ -79,7 +79,7 @@ namespace EldaNix
             Program.HideParamOnMenuTree = true; 
 
 			//Controller Definition Files dir      
-			OemToolExtras._controllerDefinitionDir = dataDirStr + "\\app";
+			OemToolExtras._controllerDefinitionDir = Path.Combine(dataDirStr, "app");
             if (!Directory.Exists(OemToolExtras._controllerDefinitionDir))
                 Directory.CreateDirectory(OemToolExtras._controllerDefinitionDir);
             

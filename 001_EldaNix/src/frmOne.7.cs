@@ -822,7 +822,12 @@ namespace EldaNix
         {
             if (!m_ChangeValueGridParameters)
                 return;
+            // EndEdit can raise CellValueChanged again. The flag is cleared around it and the
+            // handler, so this handler does not re-enter and the redrawn value stays.
+            m_ChangeValueGridParameters = false;
+            dataGridViewParam.EndEdit();
             dataGridViewParam_CellValueChanged_Handler(e.RowIndex, e.ColumnIndex, false);
+            m_ChangeValueGridParameters = true;
         }
         #endregion
 
