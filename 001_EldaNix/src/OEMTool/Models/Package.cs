@@ -151,8 +151,8 @@ namespace EldaNix.OEMTool.Models
         public Dictionary<string, productVersion> _productVersionList = new Dictionary<string, productVersion>();
 
         /// <summary>
-        /// Adds to the list directly, so duplicates and unsorted entries can occur here;
-        /// unparseable versions, where the conversion returns -1, are ignored.
+        /// Keeps each application's version list free of duplicates and sorted; unparseable
+        /// versions, where the conversion returns -1, are ignored.
         /// </summary>
         public void addAppVersion(string appName, string swVers)
         {
@@ -168,7 +168,7 @@ namespace EldaNix.OEMTool.Models
                 {
                     pv = _productVersionList[appName];
                 }
-                pv._swVersionList.Add(convertedValue);
+                pv.addSupportVersion(convertedValue);
                 _productVersionList[appName] = pv;
             }
         }
