@@ -49,7 +49,8 @@ namespace EldaNix
         /// <summary>
         /// For each name in turn, the parameters of that variable name whose dependence holds; an
         /// array gives one copy per element with consecutive Modbus indexes, so the pin is the index
-        /// difference to the first. Empty names are skipped.
+        /// difference to the first, holding that pin's configuration as its value (what backup and
+        /// Copy To Controller write). Empty names are skipped.
         /// </summary>
         public List<Parameter> GetIOParameterList(EldaNixData mcxdata, string[] baseNames)
         {
@@ -72,6 +73,7 @@ namespace EldaNix
                     {
                         Parameter element = (Parameter)p.Clone();
                         element.ModbusIndex = p.ModbusIndex + i;
+                        element.DefaultValue = UtilityIOParam.getIOConfigValue(name, i, mcxdata);
                         l.Add(element);
                     }
                 }

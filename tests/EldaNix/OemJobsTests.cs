@@ -14,20 +14,23 @@ namespace EldaNixTests
 {
     /// <summary>
     /// The program started as Program.Main starts it, with a temporary user data folder holding
-    /// the sample package: the OEM front-end joins frmOne, the Preference dialog of a first start
-    /// is applied, and Devices.ini is read from beside the tests (the program reads it beside
-    /// the executable).
+    /// the sample package and its second version (SecondVersion, zipped from tests/data): the OEM
+    /// front-end joins frmOne, the Preference dialog of a first start is applied, and Devices.ini
+    /// is read from beside the tests (the program reads it beside the executable).
     /// </summary>
     public class OemToolFixture : IDisposable
     {
         public readonly string UserData = Path.Combine(Path.GetTempPath(), "OemJobs" + Guid.NewGuid().ToString("N"));
         public readonly frmOne Main;
+        public string SecondVersion { get { return Path.Combine(UserData, "app", "SampleApp_1.10.cpf"); } }
         public frmOemToolExtras Oem { get { return frmOemToolExtras.OemToolExtras; } }
 
         public OemToolFixture()
         {
             Directory.CreateDirectory(Path.Combine(UserData, "app"));
-            File.Copy(Data("Data/ControllerPackages/Sample/Sample.cpf"), Path.Combine(UserData, "app", "Sample.cpf"));
+            foreach (string cpf in Directory.GetFiles(Data("Data/ControllerPackages"), "*.cpf", SearchOption.AllDirectories))
+                File.Copy(cpf, Path.Combine(UserData, "app", Path.GetFileName(cpf)));
+            new ZipArchive().CreateZip(SecondVersion, Data("data/SampleApp_1.10"));
             Program.ProgramVer = "3.00.00";
             Program.ProgramShortVer = "3.00";
             Program.UserConfigDataPath = UserData;
@@ -118,25 +121,14 @@ namespace EldaNixTests
             return Dialogs(() => oem.fileLoad(file), f => Answer(f, DialogResult.Yes));
         }
 
-        string SecondVersion()
-        {
-            string cpf = Path.Combine(app.UserData, "SampleApp_1.10.cpf");
-            if (!File.Exists(cpf))
-            {
-                new ZipArchive().CreateZip(cpf, Data("data/SampleApp_1.10"));
-                Import(cpf);
-            }
-            return cpf;
-        }
-
         ToolStripMenuItem Menu(string name)
         {
             return Get<ToolStripMenuItem>(oem, name);
         }
 
         /// <summary>
-        /// File > New > Sample > SampleApp (the newest installed version), not saving the project
-        /// open before.
+        /// File > New > Sample > SampleApp (the newest installed version, 1.10), not saving the
+        /// project open before.
         /// </summary>
         void NewProject()
         {
@@ -176,7 +168,9 @@ namespace EldaNixTests
         {
             List<string> dialogs = Import(Data("data/SampleDef.cdf"));
             // Imported again, the package replaces the installed one after a question.
-            List<string> again = Import(SecondVersion());
+            string cpf = Path.Combine(app.UserData, "SampleApp_1.10.cpf");
+            File.Copy(app.SecondVersion, cpf, true);
+            List<string> again = Import(cpf);
             NewProject();
 
             Assert.Equal(new[] { "Information" }, dialogs);
@@ -262,6 +256,7 @@ namespace EldaNixTests
             NewProject();
             Edit(ValueCell("r01"), "5");
             Get<TextBox>(oem, "textBoxPrjDesc").Text = "Cold room 7";
+            Grid("dataGridViewDIConfig").Rows[1].Cells[Get<DataGridViewColumn>(app.Main, "DIConfigFunctionColumn").Index].Value = "Door switch";
             // File > Save as past its file dialog: the project gets the chosen path and is saved.
             Get<EldaNix.OEMTool.Models.projectInfo>(oem, "_curProject")._currentProjectPath = csf;
             List<string> saved = Dialogs(() => Menu("saveToolStripMenuItem").PerformClick(), f => Answer(f, DialogResult.OK));
@@ -269,12 +264,15 @@ namespace EldaNixTests
             Assert.Equal(new[] { "Information" }, saved);
             Assert.Contains("3001=1,50", File.ReadAllLines(csf));
             Assert.Contains("ProjectDesc=Cold room 7", File.ReadAllLines(csf));
+            // DIConfigFn from register 3007, one a pin: pin 2 holds function 1, the door switch.
+            Assert.Contains("3008=1,1", File.ReadAllLines(csf));
 
             NewProject();
             // File > Open past its file dialog.
             Dialogs(() => oem.frmOemToolExtras_loadAndDraw(csf), f => Answer(f, DialogResult.OK));
             Assert.Equal("5.0", ValueCell("r01").Value);
             Assert.Equal("Cold room 7", Get<TextBox>(oem, "textBoxPrjDesc").Text);
+            Assert.Equal("DI_Door", app.Main.mcxData.DigitalInputInstance.DIConfigList[1].VariableName);
 
             NewProject();
             ToolStripItem recent = Menu("toolStripRecentPrjMenu").DropDownItems["toolStripMenuItem1"];
@@ -342,7 +340,6 @@ namespace EldaNixTests
         [Fact]
         public void P12VersionComboReloadsProjectOnOtherVersion()
         {
-            SecondVersion();
             NewProject();
             ComboBox versions = Get<ComboBox>(oem, "comboBoxSoftwareVersion");
             Assert.Equal("1.10", app.Main.mcxData.AppVersion);
