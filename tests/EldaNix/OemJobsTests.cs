@@ -326,15 +326,16 @@ namespace EldaNixTests
         public void P11PrintShowsOemReportOfProject()
         {
             NewProject();
-            List<string> labels = null;
+            List<string[]> rows = null;
             List<string> titles = Dialogs(() => Menu("printToolStripMenuItem").PerformClick(), f =>
             {
-                labels = f.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value).ToList();
+                rows = f.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().Select(r => r.Cells.Cast<DataGridViewCell>().Select(c => (string)c.Value).ToArray()).ToList();
                 f.Close();
             });
 
             Assert.Equal(new[] { "Parameter List" }, titles);
-            Assert.Equal(new[] { "r", "r01", "r02", "r12" }, labels.Take(4));
+            Assert.Equal(new[] { "r", "r01", "r02", "r12" }, rows.Take(4).Select(r => r[0]));
+            Assert.Equal(new[] { "r01", "Setpoint", "-30.0", "30.0", "2.0", "°C", "RW", "3001" }, rows[1]);
         }
 
         [Fact]

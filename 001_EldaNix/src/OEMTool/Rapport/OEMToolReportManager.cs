@@ -68,12 +68,11 @@ namespace EldaNix.OEMTool.Rapport
                         }
                     }
 
-                    // A dot keeps Decimals characters from the dot onward, the dot included; for
-                    // example "12.345" with Decimals 2 gives "12.3". A comma keeps Decimals digits
-                    // after it; "12,345" with Decimals 2 gives "12,34".
+                    // A dot or a comma keeps at most Decimals digits after it; for example
+                    // "12.345" with Decimals 2 gives "12.34", "12,345" gives "12,34".
                     string pValue = param1.DefaultValue;
                     if (param1.DefaultValue != null && param1.DefaultValue.IndexOf(".") > 0)
-                        pValue = param1.DefaultValue.Substring(0, param1.DefaultValue.IndexOf(".") + param1.Decimals);
+                        pValue = param1.DefaultValue.Substring(0, Math.Min(param1.DefaultValue.Length, param1.DefaultValue.IndexOf(".") + 1 + param1.Decimals));
                     else if (param1.DefaultValue != null && param1.DefaultValue.IndexOf(",") > 0)
                         pValue = param1.DefaultValue.Substring(0, param1.DefaultValue.IndexOf(",") + 1 + param1.Decimals);
 
