@@ -334,7 +334,7 @@ namespace EldaNixTests
             });
 
             Assert.Equal(new[] { "Parameter List" }, titles);
-            Assert.Equal(new[] { "r", "r01", "r02", "r12" }, rows.Take(4).Select(r => r[0]));
+            Assert.Equal(new[] { "r", "r01", "r02", "r12", "r13" }, rows.Take(5).Select(r => r[0]));
             Assert.Equal(new[] { "r01", "Setpoint", "-30.0", "30.0", "2.0", "°C", "RW", "3001" }, rows[1]);
         }
 
