@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -47,9 +48,13 @@ namespace EldaNixTests
             Application.DoEvents();
         }
 
+        /// <summary>
+        /// The OEM front-end is one static form whose controls now sit in Main: Main is hidden,
+        /// not disposed, so that a later start in this process can take them over.
+        /// </summary>
         public void Dispose()
         {
-            Main.Dispose();
+            Main.Hide();
         }
 
         /// <summary>
@@ -191,11 +196,11 @@ namespace EldaNixTests
             string home = Path.Combine(app.UserData, "home");
             Directory.CreateDirectory(Path.Combine(home, ".config", "EldaNix"));
             File.Copy(Path.Combine(app.UserData, "config.xml"), Path.Combine(home, ".config", "EldaNix", "config.xml"));
-            System.Diagnostics.ProcessStartInfo psi = new System.Diagnostics.ProcessStartInfo("mono", "EldaNix.exe -auto -load " + Data("data/SampleDef.cdf"));
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "EldaNix.exe -auto -load " + Data("data/SampleDef.cdf"));
             psi.WorkingDirectory = Data("");
             psi.UseShellExecute = false;
             psi.EnvironmentVariables["HOME"] = home;
-            System.Diagnostics.Process p = System.Diagnostics.Process.Start(psi);
+            Process p = Process.Start(psi);
             Assert.True(p.WaitForExit(60000));
 
             Assert.Equal(0, p.ExitCode);
