@@ -49,8 +49,8 @@ namespace EldaNix
         /// <summary>
         /// For each name in turn, the parameters of that variable name whose dependence holds; an
         /// array gives one copy per element with consecutive Modbus indexes, so the pin is the index
-        /// difference to the first, holding that pin's configuration as its value (what backup and
-        /// Copy To Controller write). Empty names are skipped.
+        /// difference to the first, holding that pin's value of the project's IO configuration.
+        /// Empty names are skipped.
         /// </summary>
         public List<Parameter> GetIOParameterList(EldaNixData mcxdata, string[] baseNames)
         {
@@ -73,7 +73,9 @@ namespace EldaNix
                     {
                         Parameter element = (Parameter)p.Clone();
                         element.ModbusIndex = p.ModbusIndex + i;
-                        element.DefaultValue = UtilityIOParam.getIOConfigValue(name, i, mcxdata);
+                        string config = UtilityIOParam.getIOConfigValue(name, i, mcxdata);
+                        if (!string.IsNullOrEmpty(config))
+                            element.DefaultValue = config;
                         l.Add(element);
                     }
                 }
