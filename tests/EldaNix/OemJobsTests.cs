@@ -50,11 +50,13 @@ namespace EldaNixTests
 
         /// <summary>
         /// The OEM front-end is one static form whose controls now sit in Main: Main is hidden,
-        /// not disposed, so that a later start in this process can take them over.
+        /// not disposed, so that a later start in this process can take them over. The program's
+        /// link to the virtual CAN is closed, so that it takes no frames from later tests.
         /// </summary>
         public void Dispose()
         {
             Main.Hide();
+            Get<VelneLin.MyKClass_VCAN>(EldaNix.OEMTool.Com.MykDll.Instance, "_myk").VCanConnected = false;
         }
 
         /// <summary>
