@@ -57,6 +57,7 @@ namespace EldaNixTests
         {
             Main.Hide();
             Get<VelneLin.MyKClass_VCAN>(EldaNix.OEMTool.Com.MykDll.Instance, "_myk").VCanConnected = false;
+            Directory.Delete(UserData, true);
         }
 
         /// <summary>
