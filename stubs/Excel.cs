@@ -1,8 +1,6 @@
 // Stand-in for Microsoft.Office.Interop.Excel (the COM host of Microsoft Excel, which can't run
 // here). Only the members the program calls; the .xls files are really read and written by NPOI.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
@@ -11,9 +9,7 @@ namespace Microsoft.Office.Interop.Excel
 {
     public enum XlPlatform
     {
-        xlMacintosh = 1,
         xlWindows = 2,
-        xlMSDOS = 3,
     }
 
     public class Application
@@ -28,7 +24,7 @@ namespace Microsoft.Office.Interop.Excel
     public class Workbooks
     {
         /// <summary>
-        /// Reads the workbook; of the other arguments only ReadOnly counts.
+        /// Reads the workbook; the other arguments don't count.
         /// </summary>
         public Workbook Open(string Filename, object UpdateLinks, object ReadOnly, object Format, object Password, object WriteResPassword,
             object IgnoreReadOnlyRecommended, object Origin, object Delimiter, object Editable, object Notify, object Converter,
@@ -36,7 +32,7 @@ namespace Microsoft.Office.Interop.Excel
         {
             using (FileStream fs = new FileStream(Filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
-                return new Workbook(WorkbookFactory.Create(fs), Filename, true.Equals(ReadOnly));
+                return new Workbook(WorkbookFactory.Create(fs));
             }
         }
 
@@ -47,21 +43,17 @@ namespace Microsoft.Office.Interop.Excel
         {
             HSSFWorkbook wb = new HSSFWorkbook();
             wb.CreateSheet("Sheet1");
-            return new Workbook(wb, null, false);
+            return new Workbook(wb);
         }
     }
 
     public class Workbook
     {
         private IWorkbook Book;
-        private string FileName;
-        private bool ReadOnly;
 
-        internal Workbook(IWorkbook book, string fileName, bool readOnly)
+        internal Workbook(IWorkbook book)
         {
             Book = book;
-            FileName = fileName;
-            ReadOnly = readOnly;
             Worksheets = new Sheets(book);
         }
 
@@ -73,38 +65,24 @@ namespace Microsoft.Office.Interop.Excel
             {
                 Book.Write(fs);
             }
-            FileName = Filename;
-            ReadOnly = false;
         }
 
         /// <summary>
-        /// With SaveChanges the workbook is written to Filename, or where it was opened from.
+        /// Closes the workbook without saving it (every caller passes SaveChanges false).
         /// </summary>
         public void Close(object SaveChanges, object Filename, object RouteWorkbook)
         {
-            if (true.Equals(SaveChanges))
-            {
-                string file = (Filename as string);
-                if (string.IsNullOrEmpty(file)) file = FileName;
-                if (ReadOnly && file == FileName) throw new IOException(file + " is open read-only.");
-                SaveAs(file);
-            }
             Book.Close();
         }
     }
 
-    public class Sheets : IEnumerable
+    public class Sheets
     {
         private IWorkbook Book;
 
         internal Sheets(IWorkbook book)
         {
             Book = book;
-        }
-
-        public int Count
-        {
-            get { return Book.NumberOfSheets; }
         }
 
         /// <summary>
@@ -118,13 +96,6 @@ namespace Microsoft.Office.Interop.Excel
                 if (sheet == null) throw new ArgumentException("No sheet " + Index);
                 return new Worksheet(sheet);
             }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            List<Worksheet> list = new List<Worksheet>();
-            for (int i = 0; i < Book.NumberOfSheets; i++) list.Add(new Worksheet(Book.GetSheetAt(i)));
-            return list.GetEnumerator();
         }
     }
 
@@ -217,20 +188,10 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         /// <summary>
-        /// A number (double), a text, or null for an empty cell; numbers and texts can be set.
+        /// Sets the cell to a number, a text, or empty (null).
         /// </summary>
         public object Value2
         {
-            get
-            {
-                ICell cell = GetCell(false);
-                if (cell == null) return null;
-                CellType t = (cell.CellType == CellType.Formula) ? cell.CachedFormulaResultType : cell.CellType;
-                if (t == CellType.Numeric) return cell.NumericCellValue;
-                if (t == CellType.Boolean) return cell.BooleanCellValue;
-                string s = cell.StringCellValue;
-                return (s == "") ? null : s;
-            }
             set
             {
                 ICell cell = GetCell(true);

@@ -3,46 +3,46 @@
 // supported here, so callers return before using the taskbar; the other members do nothing.
 namespace Microsoft.WindowsAPICodePack.Taskbar
 {
-   public enum TaskbarProgressBarState
-   {
-   }
+    public enum TaskbarProgressBarState
+    {
+    }
 
-   public enum JumpListKnownCategoryType
-   {
-      Recent,
-      Frequent,
-   }
+    public enum JumpListKnownCategoryType
+    {
+        Recent,
+        Frequent,
+    }
 
-   public class TaskbarManager
-   {
-      public static bool IsPlatformSupported => false;
+    public class TaskbarManager
+    {
+        public static bool IsPlatformSupported => false;
 
-      public static TaskbarManager Instance { get; } = new TaskbarManager();
+        public static TaskbarManager Instance { get; } = new TaskbarManager();
 
-      public void SetProgressState(TaskbarProgressBarState State)
-      {
-      }
+        public void SetProgressState(TaskbarProgressBarState State)
+        {
+        }
 
-      public void SetProgressValue(int Value, int Max)
-      {
-      }
-   }
+        public void SetProgressValue(int Value, int Max)
+        {
+        }
+    }
 
-   public class JumpList
-   {
-      public JumpListKnownCategoryType KnownCategoryToDisplay { get; set; }
+    public class JumpList
+    {
+        public JumpListKnownCategoryType KnownCategoryToDisplay { get; set; }
 
-      public static void AddToRecent(string Path)
-      {
-      }
+        public static void AddToRecent(string Path)
+        {
+        }
 
-      public static JumpList CreateJumpList()
-      {
-         return new JumpList();
-      }
+        public static JumpList CreateJumpList()
+        {
+            return new JumpList();
+        }
 
-      public void Refresh()
-      {
-      }
-   }
+        public void Refresh()
+        {
+        }
+    }
 }

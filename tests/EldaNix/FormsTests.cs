@@ -41,7 +41,7 @@ namespace EldaNixTests
         }
 
         /// <summary>
-        /// Main menu, one submenu with a parameter (an enum), a status variable and one digital input.
+        /// Main menu, one submenu with a parameter (an enum) and a status variable.
         /// </summary>
         static EldaNixData SampleProject()
         {
@@ -52,9 +52,6 @@ namespace EldaNixTests
                 TextValues = "0=Off;1=On;2=Auto", RW = 0, ModbusIndex = 101 });
             d.ParamList.Add(new Parameter { ParamID = 2, ParentID = 2, Label = "u01", Description = "Temperature", Min = "0", Max = "100", DefaultValue = "0",
                 Unit = "°C", RW = 1, ModbusIndex = 201, StatusVarSelected = true });
-            d.DigitalInputInstance.AvailableDigitalInputNumber = 1;
-            d.DigitalInputInstance.DIConfigList.Add(new DigitalIOConfig { Index = 1, VariableName = "DI_DOOR", Polarity = 1 });
-            d.DigitalInputInstance.DIFunctionList.Add(new IOFunction { FunctionDefine = "DI_DOOR", FunctionDescription = "Door switch" });
             return d;
         }
 
@@ -64,21 +61,6 @@ namespace EldaNixTests
             r.ReportType = reportType;
             r.mcxDataReport = SampleProject();
             return r.BuildReport();
-        }
-
-        [Fact]
-        public void OemReportListsParametersThenIOConfiguration()
-        {
-            List<string[]> rows = Report(6);
-
-            Assert.Equal(new[] { "Label", "Description", "MinValue", "MaxValue", "DefaultValue", "Unit", "RW", "Address" }, rows[0]);
-            Assert.Equal(new[] { "r--", "Regulation" }, rows[1].Take(2));
-            string[] mode = rows[2];
-            Assert.Equal(new[] { "r01", "Mode", "2=Auto", "Enum 1", "RW", "101" }, new[] { mode[0], mode[1], mode[4], mode[5], mode[6], mode[7] });
-            Assert.DoesNotContain(rows, x => x[0] == "u01");
-            Assert.Equal("I/O CONFIGURATION", rows[3][1]);
-            int di = rows.FindIndex(x => x[1] == "DIGITAL INPUTS");
-            Assert.Equal(new[] { "1", "Door switch", "0", "1", "N.O." }, rows[di + 1].Take(5));
         }
 
         [Fact]

@@ -344,6 +344,10 @@ namespace EldaNixTests
             Assert.Equal(new[] { "Parameter List" }, titles);
             Assert.Equal(new[] { "r", "r01", "r02", "r12", "r13" }, rows.Take(5).Select(r => r[0]));
             Assert.Equal(new[] { "r01", "Setpoint", "-30.0", "30.0", "2.0", "°C", "RW", "3001" }, rows[1]);
+            int io = rows.FindIndex(r => r[1] == "I/O CONFIGURATION");
+            int di = rows.FindIndex(r => r[1] == "DIGITAL INPUTS");
+            Assert.True(io > 0 && di > io);
+            Assert.Equal(new[] { "1", "Door switch", "0", "1", "N.C." }, rows[di + 1].Take(5));
         }
 
         [Fact]

@@ -74,7 +74,7 @@ namespace EldaNix.OEMTool.Rapport
                     if (param1.DefaultValue != null && param1.DefaultValue.IndexOf(".") > 0)
                         pValue = param1.DefaultValue.Substring(0, Math.Min(param1.DefaultValue.Length, param1.DefaultValue.IndexOf(".") + 1 + param1.Decimals));
                     else if (param1.DefaultValue != null && param1.DefaultValue.IndexOf(",") > 0)
-                        pValue = param1.DefaultValue.Substring(0, param1.DefaultValue.IndexOf(",") + 1 + param1.Decimals);
+                        pValue = param1.DefaultValue.Substring(0, Math.Min(param1.DefaultValue.Length, param1.DefaultValue.IndexOf(",") + 1 + param1.Decimals));
 
                     // For enumerated parameters the default is shown as its matching "n=text"
                     // entry. Convert.ToSingle throws on a non-numeric default, and if no entry
