@@ -17,13 +17,23 @@ namespace EldaNix
     {
         /// <summary>
         /// cdfSource holds the .cdf content when it comes out of a package; with null the .cdf is
-        /// read from sourceFile. The package is named after sourceFile.
+        /// read from sourceFile. The package is named after sourceFile; a .cdf that can't be read
+        /// gives none, and the import reports the package it doesn't find.
         /// </summary>
         public static void CreateCPF(string sourceFile, byte[] cdfSource, string controllerDefinitionDir)
         {
             if (cdfSource == null)
                 cdfSource = File.ReadAllBytes(sourceFile);
-            TCDF cdf = TCDF.Load(new MemoryStream(cdfSource));
+            TCDF cdf;
+            try
+            {
+                cdf = TCDF.Load(new MemoryStream(cdfSource));
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);
+                return;
+            }
             string name = Path.GetFileNameWithoutExtension(sourceFile);
 
             PackageDes des = new PackageDes();

@@ -98,7 +98,7 @@ namespace EldaNix
             }
 
             //Controller Image Files dir
-            OemToolExtras._ImagesDir = OemToolExtras._controllerDefinitionDir + @"\images";
+            OemToolExtras._ImagesDir = Path.Combine(OemToolExtras._controllerDefinitionDir, "images");
             if (!Directory.Exists(OemToolExtras._ImagesDir))
             {
                 Directory.CreateDirectory(OemToolExtras._ImagesDir);

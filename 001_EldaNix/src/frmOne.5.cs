@@ -481,6 +481,7 @@ namespace EldaNix
                     }
                 }
 
+                dataGridViewAIFunctions.CurrentCell = null;
                 foreach (IOFunction element in mcxData.AnalogInputInstance.AIFunctionList)
                 {
                     // RowCount grows one row at a time so that Rows[f - 1] always exists for the

@@ -58,6 +58,7 @@ namespace EldaNix
 
                 // The functions grid shows every function, including those whose dependence is not
                 // valid, unlike the combo above.
+                dataGridViewAOFunctions.CurrentCell = null;
                 dataGridViewAOFunctions.RowCount = numRow;
                 foreach (IOFunction f in mcxData.AnalogOutputInstance.AOFunctionList)
                 {
@@ -280,6 +281,7 @@ namespace EldaNix
                     }
                 }
 
+                dataGridViewDIFunctions.CurrentCell = null;
                 dataGridViewDIFunctions.RowCount = numRow;
                 foreach (IOFunction f in mcxData.DigitalInputInstance.DIFunctionList)
                 {
@@ -413,6 +415,7 @@ namespace EldaNix
                     }
                 }
 
+                dataGridViewDOFunctions.CurrentCell = null;
                 dataGridViewDOFunctions.RowCount = numRow;
                 foreach (IOFunction f in mcxData.DigitalOutputInstance.DOFunctionList)
                 {

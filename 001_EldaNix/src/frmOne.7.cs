@@ -434,7 +434,8 @@ namespace EldaNix
             m_MaxParamID = 0;
             int iGriglie = 0;
             // Rows are rebuilt from zero, one RowCount step at a time, so each new row is the last
-            // one.
+            // one. The current cell is cleared first: Mono throws leaving a cell in a removed row.
+            dataGridViewParam.CurrentCell = null;
             dataGridViewParam.RowCount = iGriglie;
             int oldParentId = 0;
 

@@ -259,6 +259,8 @@ namespace EldaNix
                         {
                             row.Cells[AlarmLiveStatus.Index].Style.BackColor = TColorTheme.ColorTheme.ReadOnlyCellColor;
                         }
+                        // Mono doesn't repaint a cell for its new colour by itself.
+                        dataGridViewAlarms.InvalidateCell(row.Cells[AlarmLiveStatus.Index]);
                     }
                 }
                 catch (Exception)

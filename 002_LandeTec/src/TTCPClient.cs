@@ -69,6 +69,8 @@ namespace LandeTec
             if (Client == null) Client = new TcpClient();
             Host = cHost;
             Port = iPort;
+            // An explicit Connect makes its attempt at once; ReconnectTimeout spaces out Send's.
+            LastConnectAttempt = DateTime.MinValue;
             Reconnect();
         }
 

@@ -160,8 +160,9 @@ namespace LandeTec {
                 return ( null );
             }
 
-            // Parts are decoded as UTF-8 regardless of any encoding declared in the XML.
-            return ( XmlParser.LoadXmlData( new StringReader( Encoding.UTF8.GetString( zipdata ) ) ) );
+            // Parts are decoded as UTF-8 regardless of any encoding declared in the XML; a byte
+            // order mark is dropped.
+            return ( XmlParser.LoadXmlData( new StreamReader( new MemoryStream( zipdata ), Encoding.UTF8 ) ) );
         }
 
         /// <summary>

@@ -202,22 +202,24 @@ namespace VelneLin
         /// <summary>
         /// Sends a command packet to the box
         /// </summary>
-        /// <param name="len">Bytes of data taken from data</param>
+        /// <param name="len">Bytes of data taken from data; without data, the count the header
+        /// asks for (a read)</param>
         protected bool MyK_WriteCommand(int cmd, int param, int len, byte[] data = null)
         {
             if (!IsOpen())
             {
                 return false;
             }
-            byte[] packet = new byte[12 + len];
+            int size = (data == null) ? 0 : len;
+            byte[] packet = new byte[12 + size];
             packet[4] = (byte)(cmd >> 8);
             packet[5] = (byte)cmd;
             packet[6] = (byte)param;
             packet[8] = (byte)(len >> 8);
             packet[9] = (byte)len;
-            if (len > 0)
+            if (size > 0)
             {
-                Array.Copy(data, 0, packet, 12, len);
+                Array.Copy(data, 0, packet, 12, size);
             }
             uint written = 0;
             lock (TxLock)

@@ -18,7 +18,8 @@ namespace EldaNixTests
     /// node of the NVMDebugDLL stand-in, reached as the program reaches it: MykDll over the virtual
     /// CAN. The node's registers are a copy of tests/data/DeviceRegisters.txt: the sample
     /// package's application id and version (1.10) in registers 5001 and 2002, 0-based as MykDll
-    /// addresses them (ModbusIndex 5002 and 2003), then the parameters from ModbusIndex 3001.
+    /// addresses them (ModbusIndex 5002 and 2003), then the parameters from ModbusIndex 3001 and
+    /// the alarm register.
     /// </summary>
     public class DeviceTests : IClassFixture<OemToolFixture>
     {
@@ -154,6 +155,26 @@ namespace EldaNixTests
             r02.DataGridView.EndEdit();
 
             Assert.Equal("30", Register(3001));
+
+            // An alarm bit set in the controller (A01: bit 16 of register 2100) paints the Alarms
+            // tab's live status cell red at once.
+            TabControl tabs = Get<TabControl>(app.Main, "tabControlMcx");
+            TabPage before = tabs.SelectedTab;
+            tabs.SelectedTab = Get<TabPage>(app.Main, "tabPageAlm");
+            Call(app.Main, "tabControlMcx_Click", tabs, EventArgs.Empty);
+            int paints = 0;
+            bool red = false;
+            Get<DataGridView>(app.Main, "dataGridViewAlarms").CellPainting += (s, e) =>
+            {
+                if (e.ColumnIndex != Get<DataGridViewColumn>(app.Main, "AlarmLiveStatus").Index)
+                    return;
+                paints++;
+                red |= e.CellStyle.BackColor == TColorTheme.ColorTheme.HasAlarm;
+            };
+            Until(() => paints > 0);
+            SetRegister(2100, 65536);
+            Until(() => red);
+            tabs.SelectedTab = before;
             Get<Button>(oem, "buttonDisconnect").PerformClick();
         }
 
@@ -172,7 +193,14 @@ namespace EldaNixTests
             Assert.Equal(new[] { "20", "20", "0", "30", "100", "30", "1", "0" }, new[] { 3000, 3001, 3002, 3003, 3004, 3005, 3006, 3007 }.Select(Register));
 
             ServiceAndTest();
+            // A03 selected under the Alarms node, below the rows the tree hides: the grid is drawn
+            // again offline.
+            TreeView tree = Get<TreeView>(app.Main, "treeViewMenu");
+            tree.SelectedNode = tree.Nodes.Find("KEY_3", true)[0];
+            Call(app.Main, "ProcedureOnSelectNode");
+            ValueCell("A03").DataGridView.CurrentCell = ValueCell("A03");
             Get<Button>(oem, "buttonDisconnect").PerformClick();
+            Assert.Equal("30", ValueCell("A03").Value);
             Assert.False(app.Main._OnlineMode);
             Assert.Equal("WORKING OFFLINE", WorkingMode());
             ServiceAndTest();

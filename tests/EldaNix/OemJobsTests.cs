@@ -136,12 +136,12 @@ namespace EldaNixTests
 
         /// <summary>
         /// File > New > Sample > SampleApp (the newest installed version, 1.10), not saving the
-        /// project open before.
+        /// project open before. Returns the dialogs' captions.
         /// </summary>
-        void NewProject()
+        List<string> NewProject()
         {
             ToolStripMenuItem family = (ToolStripMenuItem)Menu("newProjectToolStripMenuItem").DropDownItems.Cast<ToolStripItem>().Single(x => x.Text == "Sample");
-            Dialogs(() => family.DropDownItems.Cast<ToolStripItem>().Single(x => x.Text == "SampleApp").PerformClick(), f => Answer(f, DialogResult.No));
+            return Dialogs(() => family.DropDownItems.Cast<ToolStripItem>().Single(x => x.Text == "SampleApp").PerformClick(), f => Answer(f, DialogResult.No));
         }
 
         DataGridView Grid(string name)
@@ -179,6 +179,10 @@ namespace EldaNixTests
             string cpf = Path.Combine(app.UserData, "SampleApp_1.10.cpf");
             File.Copy(app.SecondVersion, cpf, true);
             List<string> again = Import(cpf);
+            // A .cdf cut off halfway installs nothing: the import reports it.
+            string broken = Path.Combine(app.UserData, "Broken.cdf");
+            File.WriteAllText(broken, File.ReadAllText(Data("data/SampleDef.cdf")).Substring(0, 900));
+            Assert.Equal(new[] { "Attention" }, Import(broken));
             NewProject();
 
             Assert.Equal(new[] { "Information" }, dialogs);
@@ -214,7 +218,15 @@ namespace EldaNixTests
         public void P3NewProjectFillsProjectDataMenuTreeAndGrids()
         {
             NewProject();
+            // A cell of each function grid is current, as when its tab was open: a new project
+            // redraws them with no error box (a box without caption), and shows the package's
+            // picture where the import unpacks it.
+            foreach (string name in new[] { "dataGridViewAIFunctions", "dataGridViewAOFunctions", "dataGridViewDIFunctions", "dataGridViewDOFunctions" })
+                Grid(name).CurrentCell = Grid(name).Rows[Grid(name).RowCount - 1].Cells[0];
+            new System.Drawing.Bitmap(4, 4).Save(Path.Combine(app.UserData, "app", "images", "MCX06C.bmp"));
+            Assert.DoesNotContain("", NewProject());
 
+            Assert.NotNull(Get<PictureBox>(oem, "pictureBoxProductPict").Image);
             Assert.Equal("Sample", Get<TextBox>(oem, "textBoxFamilyName").Text);
             Assert.Equal("SampleApp", Get<TextBox>(oem, "textBoxProductName").Text);
             Assert.Equal("SAMPLE-001", Get<ComboBox>(oem, "comboBoxCodeNo").Text);

@@ -10,7 +10,7 @@ namespace LandeTecTests
    public class TCPClientTests
    {
       [Fact]
-      public void SendsReceivesAndClosesWhenThePeerHangsUp()
+      public void SendsReceivesClosesWhenThePeerHangsUpAndConnectsAgain()
       {
          TcpListener Listener = new TcpListener(IPAddress.Loopback, 0);
          Listener.Start();
@@ -39,6 +39,9 @@ namespace LandeTecTests
             Thread.Sleep(200);
             Assert.Equal(0, EmptyReads);
             Assert.False(Client.Connected);
+            // A new Connect reconnects at once.
+            Client.Connect("127.0.0.1", ((IPEndPoint)Listener.LocalEndpoint).Port);
+            Assert.True(Client.Connected);
          }
          finally
          {

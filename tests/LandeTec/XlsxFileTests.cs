@@ -21,7 +21,8 @@ namespace LandeTecTests
       [Fact]
       public void ReadsSheetsByTheirRelationshipAndSharedStrings()
       {
-         // "First" is stored in sheet2.xml and "Second" in sheet1.xml, as Excel does after a reorder
+         // "First" is stored in sheet2.xml and "Second" in sheet1.xml, as Excel does after a reorder;
+         // the shared strings start with a byte order mark, as some tools write them
          string cFile = Path.Combine(Path.GetTempPath(), "xlsxtest_" + Guid.NewGuid().ToString("N") + ".xlsx");
          using (FileStream fs = File.Create(cFile))
          {
@@ -30,7 +31,7 @@ namespace LandeTecTests
                   + "<sheet name=\"First\" sheetId=\"1\" r:id=\"rId2\"/><sheet name=\"Second\" sheetId=\"2\" r:id=\"rId1\"/></sheets></workbook>"),
                Part("xl/_rels/workbook.xml.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\">"
                   + "<Relationship Id=\"rId1\" Target=\"worksheets/sheet1.xml\"/><Relationship Id=\"rId2\" Target=\"/xl/worksheets/sheet2.xml\"/></Relationships>"),
-               Part("xl/sharedStrings.xml", "<sst xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><si><t>plain</t></si><si><r><t>ri</t></r><r><rPr/><t>ch</t></r></si></sst>"),
+               Part("xl/sharedStrings.xml", "\uFEFF<sst xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><si><t>plain</t></si><si><r><t>ri</t></r><r><rPr/><t>ch</t></r></si></sst>"),
                Part("xl/worksheets/sheet1.xml", Sheet("<c r=\"A1\" t=\"s\"><v>1</v></c>")),
                Part("xl/worksheets/sheet2.xml", Sheet("<c r=\"A1\" t=\"s\"><v>0</v></c><c r=\"B1\"><v>42.5</v></c>")),
             }));
