@@ -50,11 +50,12 @@ namespace EldaNix
 
                     // Add the sub menu for the current status var groups
                     List<int> statusVarGroupIDList = new List<int>();
+                    HashSet<Parameter> movedParams = new HashSet<Parameter>();
                     int j = 0;
                     foreach (MenuElement statusVarGroup in mcxData.StatusVarGroupList)
                     {
                         // Search for the selected parameter to insert int this group
-                        List<Parameter> paramList = mcxData.StatusVarList.FindAll(x => x.ParentID == statusVarGroup.MenuID);
+                        List<Parameter> paramList = mcxData.StatusVarList.FindAll(x => x.ParentID == statusVarGroup.MenuID && !movedParams.Contains(x));
 
                         // Add the list of status var in the new status var menu
                         statusVarGroup.ParentID = newStatusVarMenu.MenuID;
@@ -83,6 +84,7 @@ namespace EldaNix
                             // Re-points the members to the group's new MenuID; parameters whose
                             // ParentID matched no group keep their old parent.
                             param.ParentID = statusVarGroup.MenuID;
+                            movedParams.Add(param);
                         }
                     }
 
