@@ -15,7 +15,7 @@ namespace EldaNix
         private static List<byte> RWLevel = new List<byte>() { 0, 1, 2, 3 };
         /// <summary>
         /// Items is shared by all callers and holds the entries of the last column filled.
-        /// GetItemIndex and ConvertOldLevelToNew search it, so their results depend on which column
+        /// GetItemIndex searches it, so its result depends on which column
         /// was filled most recently.
         /// </summary>
         private static List<string> Items = new List<string>();
@@ -130,9 +130,9 @@ namespace EldaNix
             if (rw == 0) write = level;
             else write = 4;
 
-            // The loop only runs up to Items.Count, so after a non-network fill (4 items) most
-            // pairs can't be reached. With no match, or with Items empty, the result is 0.
-            for (byte i = 0; i < Items.Count; i++)
+            // The loop covers all 14 pairs, whichever column was filled last. With no match the
+            // result is 0.
+            for (byte i = 0; i < ReadLevel.Count; i++)
             {
                 if (ReadLevel[i] == level && WriteLevel[i] == write)
                 {
