@@ -34,7 +34,7 @@ namespace EldaNix
 		private string lonVarType;
 		/// <summary>
 		/// Largest number of parameter registers read by one parameter map descriptor. For example,
-		/// 70 parameters become blocks of 32, 32 and 5.
+		/// 70 parameters become blocks of 32, 32 and 6.
 		/// </summary>
 		private int numParmToRead = 32;
 
@@ -725,13 +725,13 @@ namespace EldaNix
 						// Blocks start at parameter 1 and step by numParmToRead. The array offset
 						// is i-1 and the register address is mInd_1-1+i, so the first block reads
 						// from mInd_1.
-						for (int i = 1; i < cNumP; i += numParmToRead)
+						for (int i = 1; i <= cNumP; i += numParmToRead)
 						{
 							cnt++;
 
 							startParamAdd = i;
 							// Length is whatever remains, capped at numParmToRead.
-							numOfRegParamToRead = (cNumP - i) < numParmToRead ? (cNumP - i) : numParmToRead;
+							numOfRegParamToRead = (cNumP - i + 1) < numParmToRead ? (cNumP - i + 1) : numParmToRead;
 
 							sw.WriteLine(fHead + ("Prm_M_IN_BLK" + cnt.ToString("00")).PadRight(PAD) + SEP + "DA_M_IO_W_PA_" + deviceIdx.ToString("00").PadRight(PAD) + SEP + (startParamAdd - 1).ToString("00").PadRight(PAD) + SEP + ("RDBC").PadRight(PAD) + SEP + node_CL_1.PadRight(PAD) + SEP + "Holding_Register".PadRight(PAD) + SEP + (mInd_1 - 1 + startParamAdd).ToString("00").PadRight(PAD) + SEP + numOfRegParamToRead.ToString("00").PadRight(PAD) + SEP + AI_PAD.ToString("00").PadRight(PAD));
 						}
@@ -1074,6 +1074,7 @@ namespace EldaNix
 								Alarm x = mcxdata.AlarmList[i];
 								if (UsefulFunctions.IsValidForDependence(mcxdata, x.Dependence))
 								{
+									alarmArrIdum++;
 									if (x.AlarmEnabled == "1")
 									{
 										string sDescr = x.Description;
