@@ -67,9 +67,9 @@ namespace EldaNix
 				for (int i = 0; i<split.Length; i++)
 				{
 					if(i==split.Length-1)
-						sw.Write("<VarEnum>" + split[i] + "</VarEnum>");
+						sw.Write("<VarEnum>" + System.Security.SecurityElement.Escape(split[i]) + "</VarEnum>");
 					else
-						sw.Write("<VarEnum>" + split[i] + "</VarEnum>");
+						sw.Write("<VarEnum>" + System.Security.SecurityElement.Escape(split[i]) + "</VarEnum>");
 				}
 				sw.Write("</VarEnumList>");
 			}
@@ -146,17 +146,17 @@ namespace EldaNix
             sw.Write("<Var>");
             sw.ChangeIndentLevel(1);
 
-            sw.Write("<VarName>" + VariableName + "</VarName>");
+            sw.Write("<VarName>" + System.Security.SecurityElement.Escape(VariableName) + "</VarName>");
             sw.Write("<VarCat>" + ((int)VarTypeInformation).ToString() + "</VarCat>");
             sw.Write("<VarAddr>" + ModbusIndex.ToString() + "</VarAddr>");
             if (isTagEnhanced(Unit))
-                sw.Write("<VarUnit>" + Unit + "</VarUnit>");
+                sw.Write("<VarUnit>" + System.Security.SecurityElement.Escape(Unit) + "</VarUnit>");
             if (isTagEnhanced(vType))
                 sw.Write("<VarType>" + vType + "</VarType>");
             if (isTagEnhanced(label))
-                sw.Write("<VarLabel>" + label + "</VarLabel>");
+                sw.Write("<VarLabel>" + System.Security.SecurityElement.Escape(label) + "</VarLabel>");
             if (isTagEnhanced(Description))
-                sw.Write("<VarDescr>" + Description + "</VarDescr>");
+                sw.Write("<VarDescr>" + System.Security.SecurityElement.Escape(Description) + "</VarDescr>");
 
             if (bitmask != 0xFFFFFFFF)
             {
@@ -171,13 +171,13 @@ namespace EldaNix
             {
                 sw.Write("<VarMax>" + Translate2MCXWeb(max.ToString()) + "</VarMax>");
                 sw.Write("<VarMin>" + Translate2MCXWeb(min.ToString()) + "</VarMin>");
-                sw.Write("<VarDefault>" + Translate2MCXWeb(vDefault.ToString()) + "</VarDefault>");
+                sw.Write("<VarDefault>" + Translate2MCXWeb(vDefault == null ? "0" : vDefault) + "</VarDefault>");
             }
             else
             {
                 sw.Write("<VarMax>0</VarMax>");
-                sw.Write("<VarMin>0,</VarMin>");
-                sw.Write("<VarDefault>0,</VarDefault>");
+                sw.Write("<VarMin>0</VarMin>");
+                sw.Write("<VarDefault>0</VarDefault>");
             }
             sw.Write("<VarAccess>" + vAccess.ToString() + "</VarAccess>");
             // The written flag is the inverse of RW: RW 0 writes 1 and any other value writes 0.
@@ -197,9 +197,9 @@ namespace EldaNix
                 for (int ii = 0; ii < vGroup.Count; ii++)
                 {
                     if (ii == vGroup.Count - 1)
-                        sw.Write("<VarGroup>" + vGroup[ii] + "</VarGroup>");
+                        sw.Write("<VarGroup>" + System.Security.SecurityElement.Escape(vGroup[ii]) + "</VarGroup>");
                     else
-                        sw.Write("<VarGroup>" + vGroup[ii] + "</VarGroup>");
+                        sw.Write("<VarGroup>" + System.Security.SecurityElement.Escape(vGroup[ii]) + "</VarGroup>");
                 }
                 sw.Write("</VarGroupList>");
             }
@@ -254,7 +254,7 @@ namespace EldaNix
                     sw.Write("<AppInfo>");
                     sw.ChangeIndentLevel(1);
                     sw.Write("<AppName>" + mcxdata.AppName + "</AppName>");
-                    sw.Write("<AppDescr>" + mcxdata.AppDescription + "</AppDescr>");
+                    sw.Write("<AppDescr>" + System.Security.SecurityElement.Escape(mcxdata.AppDescription) + "</AppDescr>");
                     if ((mcxdata.AppID != null) && (mcxdata.AppID != ""))
                         sw.Write("<AppID>" + mcxdata.AppID + "</AppID>");
                     else
