@@ -469,7 +469,7 @@ namespace EldaNix
 										CurrCE = new TCacheEntry();
 									}
 								}
-								sw.Write("<Point id=\"" + j + "\" name=\"" + Translate2NetBiter(a.Description) + "\"");
+								sw.Write("<Point id=\"" + alarm_index + "\" name=\"" + Translate2NetBiter(a.Description) + "\"");
 								sw.WriteLine(" cache=\"" + (cache_list.Count + 1) + "\">");
 								sw.ChangeIndentLevel(1);
 								sw.WriteLine("<Type>ShowEnum</Type>");
@@ -648,7 +648,7 @@ namespace EldaNix
 							CurrCE.GroupDescription = "Statusvar";
 						}
 
-						sw.WriteLine("<Group id=\"" + i + "\" uid=\"" + menu_id + "\" name=\"" + CurrCE.GroupDescription + "\">");
+						sw.WriteLine("<Group id=\"" + i + "\" uid=\"" + menu_id + "\" name=\"" + Translate2NetBiter(CurrCE.GroupDescription) + "\">");
 						sw.ChangeIndentLevel(1);
 						param_index = 0;
 						// j is 1-based, so the first status variable, found at
@@ -662,7 +662,7 @@ namespace EldaNix
 							if (!p.StatusVarSelected)
 								continue;
 
-							MenuElement momeu = mcxdata.getMenuElemFromID(mcxdata.ParamList[res_status_var_index].ParentID);
+							MenuElement momeu = mcxdata.getMenuElemFromID(p.ParentID);
 							if (momeu != null)
 							{
 								tmpVarGroup = momeu.Description;
@@ -693,9 +693,9 @@ namespace EldaNix
 									first_i_for_status_var = i;
 
 								if ((i - first_i_for_status_var) > 0)
-									sw.WriteLine("<Group id=\"" + i + "\" uid=\"" + menu_id + "\" name=\"" + tmpVarGroup + " - G" + (i - first_i_for_status_var + 1) + "\">");
+									sw.WriteLine("<Group id=\"" + i + "\" uid=\"" + menu_id + "\" name=\"" + Translate2NetBiter(tmpVarGroup) + " - G" + (i - first_i_for_status_var + 1) + "\">");
 								else
-									sw.WriteLine("<Group id=\"" + i + "\" uid=\"" + menu_id + "\" name=\"" + tmpVarGroup + "\">");
+									sw.WriteLine("<Group id=\"" + i + "\" uid=\"" + menu_id + "\" name=\"" + Translate2NetBiter(tmpVarGroup) + "\">");
 								sw.ChangeIndentLevel(1);
 								CurrCE = new TCacheEntry();
 							}
