@@ -7,7 +7,7 @@ using System;
 namespace EldaNix.OEMTool.Models
 {
     /// <summary>
-    /// A single backup setting. Type F32, U32 and S32 are stored as "2", which means 32-bit; every
+    /// A single backup setting. Type F32, U32 and S32, and a stored "2", are stored as "2", which means 32-bit; every
     /// other type becomes "1", which means 16-bit.
     /// </summary>
     public class backupDataRec
@@ -29,6 +29,7 @@ namespace EldaNix.OEMTool.Models
                 case "F32":
                 case "U32":
                 case "S32":
+                case varTypeInt32:
                     _type = varTypeInt32;
                     break;
                 default:
