@@ -298,6 +298,7 @@ namespace EldaNix.OEMTool.UI
 
                 // The dialog closes whether or not the upload succeeded; callers read
                 // _IsOperationSuccess and _addrConnected.
+                MykDll._nodeListChangeNotifyList -= _nodeListChanged;
                 this.Close();
             }
             else
@@ -404,6 +405,7 @@ namespace EldaNix.OEMTool.UI
                     _addrConnected = Convert.ToInt16(comboBoxValidNodes.Text);
 
                     _IsOperationSuccess = true;
+                    MykDll._nodeListChangeNotifyList -= _nodeListChanged;
                     this.Close();
                 }
                 else // fail
