@@ -35,6 +35,7 @@ namespace EldaNix.OEMTool.Utilities
 
                     if (entryFileName.EndsWith(".bmp", StringComparison.OrdinalIgnoreCase))
                     {
+                        iResult = ERROR_CODE.SUCCEED;
                         byte[] buffer = new byte[4096];     // 4K is optimum
 
                         string filePath = Path.Combine(destPath, Path.GetFileName(entryFileName));
@@ -90,6 +91,7 @@ namespace EldaNix.OEMTool.Utilities
 
                     if (entryFileName.EndsWith(".pk", StringComparison.OrdinalIgnoreCase))
                     {
+                        iResult = ERROR_CODE.SUCCEED;
                         byte[] buffer = new byte[4096];     // 4K is optimum
 
                         string filePath = Path.Combine(destPath, Path.GetFileName(entryFileName));
