@@ -49,7 +49,12 @@ namespace EldaNix.OEMTool.Utilities
         {
             try
             {
-                return convertVersion2String(convertVersion2Integer(vers));
+                int iVersion = convertVersion2Integer(vers);
+                if (iVersion < 0)
+                {
+                    return null;
+                }
+                return convertVersion2String(iVersion);
             }
             catch (Exception)
             {
