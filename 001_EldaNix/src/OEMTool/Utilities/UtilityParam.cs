@@ -39,7 +39,22 @@ namespace EldaNix.OEMTool.Utilities
 
         public static uint convertDoubleToUInt(string iValueType, double value)
         {
-            uint uintValue = Convert.ToUInt32(value);
+            uint uintValue;
+            switch (iValueType)
+            {
+                case "S16":
+                    uintValue = (uint)(ushort)Convert.ToInt16(value);
+                    break;
+                case "S32":
+                    uintValue = (uint)Convert.ToInt32(value);
+                    break;
+                case "F32":
+                    uintValue = BitConverter.ToUInt32(BitConverter.GetBytes((float)value), 0);
+                    break;
+                default:
+                    uintValue = Convert.ToUInt32(value);
+                    break;
+            }
 
             return uintValue;
         }
