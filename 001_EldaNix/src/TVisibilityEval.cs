@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using LandeTec;
 
@@ -35,7 +36,7 @@ namespace EldaNix
                     if (par.Decimals > 0)
                     {
                         double v;
-                        double.TryParse(par.DefaultValue, out v);
+                        double.TryParse(par.DefaultValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out v);
                         // Decimal parameters are compared in scaled form, so a default of "1.5"
                         // with 1 decimal evaluates to 15. A default that fails to parse evaluates
                         // to 0.
