@@ -313,8 +313,8 @@ namespace EldaNix
                 // config.txt is opened first. If creating program.bas throws, the exception is
                 // caught below and the method returns FAIL.
                 using (StreamWriter sr = new StreamWriter(configFilename))
+                using (StreamWriter sv = File.CreateText(appFilename))
                 {
-                    StreamWriter sv = File.CreateText(appFilename);
                     if (sv == null)
                     {
                         return -1;
@@ -340,7 +340,7 @@ namespace EldaNix
                     // the firmware upload path.
                     sv.WriteLine("ONCHANGE \"upload_start\", \"goto command_ex\"");
                     // add MonitorAlarm subroutine
-                    for (varReg = 1; varReg <= 1 + A / nrAlarmOnList; varReg++)
+                    for (varReg = 1; Config.ExportAlarmsAsPackedArray && varReg <= 1 + A / nrAlarmOnList; varReg++)
                     {
                         sv.WriteLine("ONCHANGE \"" + StrAlS + "_" + varReg.ToString("00") + "\", \"gosub MonitorActiveAlarm" + varReg.ToString("00") + "\"");
 
@@ -554,7 +554,7 @@ namespace EldaNix
                     // appended to program.bas later, by the alarm, DI and DO sections.
                     sv.WriteLine("MonitorTimer:");
                     // add MonitorTags subroutine
-                    for (varReg = 1; varReg <= 1 + A / nrAlarmOnList; varReg++)
+                    for (varReg = 1; Config.ExportAlarmsAsPackedArray && varReg <= 1 + A / nrAlarmOnList; varReg++)
                     {
                         sv.WriteLine("gosub MonitorActiveAlarm" + varReg.ToString("00"));
                     }
@@ -1103,7 +1103,7 @@ namespace EldaNix
                         int k = 0;
                         // Alarms are exported only in packed form. If ExportAlarmsAsPackedArray is
                         // false, no alarm tags are written and no MonitorActiveAlarmNN labels
-                        // exist, even though the init section and MonitorTimer still call them.
+                        // exist, and the init section and MonitorTimer do not call them.
                         if (Config.ExportAlarmsAsPackedArray)
                         {
                             for (varReg = 1; varReg <= 1 + A / nrAlarmOnList; varReg++)
@@ -1671,9 +1671,8 @@ namespace EldaNix
                             AnalogInputConfig a = mcxdata.AnalogInputInstance.AIConfigList[i7 - 1];
                             float ofs = 0;
 
-                            // Besides the unused or "NO" inputs, the last configured input (i7 ==
-                            // ai) is never exported.
-                            if (a.VariableName != "" && a.TypeCode != "NO" && a.VariableName != "AI_Not_Used" && i7 != ai)
+                            // Unused or "NO" inputs are not exported.
+                            if (a.VariableName != "" && a.TypeCode != "NO" && a.VariableName != "AI_Not_Used")
                             {
                                 string var = Utils1.GetIODescr(mcxdata.AnalogInputInstance.AIFunctionList, a.VariableName);
 
@@ -1972,8 +1971,8 @@ namespace EldaNix
                         }
                     }
 
-                    // The program is closed explicitly because it was not opened in a using block.
-                    // sr is also released when the using block ends.
+                    // Both writers are closed explicitly and are also released when the using
+                    // blocks end.
                     sv.Close();
                     sr.Close();
                 }

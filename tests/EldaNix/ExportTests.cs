@@ -108,7 +108,9 @@ namespace EldaNixTests
             string config = File.ReadAllText(Path.Combine(dir, "config.txt"));
             Assert.Contains("\"P001_r01\";\"Set point\";\"MODBUS\";\"C\";\"43001I\";0.10000;", config);
             Assert.Contains("\"S001_u01\";Room temperature;\"MODBUS\";\"B\";\"41001I\";", config);
-            Assert.Contains("ONCHANGE \"ActiveAlarm_01\", \"gosub MonitorActiveAlarm01\"", File.ReadAllText(Path.Combine(dir, "program.bas")));
+            string program = File.ReadAllText(Path.Combine(dir, "program.bas"));
+            Assert.Contains("ONCHANGE \"upload_start\", \"goto command_ex\"", program);
+            Assert.DoesNotContain("MonitorActiveAlarm", program);
         }
 
         [Fact]
