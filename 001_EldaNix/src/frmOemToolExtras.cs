@@ -598,6 +598,8 @@ namespace EldaNix
         {
             EldaNix.OEMTool.ERROR_CODE res = EldaNix.OEMTool.ERROR_CODE.FAILED;
             backupData iBackupData = new backupData();
+            EldaNix.OEMTool.PROPRAM_STATE prevState = _programState;
+            string prevPath = _curProject._currentProjectPath;
 
             _curProject._currentProjectPath = null;
 
@@ -629,6 +631,11 @@ namespace EldaNix
             else
             {
                 ShowMessage(_mainForm, res);
+            }
+            if (res != EldaNix.OEMTool.ERROR_CODE.SUCCEED)
+            {
+                _curProject._currentProjectPath = prevPath;
+                _programState = prevState;
             }
             return res;
         }
@@ -949,6 +956,7 @@ namespace EldaNix
                 catch (Exception e)
                 {
                     Console.WriteLine(e);
+                    res = EldaNix.OEMTool.ERROR_CODE.FAILED;
                 }   
 
                 if (_ProgressInfoChangedNotifyList != null) _ProgressInfoChangedNotifyList -= ProgressInfoEvent;
