@@ -69,9 +69,8 @@ namespace EldaNix
             TreeNode itemNode = treeViewMenu.Nodes[0];
             for (int j = 0; j < itemNode.Nodes.Count; j++)
             {
-                // Only the insert case checks the root-level key here; without insertFlag the root
-                // loop never stops early and runs through every root child unless the recursive
-                // search reports a match.
+                // The insert case checks the root-level key here, before its parameters are read;
+                // without insertFlag the root-level key is checked after its parameters, below.
                 if (insertFlag && (itemNode.Nodes[j].Name.Substring(0, 4) == "KEY_") && ((int)(itemNode.Nodes[j].Tag) == targetMenuID))
                     break;
                 // Both branches make the same call, so insertFlag has no effect on this step.
@@ -92,6 +91,8 @@ namespace EldaNix
                     if (searchPar == 0)  // Found key and last parameter
                         break;
                 }
+                if (!insertFlag && (itemNode.Nodes[j].Name.Substring(0, 4) == "KEY_") && ((int)(itemNode.Nodes[j].Tag) == targetMenuID))
+                    break;
             }
 
             if (paramID == -1) index = -1;
@@ -623,6 +624,7 @@ namespace EldaNix
                 // A missing path gets a default so the model always carries a value.
                 if ((mcxData.MyKFilesPath == null) || (mcxData.MyKFilesPath.Trim() == string.Empty)) mcxData.MyKFilesPath = "0:/MyKFiles";
 
+                GetMcxData_Parameters();
                 GetMcxData_AnalogInput();
                 GetMcxData_DigitalInput();
                 GetMcxData_AnalogOutput();
@@ -630,7 +632,6 @@ namespace EldaNix
 
                 GetMcxData_GeneralStrings();
                 GetMcxData_Alarms();
-                GetMcxData_Parameters();
                 GetMcxData_Functionalities();
 
                 // Menus are processed after parameters have been read.
