@@ -114,7 +114,7 @@ namespace EldaNix
                 XmlReader.XmlResolver = null;
                 XmlSerializer serializer = new XmlSerializer(typeof(EldaNixData));
                 // CanDeserialize only checks the root element. A file with a matching root but bad
-                // content still throws, and the empty catch below swallows that error.
+                // content still throws, and the catch below reports that error.
                 if (serializer.CanDeserialize(XmlReader))
                 {
                     // Call the Deserialize method and cast to the object type.
@@ -127,6 +127,7 @@ namespace EldaNix
             }
             catch (System.Exception)
             {
+                MessageBox.Show("File not found or not compatible!");
             }
             finally
             { 
