@@ -631,9 +631,9 @@ namespace EldaNix
 
                     var userCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
                     targetPath = m_CurrentCompilePath;
-                    // NetBiter and CAN/RS485 output come from the same template. When only
-                    // -can485gw is given, the NetBiter file is deleted after saving, and
-                    // AGF_ADDRESS.c is deleted too.
+                    // NetBiter and CAN/RS485 output come from the same template. When -netbiter
+                    // is not given, the NetBiter file is deleted after saving; when -can485gw is
+                    // not given, AGF_ADDRESS.c is deleted.
                     if ((genNetBiter | gen485))
                     {
                         NetBiterTemplate templ = new NetBiterTemplate();
@@ -660,7 +660,7 @@ namespace EldaNix
                         {
                             KillFile(targetPath + "\\NetBiter\\" + mcxData.AppName + "_NetBiter.xml");
                         }
-                        if (!genNetBiter)
+                        if (!gen485)
                         {
                             KillFile(targetPath + "\\CAN_RS485\\AGF_ADDRESS.c");
                         }
