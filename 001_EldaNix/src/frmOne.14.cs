@@ -393,9 +393,11 @@ namespace EldaNix {
         private void dataGridViewAIFunctions_CellValidating(object sender, DataGridViewCellValidatingEventArgs e) {
             if (dataGridViewAIFunctions.Columns[e.ColumnIndex].Name == "AIGridDecimalsColumn") {
                 DataGridViewRow dgr = dataGridViewAIFunctions.Rows[e.RowIndex];
-                // Convert.ToByte throws when the text is not a number from 0 to 255. The parsed
-                // value is not used afterwards.
-                byte iNewDecimals = Convert.ToByte(e.FormattedValue);
+                // The edit is rejected when the text is neither empty (read as 0) nor a number
+                // from 0 to 255. The parsed value is not used afterwards.
+                byte iNewDecimals;
+                string sNewDecimals = Convert.ToString(e.FormattedValue);
+                if (sNewDecimals != "" && !byte.TryParse(sNewDecimals, out iNewDecimals)) e.Cancel = true;
             } else dataGridViewIOFunctions_CellValidating(e, dataGridViewAIFunctions, dataGridViewAIConfig, AIConfigFunction, "AIGridDescriptionColumn");
         }
 
