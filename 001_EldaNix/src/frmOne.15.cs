@@ -518,7 +518,7 @@ namespace EldaNix
                     // The first function in the list is always added. When a function is the one
                     // currently shown in the editor, it is also kept even if it already has a pin.
                     // This keeps the current value selectable.
-                    if (editor.Items.Count > 0 && prevText != fn.FunctionDescription && mcxData.DenyMultipleVIOAssignment)
+                    if (editor.Items.Count > 0 && prevText != fn.FunctionDescription && prevText != frmOne_getDescription4IOFunctionDescription(sender, fn.FunctionID) && mcxData.DenyMultipleVIOAssignment)
                     {
                         int pin;
                         IOCategoryEnum catEnumTmp;
