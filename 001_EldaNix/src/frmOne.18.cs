@@ -73,9 +73,11 @@ namespace EldaNix
                 if (notUsedDigitalIO != null)
                 {
                     notUsedDigitalIO.VariableName = iofunc.FunctionDefine;
-                    // Unlike the preferred-pin path, polarity is set here even on initial file
-                    // load.
-                    notUsedDigitalIO.Polarity = (byte)iofunc.DefaultMin;
+                    // As in the preferred-pin path, file open should not change the polarity
+                    if (!initialFileLoad)
+                    {
+                        notUsedDigitalIO.Polarity = (byte)iofunc.DefaultMin;
+                    }
                 }
             }
         }
