@@ -699,8 +699,19 @@ namespace EldaNix
                 // IndexOf gives -1 when the cell value is not among the items, and the range check
                 // then leaves decimals at -1.
                 functionIndex = c.Items.IndexOf(c.Value);
-                // The combo index is used directly as a row in dataGridViewAIFunctions, which
-                // assumes both lists have the same order and length.
+                // The combo holds only functions that pass the dependence check, so its index is
+                // mapped to the matching position in AIFunctionList, which the functions grid follows.
+                if (functionIndex >= 0)
+                {
+                    for (int k = 0, valid = 0; k < mcxData.AnalogInputInstance.AIFunctionList.Count; k++)
+                    {
+                        if (UsefulFunctions.IsValidForDependence(mcxData, mcxData.AnalogInputInstance.AIFunctionList[k].Dependence))
+                        {
+                            if (valid == functionIndex) { functionIndex = k; break; }
+                            valid++;
+                        }
+                    }
+                }
                 if (functionIndex >= 0 && functionIndex < dataGridViewAIFunctions.RowCount)
                 {
                     DataGridViewRow row = dataGridViewAIFunctions.Rows[functionIndex];

@@ -291,12 +291,13 @@ namespace EldaNix
             {
                 int index = 0;
                 DataGridViewComboBoxCell cell = (DataGridViewComboBoxCell)dataGridViewDIConfig.Rows[RowIndex].Cells[DIConfigFunctionColumn.Index];
-                // The function combo items are in the same order as the rows of the function grid,
-                // so the item index selects the function row. IndexOf returns -1 when the value is
-                // not in the list, and then nothing changes.
+                // The function combo holds only functions that pass the dependence check, so the
+                // item index is mapped to the function's row in the function grid. IndexOf returns
+                // -1 when the value is not in the list, and then nothing changes.
                 index = cell.Items.IndexOf(cell.Value);
                 if (index >= 0)
                 {
+                    index = mcxData.DigitalInputInstance.DIFunctionList.IndexOf(mcxData.DigitalInputInstance.DIFunctionList.FindAll(fn => UsefulFunctions.IsValidForDependence(mcxData, fn.Dependence))[index]);
                     DataGridViewRow funrow = dataGridViewDIFunctions.Rows[index];
                     dataGridViewDIConfig.Rows[RowIndex].Cells[DIPolarityColumn.Index].Value = funrow.Cells[DIGridDefaultPolarityColumn.Index].Value;
                 }
@@ -312,6 +313,7 @@ namespace EldaNix
                 index = cell.Items.IndexOf(cell.Value);
                 if (index >= 0)
                 {
+                    index = mcxData.DigitalOutputInstance.DOFunctionList.IndexOf(mcxData.DigitalOutputInstance.DOFunctionList.FindAll(fn => UsefulFunctions.IsValidForDependence(mcxData, fn.Dependence))[index]);
                     DataGridViewRow funrow = dataGridViewDOFunctions.Rows[index];
                     dataGridViewDOConfig.Rows[RowIndex].Cells[DOPolarityColumn.Index].Value = funrow.Cells[DOGridDefaultPolarityColumn.Index].Value;
                 }
@@ -327,6 +329,7 @@ namespace EldaNix
                 index = cell.Items.IndexOf(cell.Value);
                 if (index >= 0)
                 {
+                    index = mcxData.AnalogInputInstance.AIFunctionList.IndexOf(mcxData.AnalogInputInstance.AIFunctionList.FindAll(fn => UsefulFunctions.IsValidForDependence(mcxData, fn.Dependence))[index]);
                     DataGridViewRow funrow = dataGridViewAIFunctions.Rows[index];
                     // Convert.ToByte throws on non-numeric text or on a value above 255 in the
                     // decimals column.
@@ -430,6 +433,7 @@ namespace EldaNix
                     index = cell.Items.IndexOf(cell.Value);
                     if (index >= 0)
                     {
+                        index = mcxData.AnalogOutputInstance.AOFunctionList.IndexOf(mcxData.AnalogOutputInstance.AOFunctionList.FindAll(fn => UsefulFunctions.IsValidForDependence(mcxData, fn.Dependence))[index]);
                         DataGridViewRow funrow = dataGridViewAOFunctions.Rows[index];
                         dataGridViewAOConfig.Rows[e.RowIndex].Cells[ColumnAOType.Index].Value = funrow.Cells[AOGridDefaultTypeColumn.Index].Value;
                         // An empty default type is replaced by "NO" so the cell always holds a
