@@ -73,9 +73,11 @@ namespace EldaNix
                     if (Program.HideStatusVar && ptemp.StatusVarSelected)
                         continue;
 
-                    // Unlike the menu loop, a missing parent here is not skipped. If Find returns
-                    // nothing, indexing [0] throws.
+                    // As in the menu loop, a parameter whose parent node is missing is skipped.
                     treeNodeVector = treeViewMenu.Nodes.Find("KEY_" + p.ParentID.ToString(), true);
+
+                    if (treeNodeVector.Length == 0)
+                        continue;
 
                     tn1 = treeNodeVector[0];
 
@@ -714,14 +716,14 @@ namespace EldaNix
             // itself, not only in the display.
             if (p.EDFGroup != null && p.EDFGroup != "")
             {
-                if (mcxData.GatewayData.EDFGroups.IndexOf(p.EDFGroup) < 0)
+                if (mcxData.GatewayData.EDFGroups != null && mcxData.GatewayData.EDFGroups.IndexOf(p.EDFGroup) < 0)
                     p.EDFGroup = null;
             }
             row.Cells[ColumnEDFGroup.Index].Value = (p.EDFGroup == null ? "" : p.EDFGroup);
 
             if (p.EDFGroup != null && p.EDFGroup != "")
             {
-                if (mcxData.GatewayData.EDFGroups.IndexOf(p.EDFGroup) < 0)
+                if (mcxData.GatewayData.EDFGroups != null && mcxData.GatewayData.EDFGroups.IndexOf(p.EDFGroup) < 0)
                     p.EDFGroup = null;
             }
             row.Cells[ColumnEDFGroup.Index].Value = (p.EDFGroup == null ? "" : p.EDFGroup);
