@@ -42,7 +42,7 @@ namespace EldaNix
                         if (value > max)
                             value = max;
 
-                        parameter.DefaultValue = value.ToString();
+                        parameter.DefaultValue = value.ToString(cul);
                     }
 
                     DrawSingleParameter(row, parameter);
@@ -782,8 +782,6 @@ namespace EldaNix
                     {
                         NewParam.ParentID = Convert.ToInt32(TargetNode.Parent.Name.Substring(4));
                         destIndex = FindParameterIndex(Convert.ToInt32(TargetNode.Name.Substring(4)));
-                        if (destIndex > SourceIndex)
-                            destIndex--;
                     }
                     else
                     {
