@@ -687,20 +687,24 @@ namespace EldaNix
             switch (tabControlMcx.SelectedIndex)
             {
                 case 3:
+                    if (dataGridViewDIFunctions.CurrentCell == null) return;
                     int tmpRow = dataGridViewDIFunctions.CurrentCell.RowIndex;
                     // Row 0 cannot be used as the insert point, because InsertNewRow copies each
                     // row from the row above it.
                     if (tmpRow > 0) InsertNewRow(dataGridViewDIFunctions, tmpRow);
                     break;
                 case 4:
+                    if (dataGridViewAIFunctions.CurrentCell == null) return;
                     tmpRow = dataGridViewAIFunctions.CurrentCell.RowIndex;
                     if (tmpRow > 0) InsertNewRow(dataGridViewAIFunctions, tmpRow);
                     break;
                 case 5:
+                    if (dataGridViewDOFunctions.CurrentCell == null) return;
                     tmpRow = dataGridViewDOFunctions.CurrentCell.RowIndex;
                     if (tmpRow > 0) InsertNewRow(dataGridViewDOFunctions, tmpRow);
                     break;
                 case 6:
+                    if (dataGridViewAOFunctions.CurrentCell == null) return;
                     tmpRow = dataGridViewAOFunctions.CurrentCell.RowIndex;
                     if (tmpRow > 0) InsertNewRow(dataGridViewAOFunctions, tmpRow);
                     break;
