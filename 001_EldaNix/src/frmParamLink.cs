@@ -56,6 +56,8 @@ namespace EldaNix
 
         private void buttonSave_Click(object sender, System.EventArgs e)
         {
+            if (!(comboBoxParameterToLink.SelectedItem is ComboboxItemParameterLink))
+                return;
             DialogResult = DialogResult.OK;
             Close();
         }
