@@ -123,6 +123,8 @@ namespace LandeTec
          {
             Utils.EnsureFilePathExist(cFileName);
             string cData = SaveParamsToString(Params);
+            if (cData == null)
+               return -1;
             // The file is written with a UTF-8 BOM, which both loaders accept.
             File.WriteAllText(cFileName, cData, Encoding.UTF8);
 
@@ -212,7 +214,8 @@ namespace LandeTec
 
             for (int i = 0; i < tk.SubTokens.Count; i++)
             {
-               object Obj = CreateInstance(itemType, tk.SubTokens[i]);
+               bool bNull = tk.SubTokens[i].Type == TTokenType.TOKEN_WORD && tk.SubTokens[i].s == "null" && !itemType.IsValueType;
+               object Obj = bNull ? null : CreateInstance(itemType, tk.SubTokens[i]);
                if (Obj != null)
                {
                   if (!itemType.IsAssignableFrom(Obj.GetType()))
@@ -220,10 +223,11 @@ namespace LandeTec
                   else
                      lst.Add(Obj);
                }
+               else if (bNull)
+                  lst.Add(null);
                else
                {
-                  // A null item stops the whole list. This includes a JSON null in a List<object>,
-                  // because "null" creates no object.
+                  // Any other item that creates no object stops the whole list.
                   Parser.AddParseError(2, "Invalid item", tk.SubTokens[i]); // error
                   break;
                }
@@ -328,6 +332,8 @@ namespace LandeTec
         return tk.GetString();
       if (type == typeof(long) && tk.Type == TTokenType.TOKEN_INTEGER)
         return tk.GetInt64();
+      if (type == typeof(ulong) && tk.Type == TTokenType.TOKEN_INTEGER)
+        return UInt64.TryParse(tk.s, NumberStyles.None, CultureInfo.InvariantCulture, out ulong uValue) ? uValue : (ulong)tk.GetInt64();
       // Narrowing casts are unchecked, so out-of-range numbers wrap. For example, 300 read as byte
       // gives 44.
       if (type == typeof(int) && tk.Type == TTokenType.TOKEN_INTEGER)
@@ -367,6 +373,8 @@ namespace LandeTec
       if (type == typeof(object) && tk.Type == TTokenType.TOKEN_WORD)
         if (tk.GetString() == "true" || tk.GetString() == "false")
           return tk.GetString() == "true";
+      if (type == typeof(char) && tk.Type == TTokenType.TOKEN_STRING)
+        return tk.GetString() is string cChar && cChar.Length > 0 ? cChar[0] : '\0';
       if (type == typeof(char) && (tk.Type == TTokenType.TOKEN_STRING || tk.Type == TTokenType.TOKEN_CHAR))
         return tk.s != null && tk.s.Length > 2 ? tk.s[1] : '\0';
       if (type == typeof(DateTimeOffset) && tk.Type == TTokenType.TOKEN_STRING)
@@ -399,10 +407,10 @@ namespace LandeTec
             }
 
             // UTCTimeOffset is set and the text has no Z: the parsed value is first moved to
-            // machine local time, then only its wall clock is kept under the fixed offset. The
+            // the fixed offset, then only its wall clock is kept under that offset. The
             // offset object is discarded and the result is marked Local.
-            Date /* local, convert date to offset to be saved */
-               = Date.ToLocalTime();
+            Date /* convert date to offset to be saved */
+               = Date.ToOffset(new TimeSpan(0, UTCTimeOffset, 0));
             Date = new DateTimeOffset(Date.DateTime, new TimeSpan(0, UTCTimeOffset, 0));
             return DateTime.SpecifyKind(Date.DateTime, DateTimeKind.Local);
          }
@@ -739,9 +747,9 @@ namespace LandeTec
                sb.Append("[");
             sb.ChangeIndent(1);
 
-            // The enumerator is rewound after probing for emptiness. Enumerators whose Reset
-            // throws, such as those from iterator methods, make SaveParamsToString return null.
-            e.Reset();
+            // A fresh enumerator is taken after probing for emptiness, so enumerators whose
+            // Reset throws, such as those from iterator methods, are supported.
+            e = ((System.Collections.IEnumerable)Params).GetEnumerator();
 
             int nDigits = 5;
             int nPos = 0;
@@ -794,7 +802,7 @@ namespace LandeTec
                   {
                      // Read-only properties are never written, so a save/load round trip only
                      // covers members that can be set.
-                     if (prop.CanWrite)
+                     if (prop.CanWrite && prop.GetIndexParameters().Length == 0)
                         Obj = prop.GetValue(Params, null);
                   }
                   else if (Member is FieldInfo)
@@ -926,8 +934,8 @@ namespace LandeTec
              {
                  if (v == null) return 0;
                  if (v is IList<object>) return ((IList<object>)v).Count;
-                 // The cast to object[] throws for arrays of value types such as int[].
-                 if (v.GetType().IsArray) return ((object[])v).Length;
+                 // Arrays are read through Array, so arrays of value types such as int[] work too.
+                 if (v.GetType().IsArray) return ((Array)v).Length;
                  if (v.GetType().GetInterface("System.Collections.IDictionary") != null)
                      return ((IDictionary)v).Count;
                  return 0;
@@ -938,7 +946,7 @@ namespace LandeTec
          {
              if (v == null) return new List<JItem>().GetEnumerator();
              if (v is IList<object>) return ((IList<object>)v).GetEnumerator();
-             if (v.GetType().IsArray) return ((object[])v).GetEnumerator();
+             if (v.GetType().IsArray) return ((Array)v).GetEnumerator();
              // can't enumerate dictionaries
              return null;
          }
@@ -959,7 +967,7 @@ namespace LandeTec
              }
              else if (v.GetType().IsArray)
              {
-                 object[] list = (object[])v;
+                 Array list = (Array)v;
                  foreach (var Obj in list)
                      yield return new JItem(Obj);
 
@@ -983,7 +991,7 @@ namespace LandeTec
                   if (v is IList<object>)
                      Obj = ((IList<object>)v)[i];
                   else if (v.GetType().IsArray)
-                     Obj = ((object[])v)[i];
+                     Obj = ((Array)v).GetValue(i);
                }
 
                return new JItem(Obj);

@@ -210,6 +210,10 @@ namespace LandeTec {
                 // recorded. The same holds for the other numeric types below.
                 if (Int64.TryParse(tk.Value, out r) == false) AddParseError(2, "Expected integer", tk);
                 return r;
+            } else if (type == typeof(UInt64)) {
+                UInt64 r;
+                if (UInt64.TryParse(tk.Value, out r) == false) AddParseError(2, "Expected integer", tk);
+                return r;
             } else if (type == typeof(Int32)) {
                 Int32 r;
                 if (Int32.TryParse(tk.Value, out r) == false) AddParseError(2, "Expected integer", tk);
@@ -504,9 +508,9 @@ namespace LandeTec {
                     bool NoneSaved = true;
                     if(Compact == false) sb.AppendLine();
                     sb.ChangeIndent(1);
-                    // Reset is needed to restart after the MoveNext probe. Iterators that do not
-                    // support Reset throw here.
-                    it.Reset();
+                    // A fresh enumerator restarts after the MoveNext probe, so iterators that do
+                    // not support Reset are saved too.
+                    it = ((System.Collections.IEnumerable)Params).GetEnumerator();
 
                     int iIndex = 0;
                     while (it.MoveNext()) {
@@ -555,7 +559,7 @@ namespace LandeTec {
                             // Read-only properties and static or NonSerialized fields keep Value
                             // null, and what ShouldSerializeField then does with them decides
                             // whether they are written.
-                            if (proficience.CanWrite) {
+                            if (proficience.CanWrite && proficience.GetIndexParameters().Length == 0) {
                                 Value = proficience.GetValue(Params, null);
                             }
                         } else if (xField is FieldInfo) {
