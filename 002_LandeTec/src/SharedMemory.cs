@@ -26,7 +26,7 @@ namespace LandeTec
         //Import Windows API 
 
         [DllImport("kernel32", EntryPoint = "CreateFileMapping", CharSet = CharSet.Auto, SetLastError = true)] //CreateFileMapping
-        static extern IntPtr CreateFileMapping(uint hFile, IntPtr lpAttributes, int flProtect, int dwMaximumSizeLow, int dwMaximumSizeHigh, string lpName);
+        static extern IntPtr CreateFileMapping(IntPtr hFile, IntPtr lpAttributes, int flProtect, int dwMaximumSizeLow, int dwMaximumSizeHigh, string lpName);
 
         [DllImport("kernel32", EntryPoint = "MapViewOfFile", SetLastError = true)] // MapViewOfFile
         static extern IntPtr MapViewOfFile(IntPtr hFileMappingObject, int dwDesiredAccess, int dwFileOffsetHigh, int dwFileOffsetLow, int dwNumBytesToMap);
@@ -62,7 +62,7 @@ namespace LandeTec
             Mutex.Create( cName + "_mutex", false );
             LockRW();
             //Create the new shared memory
-            hMapObject = CreateFileMapping( 0xffffffff, IntPtr.Zero, 0x4, 0, iSize, cName );
+            hMapObject = CreateFileMapping( new IntPtr( -1 ), IntPtr.Zero, 0x4, 0, iSize, cName );
             if (hMapObject != IntPtr.Zero)
             {
                 //Check if the share memory was already open
