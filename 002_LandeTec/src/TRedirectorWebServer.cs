@@ -48,14 +48,15 @@ namespace LandeTec {
 
                         // Altrimenti attendiamo
                         timeout -= 100;
-                        // The timeout is never restored after data flows, so the three seconds
-                        // count total idle time across the whole connection, not per silence.
+                        // The timeout is restored whenever data flows, so the three seconds
+                        // count each silence, not total idle time across the whole connection.
                         System.Threading.Thread.Sleep( 100 );
                     }
 
                 } else {
 
                     byte[] ba;
+                    timeout = 3000;
 
                     // Legge i dati dal client e invia al server
                     ba = new byte[sk.Available];
