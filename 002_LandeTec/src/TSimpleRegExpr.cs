@@ -45,7 +45,7 @@ namespace LandeTec
                             if (Char.ToUpper( cCurr ) >= 'A' && Char.ToUpper( cCurr ) <= 'Z') cReal = cReal + cCurr;
                 else
                                 if (cCurr == '_') cReal = cReal + cCurr;
-                            else cReal = cReal + "\\" + cCurr;
+                            else cReal = cReal + Regex.Escape( cCurr.ToString() );
             }
 
             cReal += '$';
