@@ -660,7 +660,16 @@ namespace LandeTec {
                     using (MemoryStream oMem = new MemoryStream(fullRequest, StartOfBody, fullRequest.Length - StartOfBody)) {
                         using (GZipStream oGZ = new GZipStream(oMem, CompressionMode.Decompress)) {
                             oMemDec.Write(fullRequest, 0, StartOfBody);
-                            oGZ.CopyTo(oMemDec);
+                            byte[] gzBuff = new byte[81920];
+                            int gzRead;
+                            while ((gzRead = oGZ.Read(gzBuff, 0, gzBuff.Length)) > 0) {
+                                if (oMemDec.Length + gzRead > this.MaxContentLength) {
+                                    LogWriteLine("Maximum content length exceeded " + ri.RemoteEndPoint?.ToString(), 70);
+                                    ri.ResponseHeader = "HTTP/1.1 413 Payload Too Large\r\n\r\n";
+                                    return null;
+                                }
+                                oMemDec.Write(gzBuff, 0, gzRead);
+                            }
                         }
                     }
                     fullRequest = oMemDec.ToArray();
