@@ -80,9 +80,10 @@ namespace LandeTec {
                     XmlTag rel = GetXmlFile( "xl/_rels/workbook.xml.rels" ).Item( "Relationships" ).Items( "Relationship" ).Find( r => r.GetString( "Id" ) == Sheets[i].GetString( "r:id" ) );
                     string cTarget = rel.GetString( "Target" );
                     xmlws = GetXmlFile( cTarget.StartsWith( "/" ) ? cTarget.Substring( 1 ) : "xl/" + cTarget );
-                    // Throws if that file is absent, because the null result is dereferenced
-                    // before any check.
-                    xmlws = xmlws.Item( "worksheet" );
+                    // If that file is absent xmlws stays null and the method returns null.
+                    if( null != xmlws ) {
+                        xmlws = xmlws.Item( "worksheet" );
+                    }
                     break;
                 }
             }
