@@ -352,7 +352,7 @@ namespace LandeTec
 
 				byte[] buffer = new byte[zn.Size];
 				Stream zipStream = zf.GetInputStream(zn);
-				zipStream.Read(buffer,0,buffer.Length);
+				StreamUtils.ReadFully(zipStream, buffer);
 				try
 				{
 					zipStream.Close();
@@ -428,7 +428,7 @@ namespace LandeTec
 
 					byte[] buffer = new byte[zn.Size];
 					Stream zipStream = zf.GetInputStream(zn);
-					zipStream.Read(buffer,0,buffer.Length);
+					StreamUtils.ReadFully(zipStream, buffer);
 					try
 					{
 						zipStream.Close();

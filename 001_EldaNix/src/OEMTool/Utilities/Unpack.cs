@@ -202,7 +202,7 @@ namespace EldaNix.OEMTool.Utilities
 
                         byte[] bytes = new byte[zipEntry.Size];
                         iResult = ERROR_CODE.SUCCEED;
-                        istream.Read(bytes, 0, bytes.Length);
+                        StreamUtils.ReadFully(istream, bytes);
 
                         zipStreamCDF = bytes;
                         break;
