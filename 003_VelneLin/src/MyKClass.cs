@@ -593,7 +593,7 @@ namespace VelneLin
             //Remove the packet from the Buffer
             RemoveFromBuffer(12 + len);
 
-            return true;
+            return Ret == 0;
         }
 
         #endregion
@@ -694,9 +694,6 @@ namespace VelneLin
 
         public bool UpdateBios(string cBiosPath)
         {
-            //Format hard disk
-            FormatDisk(0);
-
             //Make the transfer
             string cBiosLocalFile = "mmimyk.bin";
 
@@ -707,6 +704,9 @@ namespace VelneLin
             }
 
             byte[] cBiosData = File.ReadAllBytes(cBiosPath + "\\" + cBiosLocalFile);
+
+            //Format hard disk
+            FormatDisk(0);
 
             //Send it to the device
             ProgressPos = 0;
