@@ -60,13 +60,18 @@ namespace EldaNixTests
             Assert.Contains("{Sts_RoomTemp_MBAddr,\"u01\",TYPE_S16,1,UNITS_DEGC}", File.ReadAllText(Path.Combine(dir, "AGF_StatusVar.c")));
             Assert.Contains("{AI_RoomTemp,1,1}", File.ReadAllText(Path.Combine(dir, "AGF_Wizard_Prio_IO.c")));
         }
-            [Fact]
+
+        [Fact]
         public void NetBiterTemplateWritesTheGatewayTemplateAndTheAddressTable()
         {
             EldaNixData data = SampleProject.Load();
             string dir = SampleProject.NewFolder();
             Directory.CreateDirectory(Path.Combine(dir, "NetBiter"));
             Directory.CreateDirectory(Path.Combine(dir, "CAN_RS485"));
+            // Alarms as coils, the first one hidden by its dependence; a menu name with '&'.
+            data.ExportAlarmsAsPackedArrayRBit = true;
+            data.AlarmList[0].Dependence = "HAS_HEATER";
+            data.MenuList.ForEach(m => m.Description += " & co");
             NetBiterTemplate t = new NetBiterTemplate();
             t.Config = CommonTemplateGenerator.GetGatewayTemplateClass(data);
             Assert.Equal(1, t.SaveToXml(data, dir, data.AppName + "_NetBiter.xml", String.Empty));
@@ -76,6 +81,8 @@ namespace EldaNixTests
             Assert.Contains("<Address index=\"201\" type=\"Holding\" format=\"S16\"/>", xml);
             Assert.Contains("<Address index=\"3001\" type=\"Holding\" format=\"S16\"/>", xml);
             Assert.Contains("<Enum>0=Off;1=On;2=Auto</Enum>", xml);
+            Assert.Contains("<Point id=\"1\" name=\"Door open\"", xml);
+            new System.Xml.XmlDocument().LoadXml(xml);
             Assert.DoesNotContain("Heater delay", xml);
             Assert.Equal("int modbus_float[] = {210,212,-1}", File.ReadAllLines(Path.Combine(dir, "CAN_RS485", "AGF_ADDRESS.c"))[2]);
         }
@@ -90,7 +97,8 @@ namespace EldaNixTests
             Assert.Equal(1, t.SaveToLonWorks(data, file));
 
             string csv = File.ReadAllText(file);
-            Assert.Contains("Holding_Register, 3001,", csv);
+            Assert.Contains("Holding_Register, 3001, 04,", csv);
+            Assert.Contains("nvoalrm_02_01,", csv);
             Assert.Contains("nviParam_r01_01, DA_L_OU_W_PA_01, 00, NVUI, Server, LON_DEV_1, -, SNVT_count_f, 0, 100, 0, 1000, \"@1|02;Set point\"", csv);
             Assert.Contains("\"@1|09;Room temperature\"", csv);
             Assert.DoesNotContain("h01", csv);
@@ -101,6 +109,9 @@ namespace EldaNixTests
         {
             EldaNixData data = SampleProject.Load();
             string dir = SampleProject.NewFolder();
+            // The last analog input is in use too.
+            data.AnalogInputInstance.AIConfigList[1].TypeCode = "NTC-10K";
+            data.AnalogInputInstance.AIConfigList[1].VariableName = "AI_RoomTemp";
             eWonTemplate t = new eWonTemplate();
             t.Config = CommonTemplateGenerator.GetGatewayTemplateClass(data);
             Assert.Equal(1, t.SaveToeWon(data, dir));
@@ -108,6 +119,7 @@ namespace EldaNixTests
             string config = File.ReadAllText(Path.Combine(dir, "config.txt"));
             Assert.Contains("\"P001_r01\";\"Set point\";\"MODBUS\";\"C\";\"43001I\";0.10000;", config);
             Assert.Contains("\"S001_u01\";Room temperature;\"MODBUS\";\"B\";\"41001I\";", config);
+            Assert.Contains("\"AnalogInput_02\"", config);
             string program = File.ReadAllText(Path.Combine(dir, "program.bas"));
             Assert.Contains("ONCHANGE \"upload_start\", \"goto command_ex\"", program);
             Assert.DoesNotContain("MonitorActiveAlarm", program);
@@ -118,6 +130,7 @@ namespace EldaNixTests
         {
             EldaNixData data = SampleProject.Load();
             string dir = SampleProject.NewFolder();
+            data.ParamList[0].Description = "Set & point";
             MCXWebTemplate t = new MCXWebTemplate();
             t.Config = CommonTemplateGenerator.GetGatewayTemplateClass(data);
             Assert.Equal(1, t.SaveMCXWeb(data, dir, data.AppName + ".tem", String.Empty));
@@ -127,6 +140,9 @@ namespace EldaNixTests
             Assert.Contains("<VarName>Par_MaxSet</VarName><VarCat>1</VarCat><VarAddr>3001</VarAddr>", tem);
             Assert.Contains("<VarMax>50</VarMax><VarMin>0</VarMin><VarDefault>20</VarDefault>", tem);
             Assert.Contains("<VarEnumList><VarEnum>Off</VarEnum><VarEnum>On</VarEnum><VarEnum>Auto</VarEnum></VarEnumList>", tem);
+            // Set point: its max is a parameter name, so the range is written as 0.
+            Assert.Contains("<VarMax>0</VarMax><VarMin>0</VarMin><VarDefault>0</VarDefault>", tem);
+            new System.Xml.XmlDocument().LoadXml(tem);
         }
 
         [Fact]
