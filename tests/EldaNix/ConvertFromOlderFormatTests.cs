@@ -13,6 +13,9 @@ namespace EldaNixTests
         public void OlderProjectIsUpgradedOnLoad()
         {
             EldaNixData data = SampleProject.Load("Old.mcxs");
+            // A second status variable group, with no variables; its old ID, 3, is the new ID
+            // that "Doors" gets.
+            data.StatusVarGroupList.Add(new MenuElement { MenuID = 3, Description = "Fans" });
             ConvertFromOlderFormat.CheckAndConvertMcxDataToV3(data);
 
             // The status variable group becomes a menu under a new "STV" menu of the root.

@@ -13,9 +13,16 @@ namespace EldaNixTests
         public void RulesResolveParametersAndDefines()
         {
             EldaNixData data = SampleProject.Load();
-            // Set point 4.5 with one decimal reads 45; HAS_FAN is enabled, HAS_HEATER is not.
-            Assert.True(UsefulFunctions.IsValidForDependence(data, "Par_SetPoint > 40 && HAS_FAN"));
-            Assert.False(UsefulFunctions.IsValidForDependence(data, "Par_SetPoint > 45 || HAS_HEATER"));
+            // Set point 4.5 with one decimal reads 45, also where a comma is the decimal
+            // separator; HAS_FAN is enabled, HAS_HEATER is not.
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.True(UsefulFunctions.IsValidForDependence(data, "Par_SetPoint > 40 && HAS_FAN"));
+                Assert.False(UsefulFunctions.IsValidForDependence(data, "Par_SetPoint > 45 || HAS_HEATER"));
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
         }
     }
 }

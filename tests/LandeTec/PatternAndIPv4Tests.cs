@@ -15,6 +15,7 @@ namespace LandeTecTests
          Assert.True(TSimpleRegExpr.MatchPattern("mcx08m.cpf", "MCX*.cpf", false));
          Assert.False(TSimpleRegExpr.MatchPattern("a+b", "a.b"));
          Assert.True(TSimpleRegExpr.MatchPattern(null, "*"));
+         Assert.True(TSimpleRegExpr.MatchPattern("Prüfung_1.05.cpf", "Prüf*.cpf"));
       }
 
       [Fact]

@@ -72,6 +72,10 @@ namespace LandeTecTests
          Assert.Contains("/*   1 */", cJson);
          AssertSample(JSerializer.LoadJsonParamsFromString(cJson, new TConfig()));
          Assert.Equal(new long[] { -1, -2 }, JSerializer.LoadJsonParamsFromString("[-1, -2]", new long[0]));
+         // a null item, an escaped char and a ulong past long come back as written
+         Assert.Equal(new List<string> { "a", null, "b" }, JSerializer.LoadJsonParamsFromString("[\"a\", null, \"b\"]", new List<string>()));
+         Assert.Equal('"', JSerializer.LoadJsonParamsFromString(JSerializer.SaveJsonParamsToString('"'), 'x'));
+         Assert.Equal(ulong.MaxValue, JSerializer.LoadJsonParamsFromString(JSerializer.SaveJsonParamsToString(ulong.MaxValue), 0UL));
 
          // any tokenizer error gives the Default, with the error kept
          TConfig Default = new TConfig();
