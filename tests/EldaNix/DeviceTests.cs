@@ -130,6 +130,9 @@ namespace EldaNixTests
             List<string> known = ServiceAndTest();
 
             Assert.Equal(new[] { "Uploading data from controller is done." }, known);
+            // The closed upload dialogs no longer follow the node list.
+            Delegate nodeList = (Delegate)typeof(MykDll).GetField("_nodeListChangeNotifyList", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+            Assert.DoesNotContain(nodeList.GetInvocationList(), d => d.Target is OemToolUpload);
             Assert.True(app.Main._OnlineMode);
             Assert.Equal("WORKING ONLINE", WorkingMode());
             Assert.Equal("1.10", app.Main.mcxData.AppVersion);

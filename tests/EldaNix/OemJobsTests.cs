@@ -250,7 +250,13 @@ namespace EldaNixTests
             Edit(ValueCell("r01"), "5");
             DataGridView di = Grid("dataGridViewDIConfig");
             di.Rows[1].Cells[Get<DataGridViewColumn>(app.Main, "DIConfigFunctionColumn").Index].Value = "Door switch";
+            // Where a comma is the decimal separator, the value is still kept with a dot.
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("it-IT");
+            try { Edit(ValueCell("r02"), "2,5"); }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
 
+            Assert.Equal("2.5", Param("r02").DefaultValue);
             Assert.Equal("5", Param("r01").DefaultValue);
             Assert.Equal("5.0", ValueCell("r01").Value);
             Assert.Equal("DI_Door", app.Main.mcxData.DigitalInputInstance.DIConfigList[1].VariableName);
@@ -384,6 +390,9 @@ namespace EldaNixTests
             NewProject();
             Edit(ValueCell("r01"), "5");
             File.Delete(config);
+            // Opening a file that isn't there leaves the project modified.
+            Dialogs(() => oem.frmOemToolExtras_loadAndDraw(Path.Combine(app.UserData, "Gone.csf")), f => Answer(f, DialogResult.OK));
+            Assert.Equal(PROPRAM_STATE.PROJECT_MODIFIED, oem._programState);
 
             List<string> asked = Dialogs(() => Menu("exitToolStripMenuItem").PerformClick(), f => Answer(f, DialogResult.Cancel));
             Assert.Single(asked);
