@@ -5,7 +5,7 @@ using Xunit;
 namespace EldaNixTests
 {
     /// <summary>
-    /// X7: a project saved before 3.00 is brought to the V3 model when it is loaded.
+    /// A project saved before 3.00 is brought to the V3 model when it is loaded.
     /// </summary>
     public class ConvertFromOlderFormatTests
     {

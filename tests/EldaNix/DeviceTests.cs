@@ -119,7 +119,7 @@ namespace EldaNixTests
         }
 
         [Fact]
-        public void P8ServiceAndTestReadsIdentityAndParametersAndGoesOnline()
+        public void ServiceAndTestReadsIdentityAndParametersAndGoesOnline()
         {
             SetRegister(5001, 999);
             List<string> unknown = ServiceAndTest();
@@ -142,7 +142,7 @@ namespace EldaNixTests
         }
 
         [Fact]
-        public void P9OnlineShowsControllerValueAndWritesEditedValue()
+        public void OnlineShowsControllerValueAndWritesEditedValue()
         {
             ServiceAndTest();
             TreeView tree = Get<TreeView>(app.Main, "treeViewMenu");
@@ -182,7 +182,7 @@ namespace EldaNixTests
         }
 
         [Fact]
-        public void P10CopyToControllerWritesParametersAndIOThenDisconnectGoesOffline()
+        public void CopyToControllerWritesParametersAndIOThenDisconnectGoesOffline()
         {
             NewProject();
             SetRegister(3002, 1);

@@ -27,7 +27,7 @@ namespace EldaNixTests
     }
 
     /// <summary>
-    /// The exporters of the compile step (X1-X6), each run on the sample project as frmOne runs it.
+    /// The exporters of the compile step, each run on the sample project as frmOne runs it.
     /// </summary>
     public class ExportTests
     {

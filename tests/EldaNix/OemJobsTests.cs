@@ -172,7 +172,7 @@ namespace EldaNixTests
         }
 
         [Fact]
-        public void P2ImportInstallsPackageAndConvertedDefinition()
+        public void ImportInstallsPackageAndConvertedDefinition()
         {
             List<string> dialogs = Import(Data("data/SampleDef.cdf"));
             // Imported again, the package replaces the installed one after a question.
@@ -198,7 +198,7 @@ namespace EldaNixTests
         }
 
         [Fact]
-        public void P2CommandLineImportsWithoutDialogsAndExits()
+        public void CommandLineImportsWithoutDialogsAndExits()
         {
             string home = Path.Combine(app.UserData, "home");
             Directory.CreateDirectory(Path.Combine(home, ".config", "EldaNix"));
@@ -215,7 +215,7 @@ namespace EldaNixTests
         }
 
         [Fact]
-        public void P3NewProjectFillsProjectDataMenuTreeAndGrids()
+        public void NewProjectFillsProjectDataMenuTreeAndGrids()
         {
             NewProject();
             // A cell of each function grid is current, as when its tab was open: a new project
@@ -244,7 +244,7 @@ namespace EldaNixTests
         }
 
         [Fact]
-        public void P4EditsValueAndIOFunctionInGrids()
+        public void EditsValueAndIOFunctionInGrids()
         {
             NewProject();
             Edit(ValueCell("r01"), "5");
@@ -264,7 +264,7 @@ namespace EldaNixTests
         }
 
         [Fact]
-        public void P4RefusesValueOutOfRangeOrMalformed()
+        public void RefusesValueOutOfRangeOrMalformed()
         {
             NewProject();
             Edit(ValueCell("r01"), "50");
@@ -276,7 +276,7 @@ namespace EldaNixTests
         }
 
         [Fact]
-        public void P5SavedProjectOpensAgainWithEditedValuesAndFromRecentList()
+        public void SavedProjectOpensAgainWithEditedValuesAndFromRecentList()
         {
             string csf = Path.Combine(app.UserData, "Room7.csf");
             NewProject();
@@ -308,7 +308,7 @@ namespace EldaNixTests
         }
 
         [Fact]
-        public void P6AutoConfigureIOAssignsPinsByWizardPriority()
+        public void AutoConfigureIOAssignsPinsByWizardPriority()
         {
             NewProject();
             DataGridView di = Grid("dataGridViewDIConfig");
@@ -325,7 +325,7 @@ namespace EldaNixTests
         }
 
         [Fact]
-        public void P7PreferenceIsKeptInConfigAndAboutShowsVersion()
+        public void PreferenceIsKeptInConfigAndAboutShowsVersion()
         {
             bool showOnlySetting = !Program.HideStatusVar;
             Dialogs(() => Menu("preferenceToolStripMenuItem").PerformClick(), f =>
@@ -349,7 +349,7 @@ namespace EldaNixTests
         }
 
         [Fact]
-        public void P11PrintShowsOemReportOfProject()
+        public void PrintShowsOemReportOfProject()
         {
             NewProject();
             List<string[]> rows = null;
@@ -369,7 +369,7 @@ namespace EldaNixTests
         }
 
         [Fact]
-        public void P12VersionComboReloadsProjectOnOtherVersion()
+        public void VersionComboReloadsProjectOnOtherVersion()
         {
             NewProject();
             ComboBox versions = Get<ComboBox>(oem, "comboBoxSoftwareVersion");
@@ -384,7 +384,7 @@ namespace EldaNixTests
         }
 
         [Fact]
-        public void P13ExitAsksToSaveModifiedProjectAndWritesConfig()
+        public void ExitAsksToSaveModifiedProjectAndWritesConfig()
         {
             string config = Path.Combine(app.UserData, "config.xml");
             NewProject();
