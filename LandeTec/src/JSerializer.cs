@@ -178,7 +178,7 @@ namespace LandeTec
           Array ars = Array.CreateInstance(itemType, Items.Count);
           for (int i = 0; i < Items.Count; i++)
           {
-            object Obj = CreateInstance(itemType, (TToken)Items[i]);
+            object Obj = CreateInstance(itemType, Items[i]);
             if (Obj != null)
             {
               if (!itemType.IsAssignableFrom(Obj.GetType()))

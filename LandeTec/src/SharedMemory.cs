@@ -58,7 +58,7 @@ namespace LandeTec
             Free();
             MaxSize = iSize;
             // Room for the 8-byte header in front of the data.
-            iSize = iSize + 8; // put for future
+            iSize = iSize + TSharedMemoryHeaderSize; // put for future
             Mutex.Create( cName + "_mutex", false );
             LockRW();
             //Create the new shared memory
@@ -153,18 +153,18 @@ namespace LandeTec
         /// <summary>
         /// Offsets skip the 8-byte header; no bounds are checked against MaxSize.
         /// </summary>
-        public int ReadInt32( int iAddr ) { return Marshal.ReadInt32( lpvMem, 8 + iAddr ); }
-        public Int16 ReadInt16( int iAddr ) { return Marshal.ReadInt16( lpvMem, 8 + iAddr ); }
+        public int ReadInt32( int iAddr ) { return Marshal.ReadInt32( lpvMem, TSharedMemoryHeaderSize + iAddr ); }
+        public Int16 ReadInt16( int iAddr ) { return Marshal.ReadInt16( lpvMem, TSharedMemoryHeaderSize + iAddr ); }
         public sbyte ReadInt8( int iAddr ) { return (sbyte)ReadUInt8( iAddr ); }
         public uint ReadUInt32( int iAddr ) { return (uint)ReadInt32( iAddr ); }
         public UInt16 ReadUInt16( int iAddr ) { return (UInt16)ReadInt16( iAddr ); }
-        public byte ReadUInt8( int iAddr ) { return Marshal.ReadByte( lpvMem, 8 + iAddr ); }
-        public void WriteInt32( int iAddr, int iVal ) { Marshal.WriteInt32( lpvMem, 8 + iAddr, iVal ); }
-        public void WriteInt16( int iAddr, int iVal ) { Marshal.WriteInt16( lpvMem, 8 + iAddr, (Int16)iVal ); }
+        public byte ReadUInt8( int iAddr ) { return Marshal.ReadByte( lpvMem, TSharedMemoryHeaderSize + iAddr ); }
+        public void WriteInt32( int iAddr, int iVal ) { Marshal.WriteInt32( lpvMem, TSharedMemoryHeaderSize + iAddr, iVal ); }
+        public void WriteInt16( int iAddr, int iVal ) { Marshal.WriteInt16( lpvMem, TSharedMemoryHeaderSize + iAddr, (Int16)iVal ); }
         public void WriteInt8( int iAddr, int iVal ) { WriteUInt8( iAddr, (byte)iVal ); }
         public void WriteUInt32( int iAddr, uint iVal ) { WriteInt32( iAddr, (int)iVal ); }
         public void WriteUInt16( int iAddr, int iVal ) { WriteInt16( iAddr, (Int16)iVal ); }
-        public void WriteUInt8( int iAddr, int iVal ) { Marshal.WriteByte( lpvMem, 8 + iAddr, (byte)iVal ); }
+        public void WriteUInt8( int iAddr, int iVal ) { Marshal.WriteByte( lpvMem, TSharedMemoryHeaderSize + iAddr, (byte)iVal ); }
 
     }
 

@@ -114,14 +114,14 @@ namespace LandeTec
         /// </summary>
         protected virtual void ValidateScreenPosition( ref Rectangle Pos )
         {
-            bool vPos;
-            bool hPos;
+            bool fitsX;
+            bool fitsY;
 
             foreach (Screen sc in Screen.AllScreens)
             {
-                vPos = (Pos.X >= sc.Bounds.X) && ((Pos.X + Pos.Width) <= (sc.Bounds.X + sc.Bounds.Width));
-                hPos = (Pos.Y >= sc.Bounds.Y) && ((Pos.Y + Pos.Height) <= (sc.Bounds.Y + sc.Bounds.Height));
-                if (vPos && hPos)
+                fitsX = (Pos.X >= sc.Bounds.X) && ((Pos.X + Pos.Width) <= (sc.Bounds.X + sc.Bounds.Width));
+                fitsY = (Pos.Y >= sc.Bounds.Y) && ((Pos.Y + Pos.Height) <= (sc.Bounds.Y + sc.Bounds.Height));
+                if (fitsX && fitsY)
                 {
                     return;
                 }

@@ -212,7 +212,7 @@ namespace LandeTec
         private void ProcessTelnetCommands( ref byte[] xBuffer )
         {
             int startCommand;
-            int endCommand;
+            int commandLen;
             int iCurrPos = 0;
 
             while (iCurrPos < xBuffer.Length - 1)
@@ -233,13 +233,13 @@ namespace LandeTec
                     else iCurrPos += ( xBuffer[iCurrPos + 1] >= 0xFB && xBuffer[iCurrPos + 1] <= 0xFE && iCurrPos + 2 < xBuffer.Length ) ? 2 : 1;
                     // Length of the removed sequence; for an escaped 0xFF it is 1, so one data
                     // byte is kept.
-                    endCommand = iCurrPos - startCommand + 1;
+                    commandLen = iCurrPos - startCommand + 1;
                     if (xBuffer[iCurrPos] != 0xFF)
                     {
                         LogWriteLine( "Command received", 50 );
-                        ProcessOneTelnetCommand( xBuffer, startCommand, endCommand );
+                        ProcessOneTelnetCommand( xBuffer, startCommand, commandLen );
                     }
-                    byte[] newBuffer = new byte[xBuffer.Length - endCommand];
+                    byte[] newBuffer = new byte[xBuffer.Length - commandLen];
                     Array.Copy( xBuffer, 0, newBuffer, 0, startCommand );
                     Array.Copy( xBuffer, iCurrPos + 1, newBuffer, startCommand, xBuffer.Length - iCurrPos - 1 );
                     xBuffer = newBuffer;

@@ -563,8 +563,8 @@ namespace LandeTec {
                             return;
                         }
 
-                        cLength = GetHeaderValue("Expect", header);
-                        if (!string.IsNullOrEmpty(cLength)) {
+                        string cExpect = GetHeaderValue("Expect", header);
+                        if (!string.IsNullOrEmpty(cExpect)) {
                             LogWriteLine("Sending 100 Continue", 90);
                             sk.Send(System.Text.ASCIIEncoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n"));
                         }

@@ -102,20 +102,20 @@ namespace LandeTec {
                 if( SessionList.Count >= MaxSessions ) {
                     // When the list is still full after expiry cleanup, the session idle longest
                     // is evicted to make room.
-                    TWebSession HungestSession = null;
+                    TWebSession OldestSession = null;
 
                     foreach( TWebSession check in SessionList.Values ) {
-                        if( ( null == HungestSession ) ||
-                            ( check.LastActivityElapsedSeconds > HungestSession.LastActivityElapsedSeconds ) ) {
+                        if( ( null == OldestSession ) ||
+                            ( check.LastActivityElapsedSeconds > OldestSession.LastActivityElapsedSeconds ) ) {
                             // Trovata nuova sessione con attività precedente
-                            HungestSession = check;
+                            OldestSession = check;
                         }
                     }
 
                     // Cancella la sessione trovata
-                    TLog.Log.WriteLine( "No sessions available: terminating the oldest (" + HungestSession.SessionID.ToString() + ")", (int)TLog.LogLevels.Debug );
+                    TLog.Log.WriteLine( "No sessions available: terminating the oldest (" + OldestSession.SessionID.ToString() + ")", (int)TLog.LogLevels.Debug );
                     // Nested lock on the same object is allowed because Monitor is re-entrant.
-                    TerminateSession( HungestSession );
+                    TerminateSession( OldestSession );
 
                 }
 

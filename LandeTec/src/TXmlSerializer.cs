@@ -65,11 +65,11 @@ namespace LandeTec {
             Parser = new TTokenizer();
 
             try {
-                string cJSon = Data.ReadToEnd();
+                string cXml = Data.ReadToEnd();
                 Data.Close();
 
                 // Returns the nameless container; its single child is the document element.
-                XmlParser.XmlTag tk = XmlParser.LoadXmlData(cJSon);
+                XmlParser.XmlTag tk = XmlParser.LoadXmlData(cXml);
                 // More than one top-level child is only reported; the first one is still used.
                 if (Count(tk.Childs) != 1) {
                     AddParseError(2,"Syntx error", tk);
@@ -283,22 +283,22 @@ namespace LandeTec {
 
             // Needs a public parameterless constructor. Without one this throws and the whole load
             // returns Default.
-            object retType = Activator.CreateInstance(type);
+            object retObject = Activator.CreateInstance(type);
 
             for (int i = 0; i < Count(tk.Childs); i++) {               
                 // Public property names take precedence over fields with the same name. Attribute
                 // children also go through this lookup.
-                var proficience = type.GetProperty(tk.Childs[i].Name);
+                var prop = type.GetProperty(tk.Childs[i].Name);
                 var field = type.GetField(tk.Childs[i].Name);
                 Type itemType;
-                if (proficience != null) {
-                    itemType = proficience.PropertyType;
+                if (prop != null) {
+                    itemType = prop.PropertyType;
                 } else if (field != null) {
                     itemType = field.FieldType;
                 } else {
                     // Unknown names go to the AssignProperty hook; its result is ignored and the
                     // child is skipped either way.
-                    AssignProperty(retType, tk.Childs[i]);
+                    AssignProperty(retObject, tk.Childs[i]);
                     itemType = null;
                 }               
 
@@ -317,15 +317,15 @@ namespace LandeTec {
                     } else {
                         // Read-only properties are skipped silently, even though a field of the
                         // same name exists.
-                        if (proficience != null && proficience.CanWrite) {
-                            proficience.SetValue(retType, element, null);
+                        if (prop != null && prop.CanWrite) {
+                            prop.SetValue(retObject, element, null);
                         } else if (field != null) {
-                            field.SetValue(retType, element);
+                            field.SetValue(retObject, element);
                         }
                     }
                 }
             }
-            return retType;
+            return retObject;
         }
 
 
@@ -555,12 +555,12 @@ namespace LandeTec {
                     object Value = null;
                     if (xField.GetCustomAttributes(typeof(System.Xml.Serialization.XmlIgnoreAttribute), false).Length == 0) {
                         if (xField is PropertyInfo) {
-                            PropertyInfo proficience = (PropertyInfo)xField;
+                            PropertyInfo prop = (PropertyInfo)xField;
                             // Read-only properties and static or NonSerialized fields keep Value
                             // null, and what ShouldSerializeField then does with them decides
                             // whether they are written.
-                            if (proficience.CanWrite && proficience.GetIndexParameters().Length == 0) {
-                                Value = proficience.GetValue(Params, null);
+                            if (prop.CanWrite && prop.GetIndexParameters().Length == 0) {
+                                Value = prop.GetValue(Params, null);
                             }
                         } else if (xField is FieldInfo) {
                             FieldInfo field = (FieldInfo)xField;

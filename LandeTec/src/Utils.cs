@@ -1298,8 +1298,8 @@ namespace LandeTec
 
             private static void OnChanged(object source, FileSystemEventArgs e)
             {
-                TCheckUpdateFile fwz = (TCheckUpdateFile)source;
-                fwz.FileHaveBeenChanged = true;
+                TCheckUpdateFile watcher = (TCheckUpdateFile)source;
+                watcher.FileHaveBeenChanged = true;
             }
 
         }

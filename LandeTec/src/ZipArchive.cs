@@ -456,9 +456,9 @@ namespace LandeTec
 
 		public int ExtractZipFile(byte[] zip, string cFileName, out ZipArchiveEntry DirItem)
 		{
-			using (MemoryStream writer = new MemoryStream(zip))
+			using (MemoryStream ms = new MemoryStream(zip))
 			{
-				return ExtractZipFile(writer, cFileName, out DirItem);
+				return ExtractZipFile(ms, cFileName, out DirItem);
 			}
 		}
 
