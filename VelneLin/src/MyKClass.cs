@@ -66,7 +66,7 @@ namespace VelneLin
             //Extract lenght
             int len = (ReceiveBuffer[8] << 8) | ReceiveBuffer[9];
 
-            long Tem = -1;
+            long FreeKB = -1;
             if (len > 16)
             {
                 //Extract information
@@ -74,17 +74,17 @@ namespace VelneLin
 
                 if (DiskID == 0)
                 {
-                    Tem = (ReceiveBuffer[16] << 24) | (ReceiveBuffer[17] << 16) | (ReceiveBuffer[18] << 8) | ReceiveBuffer[19];
+                    FreeKB = (ReceiveBuffer[16] << 24) | (ReceiveBuffer[17] << 16) | (ReceiveBuffer[18] << 8) | ReceiveBuffer[19];
                 }
                 else if (DiskID == 1)
                 {
                     if ((Stat & 0x00000001) != 0)
                     {
-                        Tem = (ReceiveBuffer[20] << 24) | (ReceiveBuffer[21] << 16) | (ReceiveBuffer[22] << 8) | ReceiveBuffer[23];
+                        FreeKB = (ReceiveBuffer[20] << 24) | (ReceiveBuffer[21] << 16) | (ReceiveBuffer[22] << 8) | ReceiveBuffer[23];
                     }
                     else
                     {
-                        Tem = -1;
+                        FreeKB = -1;
                     }
                 }
             }
@@ -93,13 +93,13 @@ namespace VelneLin
             RemoveFromBuffer(12 + len);
 
             //Return the value in bytes
-            if (Tem >= 0)
+            if (FreeKB >= 0)
             {
-                return Tem * 1024;
+                return FreeKB * 1024;
             }
             else
             {
-                return Tem;
+                return FreeKB;
             }
         }
 
@@ -280,7 +280,7 @@ namespace VelneLin
 
             //Extract the information
             size = (ReceiveBuffer[25] << 24) | (ReceiveBuffer[26] << 16) | (ReceiveBuffer[27] << 8) | ReceiveBuffer[28];
-            type = (byte)ReceiveBuffer[6];
+            type = ReceiveBuffer[6];
 
             //Extract the name
             for (int i = 12; i < 12 + 13; i++)
@@ -324,8 +324,7 @@ namespace VelneLin
         {
 
             //Check if it's a Dir
-            List<DirEntryInfo> TMP = GetDir(cPath);
-            foreach (DirEntryInfo DE in TMP)
+            foreach (DirEntryInfo DE in GetDir(cPath))
             {
                 //Delete actual entry
                 DeleteEntry(cPath + '/' + DE.Name);
@@ -479,7 +478,7 @@ namespace VelneLin
             TotalLength = 0;
             foreach (byte[] Part in All)
             {
-                len = (int)Math.Min(Part.Length, Content.Length - TotalLength);
+                len = Math.Min(Part.Length, Content.Length - TotalLength);
                 Array.Copy(Part, 0, Content, TotalLength, len);
                 TotalLength += len;
             }
@@ -582,7 +581,7 @@ namespace VelneLin
             if (!WaitResponse(260)) return false;
 
             //Extract the result
-            byte Ret = (byte)ReceiveBuffer[7];
+            byte Ret = ReceiveBuffer[7];
 
             //Get the length
             len = (ReceiveBuffer[8] << 8) | ReceiveBuffer[9];
@@ -646,8 +645,7 @@ namespace VelneLin
             long Ret = 0;
 
             //Check if it's a Dir
-            List<DirEntryInfo> TMP = GetDir(cPath);
-            foreach (DirEntryInfo DE in TMP)
+            foreach (DirEntryInfo DE in GetDir(cPath))
             {
                 if (!DE.IsDirectory)
                 {
@@ -848,8 +846,7 @@ namespace VelneLin
             Directory.CreateDirectory(cDestPath);
 
             //Enumerate files and folders
-            List<DirEntryInfo> List = GetDir(cSourcePath);
-            foreach (DirEntryInfo DE in List)
+            foreach (DirEntryInfo DE in GetDir(cSourcePath))
             {
                 if (!IsPathInsideFolder(cDestPath, DE.Name))
                 {

@@ -199,7 +199,7 @@ namespace VelneLin
                         //heartbeat send
                         if (EnableHeartbeat)
                         {
-                            if ((((TimeSpan)(DateTime.UtcNow - LastHBSent)).TotalMilliseconds >= HeartbeatRate))
+                            if (((DateTime.UtcNow - LastHBSent).TotalMilliseconds >= HeartbeatRate))
                             {
                                 LastHBSent = DateTime.UtcNow;
                                 SendHeartbeat();
@@ -387,7 +387,7 @@ namespace VelneLin
             {
                 return 0;
             }
-            return 0x08000000;
+            return (int)ReturnCodes.GeneralError;
         }
 
         /// <summary>
@@ -496,18 +496,18 @@ namespace VelneLin
                 get { return this.VarAddress >> 8; }
                 // The index occupies bits 8-23 and the sub-index bits 0-7. For example, index
                 // 0x2000 with sub-index 3 gives 0x200003.
-                set { this.VarAddress = (((int)value & 0xFFFF) << 8) | this.VarSubIndex; }
+                set { this.VarAddress = ((value & 0xFFFF) << 8) | this.VarSubIndex; }
             }
             public int VarSubIndex
             {
                 get { return this.VarAddress & 0xFF; }
-                set { this.VarAddress = (int)this.VarIndex << 8 | (int)value & 0xFF; }
+                set { this.VarAddress = this.VarIndex << 8 | value & 0xFF; }
             }
             public int ModbusAddress
             {
                 // Returns -1 for addresses outside the 0x55xxxx Modbus range.
-                get { if ((this.VarAddress & 0xFFFF0000) == 0x550000) return ((int)(this.VarAddress & 0xFFFF)); else return -1; }
-                set { this.VarAddress = 0x550000 + (int)(value & 0xFFFF); }
+                get { if ((this.VarAddress & 0xFFFF0000) == 0x550000) return (this.VarAddress & 0xFFFF); else return -1; }
+                set { this.VarAddress = 0x550000 + (value & 0xFFFF); }
             }
             public ReturnCodes ReturnCodeE
             {
@@ -1158,7 +1158,7 @@ namespace VelneLin
         /// <returns>True if the request was handled (and data was sent), false otherwise</returns>
         protected virtual bool HandlePendingRequest(TCANrequest req)
         {
-            if (req.Status == (int)0 && req.Mode == (int)0xA)
+            if (req.Status == 0 && req.Mode == 0xA)
             {
                 //send first data block
                 byte[] data = new byte[8];
@@ -1181,7 +1181,7 @@ namespace VelneLin
                 Driver.CanWrite((UInt16)(0x4000 | (req.RemoteNode << 7) | this.NodeID), true, data.Length, data);
                 return true;
             }
-            else if (req.Status == (int)0 && req.Mode == 0x2)
+            else if (req.Status == 0 && req.Mode == 0x2)
             {
                 //send the variable
                 byte[] data = new byte[8];
@@ -1202,7 +1202,7 @@ namespace VelneLin
                 Driver.CanWrite((UInt16)(0x4000 | (req.RemoteNode << 7) | this.NodeID), true, data.Length, data);
                 return true;
             }
-            else if (req.Status == (int)0 && (req.Mode == 0x1 || req.Mode == 0x5 || req.Mode == 0x9))
+            else if (req.Status == 0 && (req.Mode == 0x1 || req.Mode == 0x5 || req.Mode == 0x9))
             {
                 //send the read expedite request
                 byte[] data = new byte[8];
@@ -1626,7 +1626,7 @@ namespace VelneLin
                 // Each segment carries at most 7 data bytes after the command byte. The copy is
                 // clipped to the space left in the buffer, so a long final frame cannot write past
                 // Data.
-                int iLen = Math.Min((int)(Len - 1), (int)(req.Data.Length - req.NextDataPointer));
+                int iLen = Math.Min(Len - 1, req.Data.Length - req.NextDataPointer);
                 if (req.Data.Length == 0)
                 {
                     req.Status = 1;
@@ -1636,7 +1636,7 @@ namespace VelneLin
                     // Progress is reported through Status. For example, 70 of 140 bytes gives 1 +
                     // 70*100/140 = 51. The value is capped at 100 so it never looks like a
                     // finished status.
-                    req.Status = 1 + (int)((req.NextDataPointer * 100) / (req.Data.Length));
+                    req.Status = 1 + (req.NextDataPointer * 100) / req.Data.Length;
                 }
                 if (req.Status > 100)
                 {
@@ -1731,7 +1731,7 @@ namespace VelneLin
                 }
                 else
                 {
-                    req.Status = 1 + (int)((req.NextDataPointer * 100) / (req.Data.Length));
+                    req.Status = 1 + (req.NextDataPointer * 100) / req.Data.Length;
                 }
                 if (req.Status > 100)
                 {

@@ -92,9 +92,8 @@ namespace VelneLin
         var rcvDT = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(UTCtime);
         LastTimeSync = rcvDT;
         bool DLsave = DaylightOn == 1;
-        int TZ = TimeZone;
         // Without a subscribed handler the time is always rejected with GeneralError.
-        if (ReceivedRTC(rcvDT, DLsave, TZ))
+        if (ReceivedRTC(rcvDT, DLsave, TimeZone))
           rc = TCANopenMng.ReturnCodes.Ok;
         else
         {

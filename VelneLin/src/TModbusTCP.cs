@@ -129,14 +129,14 @@ namespace VelneLin
             //Modbus TCP overhead
             int cmdLen = Len - 2;
             // MBAP header: transaction ID echoed, protocol ID 0, length = frame without CRC.
-            var inData = new byte[cmdLen + 6];
-            inData[0] = TransactionID0;
-            inData[1] = TransactionID1;
-            inData[4] = (byte) (cmdLen >> 8);
-            inData[5] = (byte) cmdLen;
+            var outData = new byte[cmdLen + 6];
+            outData[0] = TransactionID0;
+            outData[1] = TransactionID1;
+            outData[4] = (byte) (cmdLen >> 8);
+            outData[5] = (byte) cmdLen;
             data[0] = OriginalUID;
-            Array.Copy(data, 0, inData, 6, cmdLen);
-            CurrentSocket.Send(inData);
+            Array.Copy(data, 0, outData, 6, cmdLen);
+            CurrentSocket.Send(outData);
             return true;
           }
           catch (Exception e)
@@ -158,14 +158,14 @@ namespace VelneLin
         MasterTransactionID++;
         //Modbus TCP overhead
         int cmdLen = Len - 2;
-        var inData = new byte[cmdLen + 6];
-        inData[0] = (byte) (MasterTransactionID >> 8);
-        inData[1] = (byte) MasterTransactionID;
-        inData[4] = (byte) (cmdLen >> 8);
-        inData[5] = (byte) cmdLen;
-        Array.Copy(data, 0, inData, 6, cmdLen);
+        var outData = new byte[cmdLen + 6];
+        outData[0] = (byte) (MasterTransactionID >> 8);
+        outData[1] = (byte) MasterTransactionID;
+        outData[4] = (byte) (cmdLen >> 8);
+        outData[5] = (byte) cmdLen;
+        Array.Copy(data, 0, outData, 6, cmdLen);
         TLog.Log.WriteLine("ModbusTCP: Start transaction "+MasterTransactionID, 80);
-        MasterSocket.Client.Send(inData, inData.Length, SocketFlags.None);
+        MasterSocket.Client.Send(outData, outData.Length, SocketFlags.None);
         return true;
       }
       // The base call runs first; its result is ignored and the reply goes through the TCP server.
