@@ -17,7 +17,7 @@ namespace EldaNix
 
             m_alarms.Clear();
 
-            McxsReportAlarm tmpMcxsReportAllVar;
+            McxsReportAlarm tmpMcxsReportAlarm;
             int alarmOKCounter = 0;
 
             foreach (Alarm al in mcxDataReport.AlarmList)
@@ -96,8 +96,8 @@ namespace EldaNix
                     tmpList[16] += " ." + al.VarMask;
                 }
 
-                tmpMcxsReportAllVar = new McxsReportAlarm(tmpList);
-                m_alarms.Add(tmpMcxsReportAllVar);
+                tmpMcxsReportAlarm = new McxsReportAlarm(tmpList);
+                m_alarms.Add(tmpMcxsReportAlarm);
                 alarmOKCounter++;
 
             }
@@ -376,7 +376,7 @@ namespace EldaNix
             {
                 AnalogInputConfig ai = mcxDataReport.AnalogInputInstance.AIConfigList[i];
 
-                tmpDescription = GetDescriptionFromFunctionList(mcxDataReport, (byte)0, ai.VariableName);
+                tmpDescription = GetDescriptionFromFunctionList(mcxDataReport, 0, ai.VariableName);
 
                 // An analog input address is one register per input: BaseAIIndex plus Index, with
                 // no bit part.
@@ -410,7 +410,7 @@ namespace EldaNix
             {
                 DigitalIOConfig di = mcxDataReport.DigitalInputInstance.DIConfigList[i];
 
-                tmpDescription = GetDescriptionFromFunctionList(mcxDataReport, (byte)1, di.VariableName);
+                tmpDescription = GetDescriptionFromFunctionList(mcxDataReport, 1, di.VariableName);
 
                 // Digital inputs are packed 16 per register. The register is BaseDIIndex +
                 // (Index-1)/16 + 1, so with BaseDIIndex 100, Index 1..16 map to 101 and Index 17
@@ -456,7 +456,7 @@ namespace EldaNix
             {
                 AnalogOutputConfig ao = mcxDataReport.AnalogOutputInstance.AOConfigList[i];
 
-                tmpDescription = GetDescriptionFromFunctionList(mcxDataReport, (byte)2, ao.VariableName);
+                tmpDescription = GetDescriptionFromFunctionList(mcxDataReport, 2, ao.VariableName);
 
                 // An analog output address is one register per output: BaseAOIndex plus Index.
                 string address = (mcxDataReport.BaseAOIndex + ao.Index).ToString();
@@ -489,7 +489,7 @@ namespace EldaNix
             {
                 DigitalIOConfig DO = mcxDataReport.DigitalOutputInstance.DOConfigList[i];
 
-                tmpDescription = GetDescriptionFromFunctionList(mcxDataReport, (byte)3, DO.VariableName);
+                tmpDescription = GetDescriptionFromFunctionList(mcxDataReport, 3, DO.VariableName);
 
                 // Digital outputs use the same packing and bit rotation as digital inputs, but
                 // they are based on BaseDOIndex. With BaseDOIndex 200, Index 17 gives 202.08.
@@ -524,7 +524,7 @@ namespace EldaNix
         {
             string retVal = string.Empty;
 
-            if (type == (byte)0)
+            if (type == 0)
             {
                 foreach (IOFunction f in mcxDataReport.AnalogInputInstance.AIFunctionList)
                 {
@@ -535,7 +535,7 @@ namespace EldaNix
                     }
                 }
             }
-            else if (type == (byte)1)
+            else if (type == 1)
             {
                 foreach (IOFunction f in mcxDataReport.DigitalInputInstance.DIFunctionList)
                 {
@@ -546,7 +546,7 @@ namespace EldaNix
                     }
                 }
             }
-            else if (type == (byte)2)
+            else if (type == 2)
             {
                 foreach (IOFunction f in mcxDataReport.AnalogOutputInstance.AOFunctionList)
                 {
@@ -557,7 +557,7 @@ namespace EldaNix
                     }
                 }
             }
-            else if (type == (byte)3)
+            else if (type == 3)
             {
                 foreach (IOFunction f in mcxDataReport.DigitalOutputInstance.DOFunctionList)
                 {
@@ -578,7 +578,7 @@ namespace EldaNix
         {
             string retVal = string.Empty;
 
-            if (polCode == (byte)0)
+            if (polCode == 0)
                 retVal = "N.C.";
             else
                 retVal = "N.O.";
@@ -594,7 +594,7 @@ namespace EldaNix
         {
             string retVal = string.Empty;
 
-            if (polCode == (byte)0)
+            if (polCode == 0)
                 retVal = "N.O.";
             else
                 retVal = "N.C.";

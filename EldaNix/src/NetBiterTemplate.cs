@@ -662,10 +662,10 @@ namespace EldaNix
 							if (!p.StatusVarSelected)
 								continue;
 
-							MenuElement momeu = mcxdata.getMenuElemFromID(p.ParentID);
-							if (momeu != null)
+							MenuElement parentMenu = mcxdata.getMenuElemFromID(p.ParentID);
+							if (parentMenu != null)
 							{
-								tmpVarGroup = momeu.Description;
+								tmpVarGroup = parentMenu.Description;
 							}
 							else
 							{

@@ -78,26 +78,26 @@ namespace EldaNix
 
                             // If no menu matches, this gives -1 and the indexer below throws,
                             // which stops the report.
-                            int MenuListParentID = mcxDataReport.MenuList.FindIndex(
+                            int menuIndex = mcxDataReport.MenuList.FindIndex(
                                     delegate (MenuElement menuEl) 
                                     { return menuEl.MenuID == item.ParentID; }
                                     );
 
-                            int MenuList_ID = mcxDataReport.MenuList[MenuListParentID].ParentID;
-                            int MenuList_Identifier = mcxDataReport.MenuList.FindIndex(
+                            int menuParentID = mcxDataReport.MenuList[menuIndex].ParentID;
+                            int parentMenuIndex = mcxDataReport.MenuList.FindIndex(
                                     delegate (MenuElement menuEl) 
-                                    { return menuEl.MenuID == MenuList_ID; }
+                                    { return menuEl.MenuID == menuParentID; }
                                     );
 
-                            String labelMenuLev1 = mcxDataReport.MenuList[MenuListParentID].Label;
+                            String labelMenuLev1 = mcxDataReport.MenuList[menuIndex].Label;
                             String descrRow = string.Empty;
 
                             // The check is > 0, so a grandparent at index 0 is treated like "not
                             // found" and only the menu's own description is shown.
-                            if (MenuList_Identifier > 0)
-                                descrRow = mcxDataReport.MenuList[MenuList_Identifier].Description + " > " + mcxDataReport.MenuList[MenuListParentID].Description;
+                            if (parentMenuIndex > 0)
+                                descrRow = mcxDataReport.MenuList[parentMenuIndex].Description + " > " + mcxDataReport.MenuList[menuIndex].Description;
                             else
-                                descrRow = mcxDataReport.MenuList[MenuListParentID].Description;
+                                descrRow = mcxDataReport.MenuList[menuIndex].Description;
 
                             parameter = new McxsReportParam(
                             labelMenuLev1,

@@ -75,15 +75,15 @@ namespace EldaNix
                         return;
 
                     string s = (string)r.Cells[e.ColumnIndex].Value;
-                    TSelectVariableForm frm999 = new TSelectVariableForm();
+                    TSelectVariableForm selectForm = new TSelectVariableForm();
                     DialogResult r2;
 
                     // Types 0 and 1 are edited through the picker; other types return before
                     // e.Cancel and are edited in the cell.
                     if (it.TagType == 0)
-                        r2 = frm999.ShowVarListSingleSelection(mcxData, ref s);
+                        r2 = selectForm.ShowVarListSingleSelection(mcxData, ref s);
                     else if (it.TagType == 1)
-                        r2 = frm999.ShowVarListMultipleSelection(mcxData, ref s);
+                        r2 = selectForm.ShowVarListMultipleSelection(mcxData, ref s);
                     else
                         return;
 

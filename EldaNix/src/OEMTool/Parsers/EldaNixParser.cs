@@ -101,12 +101,12 @@ namespace EldaNix.OEMTool.Parsers
         }
 
         
-        public static ERROR_CODE parse(Stream fileName, ref Models.Package packInfo)
+        public static ERROR_CODE parse(Stream stream, ref Models.Package packInfo)
         {
             ERROR_CODE ret = ERROR_CODE.SUCCEED;
             XmlReader reader = null;
 
-            using (XmlTextReader r = new XmlTextReader(fileName))
+            using (XmlTextReader r = new XmlTextReader(stream))
             {
                 // With no resolver set, external DTDs and entities are not fetched.
                 r.XmlResolver = null;

@@ -231,14 +231,14 @@ namespace EldaNix.OEMTool.Rapport
 
             for (int i = 0; i < mcxDataReport.AnalogOutputInstance.AvailableAnalogOutputNumber; i++)
             {
-                AnalogOutputConfig analogInputAIConfig = mcxDataReport.AnalogOutputInstance.AOConfigList[i];
-                tmpDescription = GetDescriptionFromFunctionList(mcxDataReport, FUNCTION_AO, analogInputAIConfig.VariableName);
+                AnalogOutputConfig analogOutputAOConfig = mcxDataReport.AnalogOutputInstance.AOConfigList[i];
+                tmpDescription = GetDescriptionFromFunctionList(mcxDataReport, FUNCTION_AO, analogOutputAOConfig.VariableName);
 
-                param = new McxsReportParam(analogInputAIConfig.Index.ToString(),
+                param = new McxsReportParam(analogOutputAOConfig.Index.ToString(),
                     tmpDescription,
                     "0 %",
                     "100 %",
-                    analogInputAIConfig.TypeCode,
+                    analogOutputAOConfig.TypeCode,
                     "",
                     "",
                     "");

@@ -122,7 +122,7 @@ namespace EldaNix.OEMTool.Utilities
 
         public static string convertIntValueToString(Parameter p, string value)
         {
-            string strValue = "";
+            string format = "";
 
             double dValue, dMinValue, dMaxValue, floatValue;
 
@@ -159,9 +159,9 @@ namespace EldaNix.OEMTool.Utilities
 
 
             if (p.Decimals == 2)
-                strValue = "F2";
+                format = "F2";
 
-            return floatValue.ToString(strValue);
+            return floatValue.ToString(format);
         }
 
         public static ERROR_CODE setEldaNixDataValues(ComPackage iComPackage, EldaNixData mcxData)
