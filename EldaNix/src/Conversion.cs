@@ -284,7 +284,7 @@ namespace EldaNix
                             EnumTextList.Add(s);
                             // Every item value is stored as 0. The values in the written table
                             // come from TextValuesVoiceList, not from this list.
-                            EnumValueList.Add((int)defValue);
+                            EnumValueList.Add(defValue);
                         }
                         // EndIndex is inclusive. A one-item list has EndIndex equal to StartIndex.
                         paramTextValue.EndIndex = IndexStart + ss.Length - 1;                        

@@ -99,7 +99,7 @@ namespace EldaNix
         {
             // This pads the list to five empty slots, which matches the cap of five in
             // AddToRecentFilesList.
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < OEMTool.OEMToolConst._MAX_RECENT_FILES; i++)
                 _recentFilesList.Add("");
         }
 
@@ -214,8 +214,8 @@ namespace EldaNix
             _recentFilesList.Insert(0, filepath);
             // Only one entry is trimmed, which keeps the list at five as long as it held no more
             // than five before the insert.
-            if (_recentFilesList.Count > 5)
-                _recentFilesList.RemoveAt(5);
+            if (_recentFilesList.Count > OEMTool.OEMToolConst._MAX_RECENT_FILES)
+                _recentFilesList.RemoveAt(OEMTool.OEMToolConst._MAX_RECENT_FILES);
         }
 
         /// <summary>

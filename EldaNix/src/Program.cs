@@ -75,12 +75,12 @@ namespace EldaNix
 
 				try 
 				{
-					GlobalConfig.MainWindowPos.RestoreWindowPosition((Form)frm);
+					GlobalConfig.MainWindowPos.RestoreWindowPosition(frm);
 
 					// Should run allways
 					try 
 					{
-						Application.Run((Form)frm);
+						Application.Run(frm);
 					}
 					catch (Exception ex)
 					{
@@ -89,7 +89,7 @@ namespace EldaNix
 
 					// The position is saved even when Run threw, because that exception is caught
 					// above.
-					GlobalConfig.MainWindowPos.SaveWindowPosition((Form)frm);
+					GlobalConfig.MainWindowPos.SaveWindowPosition(frm);
 
 				}
 				catch (Exception ex) { TCrashReportHelper.HandleException(ex); }

@@ -251,8 +251,7 @@ namespace EldaNix
             // returned per row.
             List<TOpenXmlTagItem> lst = EDFTemplate.PredefinedEDFTagList.Tags;
 
-            bool e1 = EditList<TOpenXmlTagItem>(lst);
-            return e1;
+            return EditList<TOpenXmlTagItem>(lst);
         }
 
         // --------------------------------------------------------------------

@@ -318,7 +318,7 @@ namespace EldaNix.OEMTool.Com
 
                 // Polls every CANopen node ID 1..127 in turn; IDs that do not answer are dropped
                 // from the list.
-                for (byte i = 1; i <= 127; i++)
+                for (byte i = 1; i <= OEMToolComm._maxCanNode; i++)
                 {
                     if (_myk.IsAlive(i))
                     {

@@ -202,10 +202,10 @@ namespace EldaNix.OEMTool.UI
 
                 // Order matters: the check below reads record 0 as the part number and record 1 as
                 // the version.
-                comDataRec uintX = new comDataRec( 5002 , "", 0);
+                comDataRec uintX = new comDataRec(OEMToolModbusAddr._appIdAddrModIndex, "", 0);
                 data2Read._data.Add(uintX);
           
-                uintX = new comDataRec(2003, "", 0);
+                uintX = new comDataRec(OEMToolModbusAddr._swVerAddrModIndex, "", 0);
                 data2Read._data.Add(uintX);
 
                 try

@@ -41,7 +41,7 @@ namespace EldaNix.OEMTool.Utilities
         {
             uint bitPosition = (uint)1 << (int)findBitPosition(iPinNo);
 
-            value = (UInt32)(value | bitPosition);
+            value = value | bitPosition;
 
         }
 
@@ -49,7 +49,7 @@ namespace EldaNix.OEMTool.Utilities
         {
             UInt32 bitPosition = (uint)1 << (int)findBitPosition(iPinNo);
 
-            value = (UInt32)(value & ~bitPosition);
+            value = value & ~bitPosition;
         }
 
         static public void setBitValue(ref UInt32 value, UInt32 iPinNo, byte bitValue)
@@ -70,7 +70,7 @@ namespace EldaNix.OEMTool.Utilities
         /// </summary>
         static public int getNormalBitValue(int bitPos, int value)
         {
-            value = (int)((value >> bitPos) & 1);
+            value = (value >> bitPos) & 1;
 
             return value;
         }
