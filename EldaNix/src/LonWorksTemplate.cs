@@ -1020,7 +1020,7 @@ namespace EldaNix
 						string[] header_11 = { fAlrm + "Map_Descriptor_Name", "Data_Array_Name", "Data_Array_Offset", "Lon_Function", "Function", "Node_Name", "SNVT_Index", "SNVT_Type", "SNVT_Option", "Nv_Selfdoc_text", "" };
 						this.printHeader(header_11, sw, PAD, SEP);
 
-						int alarmArrIdum = -1;
+						int alarmArrIdx = -1;
 
 						if (Config.ExportAlarmsAsPackedArray)
 						{
@@ -1031,7 +1031,7 @@ namespace EldaNix
 								{
 									// The index counts every valid alarm, enabled or not, so bit
 									// positions follow the packed register layout.
-									alarmArrIdum ++;
+									alarmArrIdx ++;
 
 									int bArrayOffset;
 									if(Config.ExportAlarmsAsCoil)
@@ -1039,17 +1039,17 @@ namespace EldaNix
 										// In coil mode the bit is chosen by the alarm's register
 										// distance from alarmStart times 16, plus its position
 										// within 16.
-										bArrayOffset = (x.ModbusIndex - alarmStart)*16+alarmArrIdum%16;
+										bArrayOffset = (x.ModbusIndex - alarmStart)*16+alarmArrIdx%16;
 									}
 									else
 									{
 										// The positions of the two bytes within each 16-bit word
 										// are exchanged. Index 0 maps to bit 8 and index 9 maps to
 										// bit 1.
-										if(alarmArrIdum%16 < 8)
-											bArrayOffset = 8+alarmArrIdum;
+										if(alarmArrIdx%16 < 8)
+											bArrayOffset = 8+alarmArrIdx;
 										else
-											bArrayOffset = alarmArrIdum-8;
+											bArrayOffset = alarmArrIdx-8;
 									}
 
 									if (x.AlarmEnabled == "1")
@@ -1062,7 +1062,7 @@ namespace EldaNix
 										if (sDescr.Length > 38)
 											sDescr = sDescr.Substring(0, 38);
 										
-										sw.WriteLine(fAlrm + ("nvoalrm_" + (alarmArrIdum+1).ToString("00")).PadRight(PAD) + "_" + deviceIdx.ToString("00").PadRight(PAD) + SEP + "DA_L_IO_W_AA_" + deviceIdx.ToString("00").PadRight(PAD) + SEP + bArrayOffset.ToString("00").PadRight(PAD) + SEP + "NVUOIMX".PadRight(PAD) + SEP + "WRBX".PadRight(PAD) + SEP + node_LW_1.PadRight(PAD) + SEP + "-".PadRight(PAD) + SEP + "SNVT_switch".PadRight(PAD) + SEP + "State".PadRight(PAD) + SEP + ("\"" + sDescr + "\"").PadLeft(PAD));
+										sw.WriteLine(fAlrm + ("nvoalrm_" + (alarmArrIdx+1).ToString("00")).PadRight(PAD) + "_" + deviceIdx.ToString("00").PadRight(PAD) + SEP + "DA_L_IO_W_AA_" + deviceIdx.ToString("00").PadRight(PAD) + SEP + bArrayOffset.ToString("00").PadRight(PAD) + SEP + "NVUOIMX".PadRight(PAD) + SEP + "WRBX".PadRight(PAD) + SEP + node_LW_1.PadRight(PAD) + SEP + "-".PadRight(PAD) + SEP + "SNVT_switch".PadRight(PAD) + SEP + "State".PadRight(PAD) + SEP + ("\"" + sDescr + "\"").PadLeft(PAD));
 									}
 								}
 							}
@@ -1074,7 +1074,7 @@ namespace EldaNix
 								Alarm x = mcxdata.AlarmList[i];
 								if (UsefulFunctions.IsValidForDependence(mcxdata, x.Dependence))
 								{
-									alarmArrIdum++;
+									alarmArrIdx++;
 									if (x.AlarmEnabled == "1")
 									{
 										string sDescr = x.Description;
@@ -1087,7 +1087,7 @@ namespace EldaNix
 										
 										// In unpacked mode the array offset is the alarm's list
 										// position, matching the read offsets above.
-										sw.WriteLine(fAlrm + ("nvoalrm_" + (alarmArrIdum+1).ToString("00")).PadRight(PAD) + "_" + deviceIdx.ToString("00").PadRight(PAD) + SEP + "DA_L_IO_W_AA_" + deviceIdx.ToString("00").PadRight(PAD) + SEP + i.ToString("00").PadRight(PAD) + SEP + "NVUOIMX".PadRight(PAD) + SEP + "WRBX".PadRight(PAD) + SEP + node_LW_1.PadRight(PAD) + SEP + "-".PadRight(PAD) + SEP + "SNVT_switch".PadRight(PAD) + SEP + "State".PadRight(PAD) + SEP + ("\"" + sDescr + "\"").PadLeft(PAD));
+										sw.WriteLine(fAlrm + ("nvoalrm_" + (alarmArrIdx+1).ToString("00")).PadRight(PAD) + "_" + deviceIdx.ToString("00").PadRight(PAD) + SEP + "DA_L_IO_W_AA_" + deviceIdx.ToString("00").PadRight(PAD) + SEP + i.ToString("00").PadRight(PAD) + SEP + "NVUOIMX".PadRight(PAD) + SEP + "WRBX".PadRight(PAD) + SEP + node_LW_1.PadRight(PAD) + SEP + "-".PadRight(PAD) + SEP + "SNVT_switch".PadRight(PAD) + SEP + "State".PadRight(PAD) + SEP + ("\"" + sDescr + "\"").PadLeft(PAD));
 									}
 								}
 							}
