@@ -1380,13 +1380,13 @@ namespace EldaNix
             if (DialogResult.Cancel == checkProjectNeedToSave()) { }
             else if (!frmOemToolExtras_refreshValidNode())
             {
-                var opoinoUpload = new OemToolUpload(this, OnlineMode.UPLOADED);
-                opoinoUpload.ShowDialog();
-                if (opoinoUpload._IsOperationSuccess)
+                var uploadDialog = new OemToolUpload(this, OnlineMode.UPLOADED);
+                uploadDialog.ShowDialog();
+                if (uploadDialog._IsOperationSuccess)
                 {
                     _mainForm._OnlineMode = true;
                     _mainForm._curOnlineModeState = ONLINE_MODE_STATE.ONLINE_IDLE;
-                    _mainForm._addrConnected = opoinoUpload._addrConnected;
+                    _mainForm._addrConnected = uploadDialog._addrConnected;
                     _mainForm.DrawMcxData();
                     _mainForm.SelectNewLanguage(_OEMToolConfig._workingLanguage._Code);
                 }
@@ -1412,7 +1412,7 @@ namespace EldaNix
                 "Software Version   : " + comboBoxSoftwareVersion.Text + Environment.NewLine +
                 "Project Description: " + textBoxPrjDesc.Text;
 
-            _mainForm.ReportPrintProcedure(6, 1, false, "", sTextExtended);
+            _mainForm.ReportPrintProcedure((byte)ClassReport.ReportType.OEMTool, (byte)ReportMode.Preview, false, "", sTextExtended);
         }
 
         private void OemToolExtras_connectingToolStripMenuItem_Click(object sender, EventArgs e)
@@ -1423,13 +1423,13 @@ namespace EldaNix
             }
             else
             {
-                var opoinoUpload = new OemToolUpload(this, OnlineMode.CONNECTING);
-                opoinoUpload.ShowDialog();
-                if (opoinoUpload._IsOperationSuccess)
+                var uploadDialog = new OemToolUpload(this, OnlineMode.CONNECTING);
+                uploadDialog.ShowDialog();
+                if (uploadDialog._IsOperationSuccess)
                 {
                     _mainForm._OnlineMode = true;
                     _mainForm._curOnlineModeState = ONLINE_MODE_STATE.ONLINE_IDLE;
-                    _mainForm._addrConnected = opoinoUpload._addrConnected;
+                    _mainForm._addrConnected = uploadDialog._addrConnected;
                     _mainForm.DrawMcxData();
                 }
             }

@@ -351,7 +351,7 @@ namespace EldaNix {
         private void dataGridViewParam_CurrentCellDirtyStateChanged(object sender, EventArgs e) {
             // Commits right away for columns 15 and 7 so that CellValueChanged fires on each click
             // rather than when the cell loses focus.
-            if (((dataGridViewParam.CurrentCell.ColumnIndex == 15) || (dataGridViewParam.CurrentCell.ColumnIndex == 7)) && dataGridViewParam.IsCurrentCellDirty) {
+            if (((dataGridViewParam.CurrentCell.ColumnIndex == COL_STATUS_VAR_ID) || (dataGridViewParam.CurrentCell.ColumnIndex == COL_LEVEL_ID)) && dataGridViewParam.IsCurrentCellDirty) {
                 // This fires the cell value changed handler
                 dataGridViewParam.CommitEdit(DataGridViewDataErrorContexts.Commit);
             }
@@ -392,7 +392,6 @@ namespace EldaNix {
 
         private void dataGridViewAIFunctions_CellValidating(object sender, DataGridViewCellValidatingEventArgs e) {
             if (dataGridViewAIFunctions.Columns[e.ColumnIndex].Name == "AIGridDecimalsColumn") {
-                DataGridViewRow dgr = dataGridViewAIFunctions.Rows[e.RowIndex];
                 // The edit is rejected when the text is neither empty (read as 0) nor a number
                 // from 0 to 255. The parsed value is not used afterwards.
                 byte iNewDecimals;
@@ -448,9 +447,9 @@ namespace EldaNix {
                 int tmp_pin = e.RowIndex + 1;
                 DeviceSettings ds = GetDeviceSettingsFromPin(IOCategoryEnum.AO, ref tmp_pin);
 
-                List<IOType> AvailableAiTypeList = UsefulFunctions.GetValidIOTypeForIO(mcxData, ds, IOCategoryEnum.AO, tmp_pin);
+                List<IOType> AvailableAoTypeList = UsefulFunctions.GetValidIOTypeForIO(mcxData, ds, IOCategoryEnum.AO, tmp_pin);
 
-                foreach (IOType item in AvailableAiTypeList) RULES_2_SHOW.Add(item.TypeCode);
+                foreach (IOType item in AvailableAoTypeList) RULES_2_SHOW.Add(item.TypeCode);
                 LandeTec.ComboBoxForDataGridView.OpenListBox((DataGridView)sender, RULES_2_SHOW, null);
                 e.Cancel = true;
             }

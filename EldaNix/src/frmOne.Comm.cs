@@ -908,7 +908,7 @@ namespace EldaNix
                         return;
                     }
                     Thread.Sleep(2);
-                } while (serialTimer.ElapsedMilliseconds < 100 && !sendPackage);
+                } while (serialTimer.ElapsedMilliseconds < _READ_INTERVAL && !sendPackage);
                 sendPackage = false;
                 serialTimer.Stop();
                 serialTimer.Reset();

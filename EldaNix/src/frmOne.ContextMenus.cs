@@ -178,7 +178,7 @@ namespace EldaNix
             // Open the form to edit the menu element
             frmMenu fMenu = new frmMenu(selectedID, true, newMenu, mcxData, m_PermissionLevel);
             // Visibility rules are offered only when ApplicationType is 3.
-            fMenu.ShowVisibilityRules = mcxData.ApplicationType == 3;
+            fMenu.ShowVisibilityRules = mcxData.ApplicationType == (int)MCXApplicationType.mApGeneric;
 
 
             DialogResult menuReply = fMenu.ShowDialog(this);
@@ -233,7 +233,7 @@ namespace EldaNix
         /// 
         void toolStripMenuItemAddParam_Click(object sender, EventArgs e)
         {
-            int targetMenuID = -1;
+            int insertIndex = -1;
             // Get the selected node
             TreeNode appNode = treeViewMenu.SelectedNode;
             if(appNode == null) return;
@@ -243,7 +243,7 @@ namespace EldaNix
                 // When a parameter is selected, its list index becomes the insert position, so the
                 // new parameter goes just before it. The selection then moves to its menu, which
                 // becomes the parent.
-                targetMenuID = FindParameterIndex(Convert.ToInt32(appNode.Name.Substring(4)));
+                insertIndex = FindParameterIndex(Convert.ToInt32(appNode.Name.Substring(4)));
                 appNode = appNode.Parent;
 
             }
@@ -268,13 +268,11 @@ namespace EldaNix
                 tmpPar.Label = fParam.Label;
                 tmpPar.Description = fParam.Description;
 
-                string min = fParam.Min;
                 // Min and Max text from the form goes through CheckParameterValue before it is
                 // stored.
-                tmpPar.Min = CheckParameterValue(min);
+                tmpPar.Min = CheckParameterValue(fParam.Min);
 
-                string max = fParam.Max;
-                tmpPar.Max = CheckParameterValue(max);
+                tmpPar.Max = CheckParameterValue(fParam.Max);
 
                 tmpPar.DefaultValue = fParam.DefaultValue;
                 tmpPar.Unit = fParam.Unit;
@@ -318,8 +316,8 @@ namespace EldaNix
 
                 // Without a selected parameter, the new one goes after the last parameter of the
                 // same menu.
-                if (targetMenuID < 0)
-                    targetMenuID = CalculateParameterIndex(tmpPar.ParentID);
+                if (insertIndex < 0)
+                    insertIndex = CalculateParameterIndex(tmpPar.ParentID);
 
                 // When no positive Modbus address is set, the next free one is used. If
                 // FindNextAvailableModbusAddress returns 120, the parameter gets 121. The search
@@ -334,7 +332,7 @@ namespace EldaNix
 
                 // The list position is what SortParameterListWithMenuTree and the grid order rely
                 // on.
-                mcxData.ParamList.Insert(targetMenuID, tmpPar);
+                mcxData.ParamList.Insert(insertIndex, tmpPar);
                 DrawMenuTreeView();
                 DrawParameterGrid();
             }
@@ -347,7 +345,7 @@ namespace EldaNix
         /// </summary>
         void toolStripMenuItemAddParamLink_Click(object sender, EventArgs e)
         {
-            int targetMenuID = -1;
+            int insertIndex = -1;
 
             // Get the selected node
             TreeNode appNode = treeViewMenu.SelectedNode;
@@ -357,7 +355,7 @@ namespace EldaNix
             // gives the insert position and its menu becomes the parent.
             if (appNode.Name.Substring(0, 4) == "PAR_")
             {
-                targetMenuID = FindParameterIndex(Convert.ToInt32(appNode.Name.Substring(4)));
+                insertIndex = FindParameterIndex(Convert.ToInt32(appNode.Name.Substring(4)));
                 appNode = appNode.Parent;
 
             }
@@ -380,10 +378,10 @@ namespace EldaNix
                 tmpPar.Link = pFromList.ParamID;
                 tmpPar.ParentID = (int)appNode.Tag;
               
-                if (targetMenuID < 0)
-                    targetMenuID = CalculateParameterIndex(tmpPar.ParentID);
+                if (insertIndex < 0)
+                    insertIndex = CalculateParameterIndex(tmpPar.ParentID);
 
-                mcxData.ParamList.Insert(targetMenuID, tmpPar);
+                mcxData.ParamList.Insert(insertIndex, tmpPar);
                 DrawMenuTreeView();
                 DrawParameterGrid();
             }

@@ -200,10 +200,10 @@ namespace EldaNix
             // pinRow is passed by ref and may be changed by the lookup; the changed value is what
             // goes to the type query, while numRow stays the return value.
             int pinRow = numRow;
-            DeviceSettings aoGE = GetDeviceSettingsFromPin(IOCategoryEnum.AO, ref pinRow);
-            if (aoGE != null)
+            DeviceSettings deviceSettings = GetDeviceSettingsFromPin(IOCategoryEnum.AO, ref pinRow);
+            if (deviceSettings != null)
             {
-                var aoValidTypes = UsefulFunctions.GetValidIOTypeForIO(mcxData, aoGE, IOCategoryEnum.AO, pinRow);
+                var aoValidTypes = UsefulFunctions.GetValidIOTypeForIO(mcxData, deviceSettings, IOCategoryEnum.AO, pinRow);
                 // A device whose only valid type is NotUsed cannot be configured on this pin: the
                 // row is greyed and, if the program setting asks for it, hidden.
                 if (aoValidTypes.Count == 1 && aoValidTypes[0].TypeID == (int)IOTypesEnum.NotUsed) // invalid device, show it greyed

@@ -357,7 +357,7 @@ namespace EldaNix
             dataGridViewParam.Columns[AvoidBackupColumn.Index].Visible = (mcxData.ApplicationType == (int)MCXApplicationType.mApGeneric) && m_PermissionLevel == PermissionLevelEnum.Development;
             // Column 12 is addressed by position, so reordering the parameter grid columns changes
             // which column this hides.
-            dataGridViewParam.Columns[12].Visible = !mcxData.HideBroadcastColumn && m_PermissionLevel == PermissionLevelEnum.Development;
+            dataGridViewParam.Columns[COL_BROADCAST_ID].Visible = !mcxData.HideBroadcastColumn && m_PermissionLevel == PermissionLevelEnum.Development;
             ColumnEDFXmlTag.Visible = mcxData.GatewayData.EnableEdfFileSaving && m_PermissionLevel == PermissionLevelEnum.Development;
             ColumnEDFRO.Visible = ColumnEDFXmlTag.Visible;
             ColumnEDFAppMode.Visible = ColumnEDFXmlTag.Visible;
@@ -384,14 +384,14 @@ namespace EldaNix
 
             // ApplicationType 3 is the generic type noted in InitializeNewProject; these wizard
             // columns appear only for it and only for development users.
-            DIGridConfigPriority.Visible = (mcxData.ApplicationType == 3) && (m_PermissionLevel == PermissionLevelEnum.Development); //on custom and development
-            AIGridConfigPriority.Visible = (mcxData.ApplicationType == 3) && (m_PermissionLevel == PermissionLevelEnum.Development); //on custom and development
-            DOGridConfigPriority.Visible = (mcxData.ApplicationType == 3) && (m_PermissionLevel == PermissionLevelEnum.Development); //on custom and development
-            AOGridConfigPriority.Visible = (mcxData.ApplicationType == 3) && (m_PermissionLevel == PermissionLevelEnum.Development); //on custom and development
-            DIGridConfigPreferredPin.Visible = (mcxData.ApplicationType == 3) && (m_PermissionLevel == PermissionLevelEnum.Development); //on custom and development
-            AIGridConfigPreferredPin.Visible = (mcxData.ApplicationType == 3) && (m_PermissionLevel == PermissionLevelEnum.Development); //on custom and development
-            DOGridConfigPreferredPin.Visible = (mcxData.ApplicationType == 3) && (m_PermissionLevel == PermissionLevelEnum.Development); //on custom and development
-            AOGridConfigPreferredPin.Visible = (mcxData.ApplicationType == 3) && (m_PermissionLevel == PermissionLevelEnum.Development); //on custom and development
+            DIGridConfigPriority.Visible = (mcxData.ApplicationType == (int)MCXApplicationType.mApGeneric) && (m_PermissionLevel == PermissionLevelEnum.Development); //on custom and development
+            AIGridConfigPriority.Visible = (mcxData.ApplicationType == (int)MCXApplicationType.mApGeneric) && (m_PermissionLevel == PermissionLevelEnum.Development); //on custom and development
+            DOGridConfigPriority.Visible = (mcxData.ApplicationType == (int)MCXApplicationType.mApGeneric) && (m_PermissionLevel == PermissionLevelEnum.Development); //on custom and development
+            AOGridConfigPriority.Visible = (mcxData.ApplicationType == (int)MCXApplicationType.mApGeneric) && (m_PermissionLevel == PermissionLevelEnum.Development); //on custom and development
+            DIGridConfigPreferredPin.Visible = (mcxData.ApplicationType == (int)MCXApplicationType.mApGeneric) && (m_PermissionLevel == PermissionLevelEnum.Development); //on custom and development
+            AIGridConfigPreferredPin.Visible = (mcxData.ApplicationType == (int)MCXApplicationType.mApGeneric) && (m_PermissionLevel == PermissionLevelEnum.Development); //on custom and development
+            DOGridConfigPreferredPin.Visible = (mcxData.ApplicationType == (int)MCXApplicationType.mApGeneric) && (m_PermissionLevel == PermissionLevelEnum.Development); //on custom and development
+            AOGridConfigPreferredPin.Visible = (mcxData.ApplicationType == (int)MCXApplicationType.mApGeneric) && (m_PermissionLevel == PermissionLevelEnum.Development); //on custom and development
 
             // The default hidden columns are applied first, then the user's saved choice, so the
             // user setting wins.
@@ -504,8 +504,8 @@ namespace EldaNix
                     ro.Cells[AIGridDefaultMinColumn.Index].Value = UsefulFunctions.FormatIntWithDecimal(element.DefaultMin, (int)element.Decimals);
                     ro.Cells[AIGridDefaultMaxColumn.Index].Value = UsefulFunctions.FormatIntWithDecimal(element.DefaultMax, (int)element.Decimals);
                     ro.Cells[AIGridDefaultTypeColumn.Index].Value = element.DefaultType ?? "";
-                    ro.Cells[AIGridConfigPriority.Index].Value = element.WizardPriority != (byte)0 ? element.WizardPriority.ToString() : "";
-                    ro.Cells[AIGridConfigPreferredPin.Index].Value = element.WizardPreferredPin != (byte)0 ? element.WizardPreferredPin.ToString() : "";
+                    ro.Cells[AIGridConfigPriority.Index].Value = element.WizardPriority != 0 ? element.WizardPriority.ToString() : "";
+                    ro.Cells[AIGridConfigPreferredPin.Index].Value = element.WizardPreferredPin != 0 ? element.WizardPreferredPin.ToString() : "";
                 }
 
                 // The same column 6 is titled as a range minimum for HVAC and as a plain
@@ -525,12 +525,12 @@ namespace EldaNix
                     f = AIGridDrawRow(f, row);
                 }
 
-                AIGridVisibilityColumn.Visible = (mcxData.ApplicationType == 3) && (m_PermissionLevel == PermissionLevelEnum.Development); //on custom and development
+                AIGridVisibilityColumn.Visible = (mcxData.ApplicationType == (int)MCXApplicationType.mApGeneric) && (m_PermissionLevel == PermissionLevelEnum.Development); //on custom and development
                 // The visibility column is moved to the functionality column's display position.
                 AIGridVisibilityColumn.DisplayIndex = AIGridFunctionalityColumn.DisplayIndex;
 
                 AIGridDecimalsColumn.Visible = AIGridVisibilityColumn.Visible; //same condition
-                AIGridUnitColumn.Visible = (mcxData.ApplicationType == 3);
+                AIGridUnitColumn.Visible = (mcxData.ApplicationType == (int)MCXApplicationType.mApGeneric);
                 AIGridUnitColumn.ReadOnly = m_PermissionLevel != PermissionLevelEnum.Development;
                 AIGridIOTypeColumn.Visible = AIGridUnitColumn.Visible;
                 AIGridDefaultMinColumn.Visible = AIGridVisibilityColumn.Visible;

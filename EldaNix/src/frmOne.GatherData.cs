@@ -259,10 +259,9 @@ namespace EldaNix
                     if (String.IsNullOrEmpty(ds.VariableName))
                     {
                         string stVarNameAuto = "";
-                        string stDescrCore = ds.Name;
                         // Every character other than an ASCII letter or digit becomes "_", e.g.
                         // "Set point" gives "DESCR_Set_point".
-                        foreach (char c in stDescrCore)
+                        foreach (char c in ds.Name)
                         {
                             // Se è una cifra num o lettera la metto (maiuscolo/minuscolo) e se non lo
                             // è, metto un underscore.
@@ -734,19 +733,19 @@ namespace EldaNix
                 p.Unit = string.Empty;
 
             // Livello di accesso
-            p.Level = LevelEnum.GetItemIndex((string)gridRow.Cells[7].Value);
-            p.RW = LevelEnum.GetItemRW((string)gridRow.Cells[7].Value);
+            p.Level = LevelEnum.GetItemIndex((string)gridRow.Cells[COL_LEVEL_ID].Value);
+            p.RW = LevelEnum.GetItemRW((string)gridRow.Cells[COL_LEVEL_ID].Value);
 
             // Abilitazione
-            p.Enabled = Convert.ToBoolean(gridRow.Cells[8].Value);
+            p.Enabled = Convert.ToBoolean(gridRow.Cells[COL_ENABLED_ID].Value);
             
             // Wrbile in ON o OFF
-            p.WritebleInOn = Convert.ToBoolean(gridRow.Cells[9].Value);
+            p.WritebleInOn = Convert.ToBoolean(gridRow.Cells[COL_WRIT_IN_ON_ID].Value);
             
-            if (gridRow.Cells[10].Value != null)
+            if (gridRow.Cells[COL_VISIB_ID].Value != null)
             {
                 string st = string.Empty;
-                string stParRef = ((string)gridRow.Cells[10].Value).Trim();
+                string stParRef = ((string)gridRow.Cells[COL_VISIB_ID].Value).Trim();
                 stParRef = ConversionBasic.StandardizeRule(stParRef);
 
                 ConversionBasic.TranslateRule(mcxData.ParamList, stParRef, 0, ref st);
@@ -790,18 +789,18 @@ namespace EldaNix
             p.AvoidBackup = Convert.ToBoolean(gridRow.Cells[AvoidBackupColumn.Index].Value);
 
             // Broadcast (sistemo come campo numerico da 0 a 3)
-            if (gridRow.Cells[12].Value != null)
-                p.Broadcast = Convert.ToByte((string)gridRow.Cells[12].Value);
+            if (gridRow.Cells[COL_BROADCAST_ID].Value != null)
+                p.Broadcast = Convert.ToByte((string)gridRow.Cells[COL_BROADCAST_ID].Value);
             else
                 p.Broadcast = 0;
             
             // Note
-            if (gridRow.Cells[13].Value != null)
-                p.Notes = (string)gridRow.Cells[13].Value; 
+            if (gridRow.Cells[COL_NOTES_ID].Value != null)
+                p.Notes = (string)gridRow.Cells[COL_NOTES_ID].Value; 
             else
                 p.Notes = string.Empty;
 
-            p.StatusVarSelected = Convert.ToBoolean(gridRow.Cells[15].Value);
+            p.StatusVarSelected = Convert.ToBoolean(gridRow.Cells[COL_STATUS_VAR_ID].Value);
 
             // Indirizzo modbus
             if (gridRow.Cells[ColumnModbusAddr.Index].Value != null)
@@ -815,12 +814,12 @@ namespace EldaNix
                 p.ModbusIndex = 0;
 
             // I campi sottostanti non hanno senso di esistere se non per la Wiper che serve una cosa che esiste da qui
-            if (gridRow.Cells[16].Value != null)
-                p.VarType = (string)gridRow.Cells[16].Value;
+            if (gridRow.Cells[COL_DATA_TYPE_ID].Value != null)
+                p.VarType = (string)gridRow.Cells[COL_DATA_TYPE_ID].Value;
             else
                 p.VarType = "S16";
 
-            p.GatewaySelected = Convert.ToBoolean(gridRow.Cells[17].Value);
+            p.GatewaySelected = Convert.ToBoolean(gridRow.Cells[COL_GATEWAY_ID].Value);
 
 
             if (gridRow.Cells[ColumnFunctionality.Index].Value != null)

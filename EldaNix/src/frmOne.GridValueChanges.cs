@@ -54,20 +54,19 @@ namespace EldaNix
                     {
                         if (noNeedToWrite == false)
                         {
-                            bool originalValueChanged = false;
+                            bool sameAsOriginal = false;
                             // This locks on the grid so the comparison with the original value and
                             // the write happen as one step for this handler.
                             lock (dataGridViewParam)
                             {
                                 // The write below runs only when CellData_isDataTheSame returns
                                 // false, that is, when the cell differs from the value read from
-                                // the device. Despite its name, originalValueChanged being true
-                                // means "skip the write".
+                                // the device.
                                 if (_orig_value.CellData_isDataTheSame(
                                     (string)dataGridViewParam.Rows[RowIndex].Cells[ColumnIndex].Value, ColumnIndex, RowIndex))
-                                    originalValueChanged = true;
+                                    sameAsOriginal = true;
 
-                                if (!originalValueChanged)
+                                if (!sameAsOriginal)
                                 {
                                     // The write receives a clone, so later edits to the grid's
                                     // Parameter cannot change what is being sent.
@@ -89,20 +88,20 @@ namespace EldaNix
                     }
                 }
             }
-            if ((ColumnIndex == ColumnValue.Index) || (ColumnIndex == 10) || (ColumnIndex == ColumnFunctionality.Index))
+            if ((ColumnIndex == ColumnValue.Index) || (ColumnIndex == COL_VISIB_ID) || (ColumnIndex == ColumnFunctionality.Index))
             {
                 RefreshAppearanceAfterValueEdit();
             }
 
             // Here we manage crossed links between columns
             cell = dataGridViewParam[ColumnIndex, RowIndex];
-            if (ColumnIndex == 7)
+            if (ColumnIndex == COL_LEVEL_ID)
             {
                 // A result of 0 marks a read/write level. Only then can the cell in column 9 be
                 // edited.
                 byte rw = LevelEnum.GetItemRW((string)cell.Value);
 
-                DataGridViewCell wCell = dataGridViewParam[9, RowIndex];
+                DataGridViewCell wCell = dataGridViewParam[COL_WRIT_IN_ON_ID, RowIndex];
                 if (rw == 0)
                 {
                     wCell.ReadOnly = false;
@@ -115,9 +114,9 @@ namespace EldaNix
                 }
             }
             
-            else if (ColumnIndex == 15)
+            else if (ColumnIndex == COL_STATUS_VAR_ID)
             {
-                DataGridViewCell dCell = dataGridViewParam[16, RowIndex];
+                DataGridViewCell dCell = dataGridViewParam[COL_DATA_TYPE_ID, RowIndex];
                 // Column 15 holds a checkbox, so its value is cast to bool. It enables or disables
                 // column 16.
                 if ((bool)cell.Value)
@@ -214,10 +213,10 @@ namespace EldaNix
 
             if (_OnlineMode && (_curOnlineModeState != ONLINE_MODE_STATE.ONLINE_READING))
             {
-                bool originalValueChanged = false;
-                originalValueChanged = dataGridViewIOConfig_isNeededToWrite(dataGridViewDIConfig, e.ColumnIndex, e.RowIndex);
+                bool sameAsOriginal = false;
+                sameAsOriginal = dataGridViewIOConfig_isSameAsOriginal(dataGridViewDIConfig, e.ColumnIndex, e.RowIndex);
 
-                if (!originalValueChanged)
+                if (!sameAsOriginal)
                 {
                     frmOne_dataGridViewDIWrite2Ctrl(sender);
                 }
@@ -273,10 +272,10 @@ namespace EldaNix
 
             if (_OnlineMode && (_curOnlineModeState != ONLINE_MODE_STATE.ONLINE_READING))
             {
-                bool originalValueChanged = false;
-                originalValueChanged = dataGridViewIOConfig_isNeededToWrite(dataGridViewAIConfig, e.ColumnIndex, e.RowIndex);
+                bool sameAsOriginal = false;
+                sameAsOriginal = dataGridViewIOConfig_isSameAsOriginal(dataGridViewAIConfig, e.ColumnIndex, e.RowIndex);
 
-                if (!originalValueChanged)
+                if (!sameAsOriginal)
                 {
                     frmOne_dataGridViewAIWrite2Ctrl(sender);
                 }
@@ -393,10 +392,10 @@ namespace EldaNix
 
             if (_OnlineMode && (_curOnlineModeState != ONLINE_MODE_STATE.ONLINE_READING))
             {
-                bool originalValueChanged = false;
-                originalValueChanged = dataGridViewIOConfig_isNeededToWrite(dataGridViewDOConfig, e.ColumnIndex, e.RowIndex);
+                bool sameAsOriginal = false;
+                sameAsOriginal = dataGridViewIOConfig_isSameAsOriginal(dataGridViewDOConfig, e.ColumnIndex, e.RowIndex);
 
-                if (!originalValueChanged)
+                if (!sameAsOriginal)
                 {
                     frmOne_dataGridViewDOWrite2Ctrl(sender);
                 }
@@ -450,10 +449,10 @@ namespace EldaNix
 
             if (_OnlineMode && (_curOnlineModeState != ONLINE_MODE_STATE.ONLINE_READING))
             {
-                bool originalValueChanged = false;
-                originalValueChanged = dataGridViewIOConfig_isNeededToWrite(dataGridViewAOConfig, e.ColumnIndex, e.RowIndex);
+                bool sameAsOriginal = false;
+                sameAsOriginal = dataGridViewIOConfig_isSameAsOriginal(dataGridViewAOConfig, e.ColumnIndex, e.RowIndex);
 
-                if (!originalValueChanged)
+                if (!sameAsOriginal)
                 {
                     if (frmOne_dataGridViewAOWrite2Ctrl(sender)) 
                     {
@@ -465,9 +464,9 @@ namespace EldaNix
             dataGridViewAOConfig.EndEdit();
             m_ChangeValueGridConfigIO = true;
         }
-        private bool dataGridViewIOConfig_isNeededToWrite(DataGridView view, int ColumnIndex, int RowIndex)
+        private bool dataGridViewIOConfig_isSameAsOriginal(DataGridView view, int ColumnIndex, int RowIndex)
         {
-            bool originalValueChanged = false;
+            bool sameAsOriginal = false;
             string cellText = (string)view.Rows[RowIndex].Cells[ColumnIndex].Value;
             // A combo-box cell is read through its own Value, so the compared text matches the
             // chosen item.
@@ -477,8 +476,8 @@ namespace EldaNix
                 cellText = (string)wCell.Value;
             }
             if (_orig_value.CellData_isDataTheSame(cellText, ColumnIndex, RowIndex))
-                originalValueChanged = true;
-            return originalValueChanged;
+                sameAsOriginal = true;
+            return sameAsOriginal;
         }
 
 
@@ -708,8 +707,7 @@ namespace EldaNix
             if ((e.Item == null) || (e.Button != MouseButtons.Left))
                 return;
 
-            DragDropEffects ddE = DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Link;
-            treeViewMenu.DoDragDrop(e.Item, ddE);
+            treeViewMenu.DoDragDrop(e.Item, DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Link);
         }
 
         private void treeViewMenu_DragDrop(object sender, DragEventArgs e)

@@ -29,36 +29,36 @@ namespace EldaNix
                 {
                     // Stays at -1 for any grid other than the four config grids, so the check
                     // below leaves such grids unchanged.
-                    int columnNumAlarmDescription = -1;
+                    int columnNumDescription = -1;
                     int columnNumConfigFunction = -1;
 
                     if (DropGrid == dataGridViewAIConfig)
                     {
-                        columnNumAlarmDescription = AIGridDescriptionColumn.Index;
+                        columnNumDescription = AIGridDescriptionColumn.Index;
                         columnNumConfigFunction = AIConfigFunction.Index;
                     }
                     else if (DropGrid == dataGridViewAOConfig)
                     {
-                        columnNumAlarmDescription = AOGridDescriptionColumn.Index;
+                        columnNumDescription = AOGridDescriptionColumn.Index;
                         columnNumConfigFunction = AOConfigFunction.Index;
                     }
                     else if (DropGrid == dataGridViewDIConfig)
                     {
-                        columnNumAlarmDescription = DIGridDescriptionColumn.Index;
+                        columnNumDescription = DIGridDescriptionColumn.Index;
                         columnNumConfigFunction = DIConfigFunctionColumn.Index;
                     }
                     else if (DropGrid == dataGridViewDOConfig)
                     {
-                        columnNumAlarmDescription = DOGridDescriptionColumn.Index;
+                        columnNumDescription = DOGridDescriptionColumn.Index;
                         columnNumConfigFunction = DOConfigFunction.Index;
                     }
 
-                    if (columnNumAlarmDescription >= 0)
+                    if (columnNumDescription >= 0)
                     {
                         // The source row is read with the drop grid's description column index,
                         // even when the dragged cell came from another grid, so both grids need
                         // that column at the same position.
-                        string s = (string)t.OwningRow.Cells[columnNumAlarmDescription].Value;
+                        string s = (string)t.OwningRow.Cells[columnNumDescription].Value;
                         int targetRow = DropCell.RowIndex;
                         // Only the function column of the target row is written. A drop on any
                         // cell of a row has the same effect, whichever column it lands in.

@@ -118,7 +118,7 @@ namespace EldaNix
                         {
                             comboBoxParam.Items.Add(item.StartIndex.ToString() + " = " + item.TextValue);
                             if (item.StartIndex == startIndex4SelectedItem)
-                                comboBoxParam.SelectedIndex = (int)comboBoxParam.Items.Count - 1;
+                                comboBoxParam.SelectedIndex = comboBoxParam.Items.Count - 1;
                         }
                         // The fallback to item 0 runs while the loading flag is still set, so it
                         // never writes to the grid.
@@ -191,8 +191,7 @@ namespace EldaNix
 
         void comboBoxLanguages_SelectedIndexChanged(object sender, EventArgs e)
         {
-            int selectedLanIdex = comboBoxLanguages.SelectedIndex;
-            SelectNewLanguage(selectedLanIdex);
+            SelectNewLanguage(comboBoxLanguages.SelectedIndex);
         }
 
         /// <param name="idxLang"></param>
@@ -510,8 +509,8 @@ namespace EldaNix
             {
                 string fileImport = "";
                 string tcFileName = "";
-                string baconConnection = "IP";
-                string baconBaudrate = "9600"; // 9600 bit/s
+                string bacnetConnection = "IP";
+                string bacnetBaudrate = "9600"; // 9600 bit/s
                 string appVersion = null;
 
                 bool generateApplication = false;
@@ -547,9 +546,9 @@ namespace EldaNix
                     else if (args[i] == "-can485gw")
                         gen485 = true;
                     else if (args[i] == "-baccon" && (i + 1) < args.Length) //BACnet type of connection
-                        baconConnection = args[++i];
+                        bacnetConnection = args[++i];
                     else if (args[i] == "-bacbaud" && ((i + 1) < args.Length)) //BACnet baudrate
-                        baconBaudrate = args[++i];
+                        bacnetBaudrate = args[++i];
                     else if (args[i] == "-lonworks")
                         genLonWorks = true;
                     else if (args[i] == "-nopackxml")
@@ -681,8 +680,8 @@ namespace EldaNix
                         templ.TranslatePaScale = (conv.ConversionType == (int)ApplicationType.EVOLUTION_GW) && ((conv.ConversionSubtype == 0)); //GW 1015 (PA in Bar)
                         // The BACnet connection and baudrate from the command line are stored in
                         // the project before saving, defaulting to "IP" and "9600".
-                        mcxData.GatewayData.BacnetTypeOfConnection = baconConnection;
-                        mcxData.GatewayData.BacnetSerialBaudrate = baconBaudrate;
+                        mcxData.GatewayData.BacnetTypeOfConnection = bacnetConnection;
+                        mcxData.GatewayData.BacnetSerialBaudrate = bacnetBaudrate;
 
                         DirectoryManager(targetPath + "\\BACnet");
                         templ.SaveToBACnet(mcxData, targetPath + "\\BACnet\\config.csv");

@@ -444,7 +444,7 @@ namespace EldaNix
                 myNetBiter.Pack = !mcxData.GatewayData.NotCompactedNetBiterFile;
                 // Pa scale translation applies only to application type 2 with subtype 0. The
                 // other gateways test the same values through myConv.
-                myNetBiter.TranslatePaScale = (mcxData.ApplicationType == 2 && mcxData.ApplicationSubtype == 0);
+                myNetBiter.TranslatePaScale = (mcxData.ApplicationType == (int)ApplicationType.EVOLUTION_GW && mcxData.ApplicationSubtype == 0);
 
                 DirectoryManager(m_CurrentCompilePath + "\\NetBiter");
                 DirectoryManager(m_CurrentCompilePath + "\\CAN_RS485");
@@ -473,7 +473,7 @@ namespace EldaNix
                     // load gateway settings from old code template
                     myLonWorks.Config = GetGatewayTemplateClass();
                 }
-                myLonWorks.TranslatePaScale = (myConv.ConversionType == 2 && myConv.ConversionSubtype == 0);
+                myLonWorks.TranslatePaScale = (myConv.ConversionType == (int)ApplicationType.EVOLUTION_GW && myConv.ConversionSubtype == 0);
                 DirectoryManager(m_CurrentCompilePath + "\\LonWorks");
                 myLonWorks.SaveToLonWorks(mcxData, m_CurrentCompilePath + "\\LonWorks\\config.csv");
             }
@@ -491,7 +491,7 @@ namespace EldaNix
                     // load gateway settings from old code template
                     myBACnet.Config = GetGatewayTemplateClass();
                 }
-                myBACnet.TranslatePaScale = (myConv.ConversionType == 2 && myConv.ConversionSubtype == 0);
+                myBACnet.TranslatePaScale = (myConv.ConversionType == (int)ApplicationType.EVOLUTION_GW && myConv.ConversionSubtype == 0);
                 DirectoryManager(m_CurrentCompilePath + "\\BACnet");
                 myBACnet.SaveToBACnet(mcxData, m_CurrentCompilePath + "\\BACnet\\config.csv");
             }
@@ -510,7 +510,7 @@ namespace EldaNix
                     // load gateway settings from old code template
                     myEWon.Config = GetGatewayTemplateClass();
                 }
-                myEWon.TranslatePaScale = (myConv.ConversionType == 2 && myConv.ConversionSubtype == 0);
+                myEWon.TranslatePaScale = (myConv.ConversionType == (int)ApplicationType.EVOLUTION_GW && myConv.ConversionSubtype == 0);
                 DirectoryManager(m_CurrentCompilePath + "\\eWon");
                 myEWon.SaveToeWon(mcxData, m_CurrentCompilePath + "\\eWon");
             }

@@ -209,7 +209,7 @@ namespace EldaNix
 
         private void ColorParameterGrid(byte mode)
         {
-            int firstRewOfParentD = 0;
+            int firstRowOfParent = 0;
             int selectedRow = -1;
 
             // In mode 1, m_SelectedParentID is overwritten with the parameter's own parent, so the
@@ -220,11 +220,11 @@ namespace EldaNix
                 m_SelectedParentID = p.ParentID;
             }
 
-            for (int intCool = 0; intCool < dataGridViewParam.Rows.Count; intCool++)
+            for (int rowIndex = 0; rowIndex < dataGridViewParam.Rows.Count; rowIndex++)
             {
                 // Group header rows carry a negative Tag (minus the ParentID) and are skipped by
                 // the > 0 test.
-                int Param_id = (int)dataGridViewParam.Rows[intCool].Tag;
+                int Param_id = (int)dataGridViewParam.Rows[rowIndex].Tag;
                 if (Param_id > 0)
                 {
                     Parameter p = mcxData.getParameterFromID(Param_id);
@@ -239,21 +239,21 @@ namespace EldaNix
 
                     if (p != null && p.ParentID == m_SelectedParentID)
                     {
-                        dataGridViewParam.Rows[intCool].DefaultCellStyle.BackColor = TColorTheme.ColorTheme.SelectedParamGroupRowColor;
+                        dataGridViewParam.Rows[rowIndex].DefaultCellStyle.BackColor = TColorTheme.ColorTheme.SelectedParamGroupRowColor;
 
-                        // firstRewOfParentD stays 0 until a match is found; a match on row 0 is
+                        // firstRowOfParent stays 0 until a match is found; a match on row 0 is
                         // not recorded. Because a header row always comes first, the first
                         // parameter row is never at index 0.
-                        if (firstRewOfParentD == 0)
-                            firstRewOfParentD = intCool;
+                        if (firstRowOfParent == 0)
+                            firstRowOfParent = rowIndex;
                     }
                     else
-                        dataGridViewParam.Rows[intCool].DefaultCellStyle.BackColor = TColorTheme.ColorTheme.NormalParamStyle.BackColor;
+                        dataGridViewParam.Rows[rowIndex].DefaultCellStyle.BackColor = TColorTheme.ColorTheme.NormalParamStyle.BackColor;
 
                     if (mode != 0 && Param_id == m_SelectedParamID)
                     {
-                        dataGridViewParam.Rows[intCool].DefaultCellStyle.BackColor = TColorTheme.ColorTheme.SelectedParamRowColor;
-                        selectedRow = intCool;
+                        dataGridViewParam.Rows[rowIndex].DefaultCellStyle.BackColor = TColorTheme.ColorTheme.SelectedParamRowColor;
+                        selectedRow = rowIndex;
                     }
                 }
             }
@@ -263,7 +263,7 @@ namespace EldaNix
                 // One row before the first matching parameter is its group header. So in mode 0
                 // the view scrolls to the header; with no match the result is -1 and nothing
                 // scrolls.
-                selectedRow = firstRewOfParentD - 1;
+                selectedRow = firstRowOfParent - 1;
             }
 
             if (dataGridViewParam.CurrentCell != null)
@@ -278,12 +278,12 @@ namespace EldaNix
 
         private int FindParameterRow(int ParamID)
         {
-            for (int intCool = 0; intCool < dataGridViewParam.Rows.Count; intCool++)
+            for (int rowIndex = 0; rowIndex < dataGridViewParam.Rows.Count; rowIndex++)
             {
-                int Param_id = (int)dataGridViewParam.Rows[intCool].Tag;
+                int Param_id = (int)dataGridViewParam.Rows[rowIndex].Tag;
 
                 if (Param_id == ParamID)
-                    return intCool;
+                    return rowIndex;
             }
 
             return -1;
@@ -301,8 +301,8 @@ namespace EldaNix
             r.DefaultCellStyle = TColorTheme.ColorTheme.ParamGridMenuRowStyle;
             r.ReadOnly = true;
 
-            for (int intCool = 0; intCool < r.Cells.Count; intCool++)
-                r.Cells[intCool].Value = null;
+            for (int cellIndex = 0; cellIndex < r.Cells.Count; cellIndex++)
+                r.Cells[cellIndex].Value = null;
 
             // A group header holds only the upper-cased description. Every other cell is cleared,
             // and the combo and check cells below are shown flat so no control appears.
@@ -310,20 +310,20 @@ namespace EldaNix
 
             comboCell = (DataGridViewComboBoxCell)r.Cells[ColumnParDecimals.Index];
             comboCell.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
-            comboCell = (DataGridViewComboBoxCell)r.Cells[16];
+            comboCell = (DataGridViewComboBoxCell)r.Cells[COL_DATA_TYPE_ID];
             comboCell.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
 
-            comboCell = (DataGridViewComboBoxCell)r.Cells[7];
+            comboCell = (DataGridViewComboBoxCell)r.Cells[COL_LEVEL_ID];
             comboCell.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
-            checkCell = (DataGridViewCheckBoxCell)r.Cells[8];
+            checkCell = (DataGridViewCheckBoxCell)r.Cells[COL_ENABLED_ID];
             checkCell.FlatStyle = FlatStyle.Standard;
-            checkCell = (DataGridViewCheckBoxCell)r.Cells[9];
+            checkCell = (DataGridViewCheckBoxCell)r.Cells[COL_WRIT_IN_ON_ID];
             checkCell.FlatStyle = FlatStyle.Standard;
-            comboCell = (DataGridViewComboBoxCell)r.Cells[12];
+            comboCell = (DataGridViewComboBoxCell)r.Cells[COL_BROADCAST_ID];
             comboCell.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
-            checkCell = (DataGridViewCheckBoxCell)r.Cells[15];
+            checkCell = (DataGridViewCheckBoxCell)r.Cells[COL_STATUS_VAR_ID];
             checkCell.FlatStyle = FlatStyle.Standard;
-            checkCell = (DataGridViewCheckBoxCell)r.Cells[17];
+            checkCell = (DataGridViewCheckBoxCell)r.Cells[COL_GATEWAY_ID];
             checkCell.FlatStyle = FlatStyle.Standard;
         }
 
@@ -373,7 +373,7 @@ namespace EldaNix
                 ColumnEDFGroup.AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
             }
 
-            dataGridViewParam.Columns[17].HeaderCell.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
+            dataGridViewParam.Columns[COL_GATEWAY_ID].HeaderCell.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
 
             // Language columns left from an earlier draw are removed first. intI-- makes up for
             // the shift after RemoveAt.
@@ -427,10 +427,10 @@ namespace EldaNix
 
             DataGridViewComboBoxColumn combo;
 
-            combo = (DataGridViewComboBoxColumn)dataGridViewParam.Columns[7];
+            combo = (DataGridViewComboBoxColumn)dataGridViewParam.Columns[COL_LEVEL_ID];
             LevelEnum.SetComboBoxColumn(combo, mcxData.ApplicationType);
 
-            combo = (DataGridViewComboBoxColumn)dataGridViewParam.Columns[16];
+            combo = (DataGridViewComboBoxColumn)dataGridViewParam.Columns[COL_DATA_TYPE_ID];
             TypeEnum.SetComboBoxColumn(combo);
 
             m_MaxParamID = 0;
@@ -613,10 +613,10 @@ namespace EldaNix
             // outside the item range throws.
             comboCell.Value = comboCell.Items[p.Decimals];
 
-            comboCell = (DataGridViewComboBoxCell)row.Cells[7];
+            comboCell = (DataGridViewComboBoxCell)row.Cells[COL_LEVEL_ID];
             comboCell.Value = comboCell.Items[p.Level];
 
-            checkCell = (DataGridViewCheckBoxCell)row.Cells[8];
+            checkCell = (DataGridViewCheckBoxCell)row.Cells[COL_ENABLED_ID];
             checkCell.Value = p.Enabled;
             if (p.EnablingLocked)
             {
@@ -629,17 +629,17 @@ namespace EldaNix
                 checkCell.ToolTipText = "";
             }
 
-            row.Cells[9].Value = p.WritebleInOn;
+            row.Cells[COL_WRIT_IN_ON_ID].Value = p.WritebleInOn;
             // Write-while-on can be edited only when the level's RW flag is 0.
             if (LevelEnum.GetItemRW(p.Level) == 0)
             {
-                row.Cells[9].ReadOnly = false;
-                row.Cells[9].ToolTipText = "";
+                row.Cells[COL_WRIT_IN_ON_ID].ReadOnly = false;
+                row.Cells[COL_WRIT_IN_ON_ID].ToolTipText = "";
             }
             else
             {
-                row.Cells[9].ReadOnly = true;
-                row.Cells[9].ToolTipText = "This is a read-only variable.";
+                row.Cells[COL_WRIT_IN_ON_ID].ReadOnly = true;
+                row.Cells[COL_WRIT_IN_ON_ID].ToolTipText = "This is a read-only variable.";
             }
 
             if (p.Visibility != null)
@@ -657,15 +657,15 @@ namespace EldaNix
             if (p.Visibility != string.Empty)
             {
                 bool visibleV = ConversionBasic.TranslateRule(mcxData.ParamList, p.Visibility, 1, ref visivilitaTradotta);
-                row.Cells[10].Value = visivilitaTradotta;
+                row.Cells[COL_VISIB_ID].Value = visivilitaTradotta;
             }
 
             row.Cells[ColumnEnumList.Index].Value = p.TextValues;
 
-            comboCell = (DataGridViewComboBoxCell)row.Cells[12];
+            comboCell = (DataGridViewComboBoxCell)row.Cells[COL_BROADCAST_ID];
             comboCell.Value = comboCell.Items[p.Broadcast];
 
-            row.Cells[13].Value = p.Notes;
+            row.Cells[COL_NOTES_ID].Value = p.Notes;
 
             // A Modbus index of 0 or less is shown as "..." to mean unassigned.
             if (p.ModbusIndex > 0)
@@ -673,15 +673,15 @@ namespace EldaNix
             else
                 row.Cells[ColumnModbusAddr.Index].Value = "...";
 
-            row.Cells[15].Value = p.StatusVarSelected;
-            row.Cells[16].Value = p.VarType;
+            row.Cells[COL_STATUS_VAR_ID].Value = p.StatusVarSelected;
+            row.Cells[COL_DATA_TYPE_ID].Value = p.VarType;
             if (!p.StatusVarSelected)
             {
-                row.Cells[16].ReadOnly = true;
-                row.Cells[16].Style.ForeColor = TColorTheme.ColorTheme.DisabledParamStyle.ForeColor;
+                row.Cells[COL_DATA_TYPE_ID].ReadOnly = true;
+                row.Cells[COL_DATA_TYPE_ID].Style.ForeColor = TColorTheme.ColorTheme.DisabledParamStyle.ForeColor;
             }
 
-            row.Cells[17].Value = p.GatewaySelected;
+            row.Cells[COL_GATEWAY_ID].Value = p.GatewaySelected;
             if (p.Dependence == null)
                 p.Dependence = string.Empty;
             row.Cells[ColumnFunctionality.Index].Value = p.Dependence;

@@ -976,11 +976,11 @@ namespace EldaNix
 
 
             // First step make all to no use
-            foreach (var diCfg in mcxData.DigitalOutputInstance.DOConfigList)
+            foreach (var doCfg in mcxData.DigitalOutputInstance.DOConfigList)
             {
                 // Requires function ID 0 in the valid DO list; there is no null check on
                 // notUseFunc.
-                diCfg.VariableName = notUseFunc.FunctionDefine;
+                doCfg.VariableName = notUseFunc.FunctionDefine;
             }
 
             // Second loop through all the func, fill in preferred pin first

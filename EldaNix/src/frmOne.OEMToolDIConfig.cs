@@ -29,7 +29,7 @@ namespace EldaNix
             // The second orderby replaces the first as the primary key, so the first only breaks
             // ties; priority 0 is treated as int.MaxValue and sorts last, e.g. priorities 0,2,1
             // give 1,2,0.
-            var buttonList = from element in funcList
+            var sortedList = from element in funcList
                              orderby element.WizardPriority ascending
                              orderby (element.WizardPriority == 0 ? int.MaxValue : element.WizardPriority) ascending
                              select element;
@@ -45,7 +45,7 @@ namespace EldaNix
 
             // for all the pin with valid function, try to assigned to the preferred pin at first, 
             // if not, assign it to the first not used pin
-            foreach (IOFunction iofunc in buttonList)
+            foreach (IOFunction iofunc in sortedList)
             {
                 // WizardPreferredPin is 1-based: pin 1 maps to list index 0, and 0 or out-of-range
                 // values skip straight to the first free pin.

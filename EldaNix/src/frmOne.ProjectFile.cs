@@ -85,7 +85,7 @@ namespace EldaNix
         public List<DeviceSettings> m_ExpansionSettingList = new List<DeviceSettings>();
         private bool m_IsLoadingDeviceCombo = false;
         private bool m_IsLoadingExpansionCombo = false;
-        private int m_AlarmFirstLanguageCol = 20;
+        private int m_AlarmFirstLanguageCol = ALM_COL_START_LANGUAGES_ID;
         private int m_AppStringsFirstLanguageCol = 3;
         private List<int> m_MenuParameterList = new List<int>();
         public bool CommandlineMode = false;
@@ -997,7 +997,7 @@ namespace EldaNix
         private void toolStripButtonPrint_Click(object sender, EventArgs e)
         {
             // The arguments are 5, 0 and false.
-            ReportPrintProcedure(5, 0, false);
+            ReportPrintProcedure((byte)ClassReport.ReportType.LibDescription, (byte)ReportMode.Output_File, false);
         }
     }
 }

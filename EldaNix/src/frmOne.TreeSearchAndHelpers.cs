@@ -209,9 +209,7 @@ namespace EldaNix
 
         private string GetLanguageCode(int index)
         {
-            string retVal = string.Empty;
-            retVal = mcxData.LanguageList[index].Code;
-            return retVal;
+            return mcxData.LanguageList[index].Code;
         }
 
         /// <summary>

@@ -230,14 +230,14 @@ namespace EldaNix
 
                     // In packed export, alarms use their 16-bit bit position even inside a 32-bit
                     // register.
-                    if ((bool)mcxData.ExportAlarmsAsPackedArray)
+                    if (mcxData.ExportAlarmsAsPackedArray)
                         bitIndex = alarm.ModbusBit; else
                         bitIndex = alarm.ModbusBit32;
 
                     // 16-bit alarm registers override both the register and the bit choice, and
                     // this must stay consistent with the list built in
                     // alarmGridViewGeneratecomDataRecList.
-                    if ((bool)mcxData.Use16bitAlarmRegisters)
+                    if (mcxData.Use16bitAlarmRegisters)
                     {
                         modbusIndex32 = alarm.ModbusIndex;
                         bitIndex = alarm.ModbusBit;
@@ -287,7 +287,7 @@ namespace EldaNix
             int currentIndex32 = 0;
             foreach (Alarm alarm in alarmList)
             {
-                if ((bool)mcxData.Use16bitAlarmRegisters)
+                if (mcxData.Use16bitAlarmRegisters)
                 {
                     if (currentIndex32 != alarm.ModbusIndex)
                     {
@@ -436,12 +436,12 @@ namespace EldaNix
 
                 for (int i = 0; i < mcxData.DigitalInputInstance.DIConfigList.Count; ++i)
                 {
-                    DigitalIOConfig bla = mcxData.DigitalInputInstance.DIConfigList[i];
+                    DigitalIOConfig ioConfig = mcxData.DigitalInputInstance.DIConfigList[i];
 
-                    if (bla.VariableName == null || bla.VariableName == "" || bla.VariableName == "DI_NOT_USED")
+                    if (ioConfig.VariableName == null || ioConfig.VariableName == "" || ioConfig.VariableName == "DI_NOT_USED")
                         continue;
 
-                    param_str[i] = bla.VariableName;
+                    param_str[i] = ioConfig.VariableName;
                 }
 
                 _IOReadingList = ParameterListGenerator.GenerateIOParameterList(mcxData, param_str);
@@ -578,12 +578,12 @@ namespace EldaNix
 
                 for (int i = 0; i < mcxData.DigitalOutputInstance.DOConfigList.Count; ++i)
                 {
-                    DigitalIOConfig bla = mcxData.DigitalOutputInstance.DOConfigList[i];
+                    DigitalIOConfig ioConfig = mcxData.DigitalOutputInstance.DOConfigList[i];
 
-                    if (bla.VariableName == null || bla.VariableName == "" || bla.VariableName == "DO_NOT_USED")
+                    if (ioConfig.VariableName == null || ioConfig.VariableName == "" || ioConfig.VariableName == "DO_NOT_USED")
                         continue;
 
-                    param_str[i] = bla.VariableName;
+                    param_str[i] = ioConfig.VariableName;
                 }
 
                 _IOReadingList = ParameterListGenerator.GenerateIOParameterList(mcxData, param_str);
@@ -820,12 +820,12 @@ namespace EldaNix
 
                 for (int i = 0; i < mcxData.AnalogInputInstance.AIConfigList.Count; ++i)
                 {
-                    AnalogInputConfig bla = mcxData.AnalogInputInstance.AIConfigList[i];
+                    AnalogInputConfig ioConfig = mcxData.AnalogInputInstance.AIConfigList[i];
 
-                    if (bla.VariableName == null || bla.VariableName == "" || bla.VariableName == "AI_NOT_USED")
+                    if (ioConfig.VariableName == null || ioConfig.VariableName == "" || ioConfig.VariableName == "AI_NOT_USED")
                         continue;
 
-                    param_str[i] = bla.VariableName;
+                    param_str[i] = ioConfig.VariableName;
                 }
 
                 _IOReadingList = ParameterListGenerator.GenerateIOParameterList(mcxData, param_str);
@@ -926,12 +926,12 @@ namespace EldaNix
 
                 for (int i = 0; i < mcxData.AnalogOutputInstance.AOConfigList.Count; ++i)
                 {
-                    AnalogOutputConfig bla = mcxData.AnalogOutputInstance.AOConfigList[i];
+                    AnalogOutputConfig ioConfig = mcxData.AnalogOutputInstance.AOConfigList[i];
 
-                    if (bla.VariableName == null || bla.VariableName == "" || bla.VariableName == "AO_NOT_USED")
+                    if (ioConfig.VariableName == null || ioConfig.VariableName == "" || ioConfig.VariableName == "AO_NOT_USED")
                         continue;
 
-                    param_str[i] = bla.VariableName;
+                    param_str[i] = ioConfig.VariableName;
                 }
 
                 _IOReadingList = ParameterListGenerator.GenerateIOParameterList(mcxData, param_str);
