@@ -298,7 +298,6 @@ namespace EldaNix.OEMTool.UI
 
                 // The dialog closes whether or not the upload succeeded; callers read
                 // _IsOperationSuccess and _addrConnected.
-                MykDll._nodeListChangeNotifyList -= _nodeListChanged;
                 this.Close();
             }
             else
@@ -405,7 +404,6 @@ namespace EldaNix.OEMTool.UI
                     _addrConnected = Convert.ToInt16(comboBoxValidNodes.Text);
 
                     _IsOperationSuccess = true;
-                    MykDll._nodeListChangeNotifyList -= _nodeListChanged;
                     this.Close();
                 }
                 else // fail
@@ -413,6 +411,13 @@ namespace EldaNix.OEMTool.UI
                     _IsOperationSuccess = false;
                 }
             }
+        }
+
+        // However the dialog closes, the static node-list event no longer calls into it.
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            MykDll._nodeListChangeNotifyList -= _nodeListChanged;
+            base.OnFormClosed(e);
         }
 
         protected override void Dispose(bool disposing)
