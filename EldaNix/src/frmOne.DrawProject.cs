@@ -702,16 +702,7 @@ namespace EldaNix
                 // The combo holds only functions that pass the dependence check, so its index is
                 // mapped to the matching position in AIFunctionList, which the functions grid follows.
                 if (functionIndex >= 0)
-                {
-                    for (int k = 0, valid = 0; k < mcxData.AnalogInputInstance.AIFunctionList.Count; k++)
-                    {
-                        if (UsefulFunctions.IsValidForDependence(mcxData, mcxData.AnalogInputInstance.AIFunctionList[k].Dependence))
-                        {
-                            if (valid == functionIndex) { functionIndex = k; break; }
-                            valid++;
-                        }
-                    }
-                }
+                    functionIndex = FunctionRowFromComboIndex(mcxData.AnalogInputInstance.AIFunctionList, functionIndex);
                 if (functionIndex >= 0 && functionIndex < dataGridViewAIFunctions.RowCount)
                 {
                     DataGridViewRow row = dataGridViewAIFunctions.Rows[functionIndex];

@@ -282,6 +282,17 @@ namespace EldaNix
             }
         }
 
+        /// <summary>
+        /// The function combos hold only the functions that pass the dependence check, while the
+        /// function grids hold them all: maps a combo item index to the function's grid row. An
+        /// index past the valid functions is returned as it is.
+        /// </summary>
+        private int FunctionRowFromComboIndex(List<IOFunction> functions, int comboIndex)
+        {
+            List<IOFunction> valid = functions.FindAll(fn => UsefulFunctions.IsValidForDependence(mcxData, fn.Dependence));
+            return comboIndex < valid.Count ? functions.IndexOf(valid[comboIndex]) : comboIndex;
+        }
+
         private void dataGridViewDIConfig_ChangePolarityAccording2Func(int RowIndex)
         {
             // In online mode the polarity comes from the device, so defaults are applied only
@@ -296,7 +307,7 @@ namespace EldaNix
                 index = cell.Items.IndexOf(cell.Value);
                 if (index >= 0)
                 {
-                    index = mcxData.DigitalInputInstance.DIFunctionList.IndexOf(mcxData.DigitalInputInstance.DIFunctionList.FindAll(fn => UsefulFunctions.IsValidForDependence(mcxData, fn.Dependence))[index]);
+                    index = FunctionRowFromComboIndex(mcxData.DigitalInputInstance.DIFunctionList, index);
                     DataGridViewRow funrow = dataGridViewDIFunctions.Rows[index];
                     dataGridViewDIConfig.Rows[RowIndex].Cells[DIPolarityColumn.Index].Value = funrow.Cells[DIGridDefaultPolarityColumn.Index].Value;
                 }
@@ -312,7 +323,7 @@ namespace EldaNix
                 index = cell.Items.IndexOf(cell.Value);
                 if (index >= 0)
                 {
-                    index = mcxData.DigitalOutputInstance.DOFunctionList.IndexOf(mcxData.DigitalOutputInstance.DOFunctionList.FindAll(fn => UsefulFunctions.IsValidForDependence(mcxData, fn.Dependence))[index]);
+                    index = FunctionRowFromComboIndex(mcxData.DigitalOutputInstance.DOFunctionList, index);
                     DataGridViewRow funrow = dataGridViewDOFunctions.Rows[index];
                     dataGridViewDOConfig.Rows[RowIndex].Cells[DOPolarityColumn.Index].Value = funrow.Cells[DOGridDefaultPolarityColumn.Index].Value;
                 }
@@ -328,7 +339,7 @@ namespace EldaNix
                 index = cell.Items.IndexOf(cell.Value);
                 if (index >= 0)
                 {
-                    index = mcxData.AnalogInputInstance.AIFunctionList.IndexOf(mcxData.AnalogInputInstance.AIFunctionList.FindAll(fn => UsefulFunctions.IsValidForDependence(mcxData, fn.Dependence))[index]);
+                    index = FunctionRowFromComboIndex(mcxData.AnalogInputInstance.AIFunctionList, index);
                     DataGridViewRow funrow = dataGridViewAIFunctions.Rows[index];
                     // Convert.ToByte throws on non-numeric text or on a value above 255 in the
                     // decimals column.
@@ -432,7 +443,7 @@ namespace EldaNix
                     index = cell.Items.IndexOf(cell.Value);
                     if (index >= 0)
                     {
-                        index = mcxData.AnalogOutputInstance.AOFunctionList.IndexOf(mcxData.AnalogOutputInstance.AOFunctionList.FindAll(fn => UsefulFunctions.IsValidForDependence(mcxData, fn.Dependence))[index]);
+                        index = FunctionRowFromComboIndex(mcxData.AnalogOutputInstance.AOFunctionList, index);
                         DataGridViewRow funrow = dataGridViewAOFunctions.Rows[index];
                         dataGridViewAOConfig.Rows[e.RowIndex].Cells[ColumnAOType.Index].Value = funrow.Cells[AOGridDefaultTypeColumn.Index].Value;
                         // An empty default type is replaced by "NO" so the cell always holds a
