@@ -375,7 +375,7 @@ namespace LandeTec
           return tk.GetString() == "true";
       if (type == typeof(char) && tk.Type == TTokenType.TOKEN_STRING)
         return tk.GetString() is string cChar && cChar.Length > 0 ? cChar[0] : '\0';
-      if (type == typeof(char) && (tk.Type == TTokenType.TOKEN_STRING || tk.Type == TTokenType.TOKEN_CHAR))
+      if (type == typeof(char) && tk.Type == TTokenType.TOKEN_CHAR)
         return tk.s != null && tk.s.Length > 2 ? tk.s[1] : '\0';
       if (type == typeof(DateTimeOffset) && tk.Type == TTokenType.TOKEN_STRING)
       {
