@@ -116,6 +116,10 @@ namespace LandeTec
 
 							ZipEntry ze = new ZipEntry(cShortName);
 							ze.DateTime = fi.LastWriteTime;
+							if (!string.IsNullOrEmpty(Password))
+							{
+								ze.AESKeySize = 256;
+							}
 							ze.Size = fi.Length;
 							z.PutNextEntry(ze);
 

@@ -34,6 +34,15 @@ namespace LandeTecTests
             Assert.Equal(Content, File.ReadAllBytes(Path.Combine(cOut, "sub", "b.bin")));
             Assert.Equal(1.0f, Zip.ProgressPercent);
             Assert.Equal(-1, Zip.ExtractZipFile(cZip, "none.txt", out Content));
+
+            // with a password, as the stream overload: AES entries, read back with the password
+            ZipArchive Locked = new ZipArchive() { Password = "secret" };
+            string cLocked = Path.Combine(cDir, "out", "locked.zip");
+            Assert.Equal(1, Locked.CreateZip(cLocked, cSrc));
+            using (ICSharpCode.SharpZipLib.Zip.ZipFile zf = new ICSharpCode.SharpZipLib.Zip.ZipFile(cLocked))
+               Assert.All(zf.Cast<ICSharpCode.SharpZipLib.Zip.ZipEntry>(), e => Assert.Equal(256, e.AESKeySize));
+            Assert.Equal(1, Locked.ExtractZipFile(cLocked, "sub/b.bin", out Content));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(cSrc, "sub", "b.bin")), Content);
          }
          finally
          {
