@@ -287,9 +287,9 @@ namespace LandeTec
                 object Obj = CreateInstance(valType, tk.SubTokens[i + 2]);
                 if (Obj != null)
                 {
-                  // Only int and uint keys are parsed from their text; any other key type gets the
-                  // string key. Dictionary.Add throws on duplicate keys, and the catch in
-                  // LoadFromData then returns Default.
+                  // Int and uint keys are parsed from their text, other key types converted from
+                  // it, an enum from its name. Dictionary.Add throws on duplicate keys, and the
+                  // catch in LoadFromData then returns Default.
                   if (keyType == typeof(int))
                   {
                     if (Int32.TryParse(tk.SubTokens[i].GetString(), out int Value))
@@ -305,7 +305,7 @@ namespace LandeTec
                       Parser.AddParseError(2, "Invalid key", tk.SubTokens[i]);
                   }
                   else
-                    Dic.Add(tk.SubTokens[i].GetString(), Obj);
+                    Dic.Add(keyType.IsEnum ? Enum.Parse(keyType, tk.SubTokens[i].GetString()) : Convert.ChangeType(tk.SubTokens[i].GetString(), keyType), Obj);
                 }
 
                 if (i + 3 < tk.SubTokens.Count)
@@ -693,8 +693,8 @@ namespace LandeTec
             sb.ChangeIndent(1);
             foreach (var key in dic.Keys)
             {
-               // Keys are written as JSON strings from ToString. Int keys come back only when the
-               // target dictionary is typed with int or uint keys.
+               // Keys are written as JSON strings from ToString, and on load converted back to the
+               // key type of the target dictionary.
                string cKey = key.ToString();
 
                if (!bFirst)

@@ -182,15 +182,14 @@ namespace LandeTec {
                     // Entries without a "k" attribute are dropped silently.
                     XmlParser.XmlTag dictKeyAttr = tk.Childs[i].Childs.Find(tag => tag.IsAttribute && tag.Name == DictKeyAttribute);
                     if (dictKeyAttr != null) {
-                        // Only uint and int keys are converted; any other key type is added as a
-                        // string, which a typed dictionary rejects. A duplicate key throws from
-                        // Add and aborts the load.
+                        // Keys are converted back from their text to the key type, an enum from its
+                        // name. A duplicate key throws from Add and aborts the load.
                         if (keyType.Name == "UInt32") {
                             retList.Add(UInt32.Parse(dictKeyAttr.Value), element);
                         } else if (keyType.Name == "Int32") {
                             retList.Add(Int32.Parse(dictKeyAttr.Value), element);
                         } else {
-                            retList.Add(dictKeyAttr.Value, element);
+                            retList.Add(keyType.IsEnum ? Enum.Parse(keyType, dictKeyAttr.Value) : Convert.ChangeType(dictKeyAttr.Value, keyType), element);
                         }
                     }
                 }
@@ -274,10 +273,10 @@ namespace LandeTec {
                 }
                 return tk.Value;
             } else if (type.IsEnum) {
-                int r;
+                long r;
                 // Enums are read only as their integer values; names such as "Red" fail and load
                 // as value 0.
-                if (int.TryParse(tk.Value, out r) == false) AddParseError(2, "Expected integer", tk);
+                if (long.TryParse(tk.Value, out r) == false) AddParseError(2, "Expected integer", tk);
                 return Enum.ToObject(type, r);
             }
 
@@ -481,8 +480,8 @@ namespace LandeTec {
                         if (!noneSaved && Compact == false) sb.AppendLine();
                         noneSaved = false;
 
-                        // Keys are written with ToString, so on load only string, int and uint
-                        // keys are rebuilt.
+                        // Keys are written with ToString, and on load converted back to the key
+                        // type.
                         string DictAttr = $" {DictKeyAttribute}=\"{System.Security.SecurityElement.Escape(k.ToString())}\"";
                         if (a[k] == null) {
                             sb.Append("<null" + DictAttr + " />");
@@ -499,8 +498,8 @@ namespace LandeTec {
                     if (!noneSaved && Compact == false) sb.AppendLine();
                     sb.ChangeIndent(-1);
                 }
-            } else if ((Params is Enum) && Enum.GetUnderlyingType(Params.GetType()) == typeof(int)) {
-                sb.Append(((int)Params).ToString());
+            } else if (Params is Enum) {
+                sb.Append(Enum.Format(t, Params, "D"));
             } else if (t.GetInterface("System.Collections.IEnumerable") != null) {
                 IEnumerator it = ((System.Collections.IEnumerable)Params).GetEnumerator();
 

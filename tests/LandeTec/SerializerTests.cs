@@ -8,6 +8,7 @@ namespace LandeTecTests
    public class SerializerTests
    {
       public enum TColor { Red, Green, Blue }
+      public enum TSmall : byte { A, B, C }
 
       public class TItem
       {
@@ -76,6 +77,11 @@ namespace LandeTecTests
          Assert.Equal(new List<string> { "a", null, "b" }, JSerializer.LoadJsonParamsFromString("[\"a\", null, \"b\"]", new List<string>()));
          Assert.Equal('"', JSerializer.LoadJsonParamsFromString(JSerializer.SaveJsonParamsToString('"'), 'x'));
          Assert.Equal(ulong.MaxValue, JSerializer.LoadJsonParamsFromString(JSerializer.SaveJsonParamsToString(ulong.MaxValue), 0UL));
+         // dictionaries keyed by long and by enum
+         Dictionary<long, TColor> byLong = new Dictionary<long, TColor>() { { 1L << 40, TColor.Green } };
+         Assert.Equal(byLong, JSerializer.LoadJsonParamsFromString(JSerializer.SaveJsonParamsToString(byLong), new Dictionary<long, TColor>()));
+         Dictionary<TColor, int> byColor = new Dictionary<TColor, int>() { { TColor.Blue, 3 } };
+         Assert.Equal(byColor, JSerializer.LoadJsonParamsFromString(JSerializer.SaveJsonParamsToString(byColor), new Dictionary<TColor, int>()));
 
          // any tokenizer error gives the Default, with the error kept
          TConfig Default = new TConfig();
@@ -115,6 +121,13 @@ namespace LandeTecTests
          Assert.Equal(7, r.Nested["n"]["k"]);
 
          Assert.Equal(new int[] { 1, 2 }, TXmlSerializer.LoadXMLParamsFromString(TXmlSerializer.SaveXMLParamsToString(new int[] { 1, 2 }), new int[0]));
+         // a ulong, a byte enum, and dictionaries keyed by long and by enum
+         Assert.Equal(ulong.MaxValue, TXmlSerializer.LoadXMLParamsFromString(TXmlSerializer.SaveXMLParamsToString(ulong.MaxValue), 0UL));
+         Assert.Equal(TSmall.C, TXmlSerializer.LoadXMLParamsFromString(TXmlSerializer.SaveXMLParamsToString(TSmall.C), TSmall.A));
+         Dictionary<long, TColor> byLong = new Dictionary<long, TColor>() { { 1L << 40, TColor.Green } };
+         Assert.Equal(byLong, TXmlSerializer.LoadXMLParamsFromString(TXmlSerializer.SaveXMLParamsToString(byLong), new Dictionary<long, TColor>()));
+         Dictionary<TColor, int> byColor = new Dictionary<TColor, int>() { { TColor.Blue, 3 } };
+         Assert.Equal(byColor, TXmlSerializer.LoadXMLParamsFromString(TXmlSerializer.SaveXMLParamsToString(byColor), new Dictionary<TColor, int>()));
       }
 
       [Fact]
