@@ -108,11 +108,17 @@ namespace LandeTec
                     try
                     {
                         IAsyncResult asyncResult = Client.BeginConnect( Host, Port, null, null );
-                        // If the connect takes longer than ConnectTimeout ms, EndConnect is not
-                        // called and Connected stays false.
+                        // If the connect takes longer than ConnectTimeout ms, the attempt is
+                        // dropped with its socket, so a late connect can't leave a link that
+                        // nothing reads; the next attempt starts on a new one.
                         if(asyncResult.AsyncWaitHandle.WaitOne( ConnectTimeout) )
                         {
                             Client.EndConnect( asyncResult );
+                        }
+                        else
+                        {
+                            Client.Close();
+                            Client = new TcpClient();
                         }
                         if (Client.Connected)
                         {
