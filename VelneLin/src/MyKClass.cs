@@ -728,10 +728,12 @@ namespace VelneLin
             ProgressMax = 40; //40s
 
             ProgressPos = 0;
+            bool DeviceBack = false;
             while (ProgressPos++ < ProgressMax)
             {
                 if (GetFreeDiskSpace(0) >= 0) //Device ok
                 {
+                    DeviceBack = true;
                     break;
                 }
                 else
@@ -750,7 +752,7 @@ namespace VelneLin
 
             UpdateProgress(long.MaxValue);
 
-            return true;
+            return DeviceBack;
         }
 
         private void UpdateProgress(long Pos)

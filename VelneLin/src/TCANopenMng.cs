@@ -1714,9 +1714,9 @@ namespace VelneLin
                     System.Threading.Thread.Sleep(5);
                 }
                 Len = (byte)(Math.Min(7, req.Data.Length - req.NextDataPointer));
-                // Once every byte has been sent and confirmed, the transfer is reported complete
-                // instead of sending another frame. The check on NextDataPointer > 0 keeps a
-                // zero-length domain from completing before its first exchange.
+                // Once every byte of a write has been sent and confirmed, the transfer is reported
+                // complete instead of sending another frame. The check on NextDataPointer > 0 keeps
+                // a zero-length domain from completing before its first exchange.
                 if (req.NextDataPointer > 0 &&
                     req.Data.Length <= req.NextDataPointer)
                 {
@@ -1762,6 +1762,14 @@ namespace VelneLin
 
                 req.LastReqTime = DateTime.Now;
                 Driver.CanWrite((UInt16)(COBidPrefix | (req.RemoteNode << 7) | this.NodeID), true, data.Length, data);
+                // The client sends no request after the last segment of an upload, so the upload
+                // this node serves is complete once that segment is sent.
+                if (req.Mode == 25 && (data[0] & 0x1) != 0)
+                {
+                    req.ReturnCode = (int)ReturnCodes.Ok;
+                    req.Status = 127;
+                    RequestCompleted(req);
+                }
             }
         }
 

@@ -86,6 +86,9 @@ namespace VelneLin
         {
           if (sk.Available == 0)
           {
+            // Readable with nothing to read: the master has closed the connection.
+            if (sk.Poll(0, SelectMode.SelectRead) && sk.Available == 0)
+              return;
             // timeout
             if (Math.Abs((DateTime.Now - LastTime).TotalSeconds) > mb.ServerTimeout)
             {

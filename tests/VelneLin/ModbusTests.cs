@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using VelneLin;
@@ -39,6 +41,20 @@ namespace VelneLinTests
                 Assert.Equal(0, master.ReadMBVar(1, 300, ref v));
                 Assert.Equal(-5, v);
                 Assert.Equal((int)TCANopenMng.ReturnCodes.ObjectDoesNotExist, master.ReadVar(1, 201, ref v));
+
+                // the master hangs up: the slave ends that session at once, and serves the next
+                master.Disconnect();
+                object server = typeof(TModbusTCP).GetField("ModbusServer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(slave);
+                List<Thread> sessions = (List<Thread>)typeof(LandeTec.TWebServer).GetField("thConnections", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server);
+                for (int i = 0; i < 40 && sessions.Exists(t => t.IsAlive); i++)
+                    Thread.Sleep(50);
+                Assert.DoesNotContain(sessions, t => t.IsAlive);
+                for (int i = 0; i < 40 && !master.IsConnectedToSlave; i++)
+                {
+                    Thread.Sleep(50);
+                    master.Connect("127.0.0.1", port);
+                }
+                Assert.Equal(0, master.ReadVar(1, 200, ref v));
 
                 // the slave hangs up: the master sees it
                 slave.StopSlave();
