@@ -73,11 +73,10 @@ namespace EldaNix
                     {
                         // A new heading is added only when ParentID changes, so parameters that
                         // belong together must be next to each other in ParamList.
-                        if (item.ParentID != previousParentId)
+                        // A parameter whose menu is missing gets no heading row.
+                        if (item.ParentID != previousParentId && mcxDataReport.MenuList.Exists(menuEl => menuEl.MenuID == item.ParentID))
                         {//Inserisci solo se è stato trovato un nuovo ParentID da trattare
 
-                            // If no menu matches, this gives -1 and the indexer below throws,
-                            // which stops the report.
                             int menuIndex = mcxDataReport.MenuList.FindIndex(
                                     delegate (MenuElement menuEl) 
                                     { return menuEl.MenuID == item.ParentID; }
@@ -120,14 +119,15 @@ namespace EldaNix
                     // report shows both the number and the label.
                     string defVal = item.DefaultValue;
                     // controllo sulle def val per i parametri enum, teoricamente la corretta si è già selezionata
-                    if (item.TextValues != null && item.TextValues != string.Empty)
+                    // The default is converted to float and then cut to an int, so "2.0" becomes
+                    // 2. A default that is not a number keeps its own text.
+                    float defNumber;
+                    if (item.TextValues != null && item.TextValues != string.Empty && float.TryParse(item.DefaultValue ?? "0", out defNumber))
                     {
                         // separazione in valori singoli
                         string[] separate = item.TextValues.Split(new char[] { ';' });
 
-                        // The default is converted to float and then cut to an int, so "2.0"
-                        // becomes 2. Text that is not a number throws.
-                        int def = (int)Convert.ToSingle(item.DefaultValue);
+                        int def = (int)defNumber;
 
                         // confronto 
                         foreach (string testo in separate)

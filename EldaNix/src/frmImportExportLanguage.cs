@@ -170,119 +170,127 @@ namespace EldaNix
             CultureInfo ci = Thread.CurrentThread.CurrentCulture;
             System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US", false);
 
-            theWorkbookLanguage = objExcelLanguage.Workbooks.Open(LangFilePath, 0, true, 5, "", "", true, XlPlatform.xlWindows, "\t", false, false, 0, true, 0, 0);
-
-            theSheetsLanguage = theWorkbookLanguage.Worksheets;
-
             // "ok &=" runs every sheet even after one fails, so a single message reports the
             // overall result.
             bool ok = true;
-            // ProcessFnTextValues fills this list, so it must be new before the TextValues sheet
-            // is read.
-            EnumList = new List<Parameter>();
-
-            progressBar1.Value = 0;
-
-            // Each sheet adds 1000 to a bar whose designer Maximum is 6000.
-            ok &= ProcessSheet("Menu", new ProcessSheetSpecificFn(ProcessFnMenu));
-            progressBar1.Value = 1000;
-            ok &= ProcessSheet("Parameters", new ProcessSheetSpecificFn(ProcessFnParams));
-            progressBar1.Value = 2000;
-            ok &= ProcessSheet("TextValues", new ProcessSheetSpecificFn(ProcessFnTextValues));
-            progressBar1.Value = 3000;
-            ok &= ProcessSheet("Alarms", new ProcessSheetSpecificFn(ProcessFnAlarms));
-            progressBar1.Value = 4000;
-            ok &= ProcessSheet("Strings", new ProcessSheetSpecificFn(ProcessFnStrings));
-            progressBar1.Value = 5000;
-            ok &= ProcessSheet("VirtualIO", new ProcessSheetSpecificFn(ProcessFnVIO));
-
-
-            // The sheet keys text values by their labels only. Each unlinked parameter is matched
-            // by its label-only form, and the translated labels are rebuilt with the parameter's
-            // own start indices.
-            foreach (Parameter p in mcxData.ParamList)
+            try
             {
-                if (p.Link >= 0) continue;
+                theWorkbookLanguage = objExcelLanguage.Workbooks.Open(LangFilePath, 0, true, 5, "", "", true, XlPlatform.xlWindows, "\t", false, false, 0, true, 0, 0);
 
-                if (string.IsNullOrEmpty(p.TextValues)) continue;
+                theSheetsLanguage = theWorkbookLanguage.Worksheets;
 
-                string enum_no_val = EnumListNoValues(p.TextValues);
+                // ProcessFnTextValues fills this list, so it must be new before the TextValues sheet
+                // is read.
+                EnumList = new List<Parameter>();
 
-                // If several rows have the same label key, the first one wins.
-                int indexEnumListNoVal = EnumList.FindIndex((Parameter x) => { return x.TextValues == enum_no_val; });
-                if (indexEnumListNoVal >= 0)
+                progressBar1.Value = 0;
+
+                // Each sheet adds 1000 to a bar whose designer Maximum is 6000.
+                ok &= ProcessSheet("Menu", new ProcessSheetSpecificFn(ProcessFnMenu));
+                progressBar1.Value = 1000;
+                ok &= ProcessSheet("Parameters", new ProcessSheetSpecificFn(ProcessFnParams));
+                progressBar1.Value = 2000;
+                ok &= ProcessSheet("TextValues", new ProcessSheetSpecificFn(ProcessFnTextValues));
+                progressBar1.Value = 3000;
+                ok &= ProcessSheet("Alarms", new ProcessSheetSpecificFn(ProcessFnAlarms));
+                progressBar1.Value = 4000;
+                ok &= ProcessSheet("Strings", new ProcessSheetSpecificFn(ProcessFnStrings));
+                progressBar1.Value = 5000;
+                ok &= ProcessSheet("VirtualIO", new ProcessSheetSpecificFn(ProcessFnVIO));
+
+
+                // The sheet keys text values by their labels only. Each unlinked parameter is matched
+                // by its label-only form, and the translated labels are rebuilt with the parameter's
+                // own start indices.
+                foreach (Parameter p in mcxData.ParamList)
                 {
-                    List<ParamTextValue> lptv_par = Conversion.SplitEnumList(p.TextValues);
+                    if (p.Link >= 0) continue;
 
-                    // The loop is bounded by both lists, so differing language counts cannot index
-                    // out of range.
-                    for (int iLang = 0; iLang < EnumList[indexEnumListNoVal].LanguageTextValueList.Count && iLang < p.LanguageTextValueList.Count; iLang++)
+                    if (string.IsNullOrEmpty(p.TextValues)) continue;
+
+                    string enum_no_val = EnumListNoValues(p.TextValues);
+
+                    // If several rows have the same label key, the first one wins.
+                    int indexEnumListNoVal = EnumList.FindIndex((Parameter x) => { return x.TextValues == enum_no_val; });
+                    if (indexEnumListNoVal >= 0)
                     {
-                        // An empty translation leaves the parameter's existing text value
-                        // unchanged.
-                        if (!string.IsNullOrEmpty(EnumList[indexEnumListNoVal].LanguageTextValueList[iLang].Description))
+                        List<ParamTextValue> lptv_par = Conversion.SplitEnumList(p.TextValues);
+
+                        // The loop is bounded by both lists, so differing language counts cannot index
+                        // out of range.
+                        for (int iLang = 0; iLang < EnumList[indexEnumListNoVal].LanguageTextValueList.Count && iLang < p.LanguageTextValueList.Count; iLang++)
                         {
-                            List<ParamTextValue> lptv_lang = Conversion.SplitEnumList(EnumList[indexEnumListNoVal].LanguageTextValueList[iLang].Description);
-
-                            // The translation is trimmed, or padded with the parameter's own
-                            // labels, to exactly lptv_par.Count entries.
-                            if (lptv_lang.Count > lptv_par.Count) lptv_lang.RemoveRange(lptv_par.Count, lptv_lang.Count - lptv_par.Count);
-                            else if (lptv_lang.Count < lptv_par.Count)
+                            // An empty translation leaves the parameter's existing text value
+                            // unchanged.
+                            if (!string.IsNullOrEmpty(EnumList[indexEnumListNoVal].LanguageTextValueList[iLang].Description))
                             {
-                                for (int i = lptv_lang.Count; i < lptv_par.Count; i++)
+                                List<ParamTextValue> lptv_lang = Conversion.SplitEnumList(EnumList[indexEnumListNoVal].LanguageTextValueList[iLang].Description);
+
+                                // The translation is trimmed, or padded with the parameter's own
+                                // labels, to exactly lptv_par.Count entries.
+                                if (lptv_lang.Count > lptv_par.Count) lptv_lang.RemoveRange(lptv_par.Count, lptv_lang.Count - lptv_par.Count);
+                                else if (lptv_lang.Count < lptv_par.Count)
                                 {
-                                    ParamTextValue tp = new ParamTextValue();
-                                    tp.StartIndex = lptv_par[i].StartIndex;
-                                    tp.TextValue = lptv_par[i].TextValue;
-                                    lptv_lang.Add(tp);
+                                    for (int i = lptv_lang.Count; i < lptv_par.Count; i++)
+                                    {
+                                        ParamTextValue tp = new ParamTextValue();
+                                        tp.StartIndex = lptv_par[i].StartIndex;
+                                        tp.TextValue = lptv_par[i].TextValue;
+                                        lptv_lang.Add(tp);
+                                    }
                                 }
+
+                                for (int i = 0; i < lptv_lang.Count; i++) lptv_lang[i].StartIndex = lptv_par[i].StartIndex;
+
+                                string DescrNew = "";
+                                for (int i = 0; i < lptv_par.Count; i++)
+                                {
+                                    if (i > 0) DescrNew += ";";
+
+                                    // Example: with start indices 0,1,5 and labels "Aus","Ein","Auto",
+                                    // the result is "Aus;Ein;5=Auto".
+                                    if (lptv_par[i].StartIndex != i)
+                                        DescrNew += lptv_par[i].StartIndex.ToString() + "=";
+
+                                    if (i < lptv_lang.Count)
+                                        DescrNew += lptv_lang[i].TextValue;
+                                    else
+                                        DescrNew += lptv_par[i].TextValue;
+                                }
+
+                                p.LanguageTextValueList[iLang].Description = DescrNew;
                             }
-
-                            for (int i = 0; i < lptv_lang.Count; i++) lptv_lang[i].StartIndex = lptv_par[i].StartIndex;
-
-                            string DescrNew = "";
-                            for (int i = 0; i < lptv_par.Count; i++)
-                            {
-                                if (i > 0) DescrNew += ";";
-
-                                // Example: with start indices 0,1,5 and labels "Aus","Ein","Auto",
-                                // the result is "Aus;Ein;5=Auto".
-                                if (lptv_par[i].StartIndex != i)
-                                    DescrNew += lptv_par[i].StartIndex.ToString() + "=";
-
-                                if (i < lptv_lang.Count)
-                                    DescrNew += lptv_lang[i].TextValue;
-                                else
-                                    DescrNew += lptv_par[i].TextValue;
-                            }
-
-                            p.LanguageTextValueList[iLang].Description = DescrNew;
                         }
                     }
                 }
+
+                // Parameters and menus are filled in separate passes, so a text is only copied between
+                // items of the same kind.
+                List<List<LanguageDescription>> llang;
+
+                llang = new List<List<LanguageDescription>>();
+                foreach (Parameter p in mcxData.ParamList)
+                {
+                    // Only unlinked parameters, matching what ProcessFnParams can fill.
+                    if (p.Link >= 0) continue;
+                    llang.Add(p.LanguageDescriptionList);
+                }
+                UpdateMissingDescription(llang);
+
+                llang.Clear();
+                foreach (MenuElement p in mcxData.MenuList) llang.Add(p.LanguageDescriptionList);
+                UpdateMissingDescription(llang);
+
+
+                progressBar1.Value = progressBar1.Maximum;
+
+                theWorkbookLanguage.Close(false, "", false);
             }
-
-            // Parameters and menus are filled in separate passes, so a text is only copied between
-            // items of the same kind.
-            List<List<LanguageDescription>> llang;
-
-            llang = new List<List<LanguageDescription>>();
-            foreach (Parameter p in mcxData.ParamList)
+            catch (Exception)
             {
-                // Only unlinked parameters, matching what ProcessFnParams can fill.
-                if (p.Link >= 0) continue;
-                llang.Add(p.LanguageDescriptionList);
+                // A workbook that can't be opened or read is reported as a bad format.
+                ok = false;
             }
-            UpdateMissingDescription(llang);
-
-            llang.Clear();
-            foreach (MenuElement p in mcxData.MenuList) llang.Add(p.LanguageDescriptionList);
-            UpdateMissingDescription(llang);
-
-
-            progressBar1.Value = progressBar1.Maximum;
-
-            theWorkbookLanguage.Close(false, "", false);
             objExcelLanguage.Quit();
 
             worksheetLanguage = null;

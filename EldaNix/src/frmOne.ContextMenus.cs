@@ -790,10 +790,9 @@ namespace EldaNix
 
         /// <summary>
         /// Rebuilds the function list of the active tab from its grid. The list is cleared first
-        /// and refilled row by row, with FunctionID equal to the row index. At the first row with
-        /// an empty code, description or define the loop stops. Rows before it stay in the list,
-        /// the rest are left out, and the grid is not redrawn. Setting CurrentCell to read each
-        /// value moves the grid selection.
+        /// and refilled row by row, with FunctionID equal to the row index. A row with an empty
+        /// code, description or define is left out; the other rows are kept, and the grid is then
+        /// not redrawn. Setting CurrentCell to read each value moves the grid selection.
         /// </summary>
         void toolStripMenuItemUpdate_Click(object sender, EventArgs e)
         {
@@ -806,7 +805,6 @@ namespace EldaNix
 
                     for (int i = 0; i < dataGridViewDIFunctions.RowCount; i++)
                     {
-                        dirty = false;
                         tmpFunc = new IOFunction();
                         tmpFunc.FunctionID = i;
 
@@ -841,7 +839,7 @@ namespace EldaNix
                         else
                         {
                             dirty = true;
-                            break;   
+                            continue;
                         }
                     }
 
@@ -853,7 +851,6 @@ namespace EldaNix
 
                     for (int i = 0; i < dataGridViewAIFunctions.RowCount; i++)
                     {
-                        dirty = false;
                         tmpFunc = new IOFunction();
                         tmpFunc.FunctionID = i;
 
@@ -887,7 +884,7 @@ namespace EldaNix
                         else
                         {
                             dirty = true;
-                            break;
+                            continue;
                         }
                     }
 
@@ -899,7 +896,6 @@ namespace EldaNix
 
                     for (int i = 0; i < dataGridViewDOFunctions.RowCount; i++)
                     {
-                        dirty = false;
                         tmpFunc = new IOFunction();
                         tmpFunc.FunctionID = i;
 
@@ -933,7 +929,7 @@ namespace EldaNix
                         else
                         {
                             dirty = true;
-                            break;
+                            continue;
                         }
                     }
 
@@ -945,7 +941,6 @@ namespace EldaNix
 
                     for (int i = 0; i < dataGridViewAOFunctions.RowCount; i++)
                     {
-                        dirty = false;
                         tmpFunc = new IOFunction();
                         tmpFunc.FunctionID = i;
 
@@ -979,7 +974,7 @@ namespace EldaNix
                         else
                         {
                             dirty = true;
-                            break;
+                            continue;
                         }
                     }
 

@@ -44,8 +44,8 @@ namespace EldaNix
                 // Recupero il codice della possibile variabile associata tramite la lista di IOFunction di sistema
                 string stDescription = (string)row.Cells[2].Value;
                 // Starts with the first function as a fallback; a description that matches nothing
-                // keeps this one, and an empty function list throws here.
-                aocfg.VariableName = mcxData.AnalogOutputInstance.AOFunctionList[0].FunctionDefine;
+                // keeps this one, and an empty function list leaves the name empty.
+                aocfg.VariableName = mcxData.AnalogOutputInstance.AOFunctionList.Count > 0 ? mcxData.AnalogOutputInstance.AOFunctionList[0].FunctionDefine : "";
                 foreach (IOFunction iof in mcxData.AnalogOutputInstance.AOFunctionList)
                 {
                     if (iof.FunctionDescription == stDescription)
@@ -172,9 +172,9 @@ namespace EldaNix
 
                 // Recupero il codice della possibile variabile associata tramite la lista di IOFunction di sistema
                 string stDescription = (string)row.Cells[2].Value;
-                // Same first-function fallback as the analog outputs; an empty DO function list
-                // throws here.
-                dio.VariableName = mcxData.DigitalOutputInstance.DOFunctionList[0].FunctionDefine;
+                // Same first-function fallback as the analog outputs, and the same empty name for an
+                // empty DO function list.
+                dio.VariableName = mcxData.DigitalOutputInstance.DOFunctionList.Count > 0 ? mcxData.DigitalOutputInstance.DOFunctionList[0].FunctionDefine : "";
                 foreach (IOFunction iof in mcxData.DigitalOutputInstance.DOFunctionList)
                 {
                     if (iof.FunctionDescription == stDescription)

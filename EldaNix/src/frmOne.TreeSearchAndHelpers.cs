@@ -763,13 +763,13 @@ namespace EldaNix
 
         /// <summary>
         /// The input's define is found by matching the row's description against the function list,
-        /// falling back to the first function's define; an empty list makes the indexer throw.
+        /// falling back to the first function's define; an empty list leaves it empty.
         /// </summary>
         public void frmOne_convertRowToAIcfg(AnalogInputConfig itemAIcfg, DataGridViewRow row)
         {
             itemAIcfg.TypeCode = (string)row.Cells[ColumnOTAIType.Index].Value;
             string currentFunctionDescription = (string)row.Cells[2].Value;
-            itemAIcfg.VariableName = mcxData.AnalogInputInstance.AIFunctionList[0].FunctionDefine;
+            itemAIcfg.VariableName = mcxData.AnalogInputInstance.AIFunctionList.Count > 0 ? mcxData.AnalogInputInstance.AIFunctionList[0].FunctionDefine : "";
             foreach (IOFunction foundIOFunction in mcxData.AnalogInputInstance.AIFunctionList)
             {
                 if (foundIOFunction.FunctionDescription == currentFunctionDescription)
@@ -883,9 +883,8 @@ namespace EldaNix
 
                 string currentFunctionDescription = (string)rowData.Cells[2].Value;
                 
-                // Fails when the function list is empty; that exception is caught by
-                // GetMcxData_DigitalInput.
-                diConfig.VariableName = mcxData.DigitalInputInstance.DIFunctionList[0].FunctionDefine;
+                // An empty function list leaves the name empty.
+                diConfig.VariableName = mcxData.DigitalInputInstance.DIFunctionList.Count > 0 ? mcxData.DigitalInputInstance.DIFunctionList[0].FunctionDefine : "";
                 foreach (IOFunction foundIOFunction in mcxData.DigitalInputInstance.DIFunctionList)
                 {
                     if (foundIOFunction.FunctionDescription == currentFunctionDescription)

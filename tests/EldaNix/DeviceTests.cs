@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using EldaNix;
 using EldaNix.OEMTool.Com;
+using EldaNix.OEMTool.Models;
 using EldaNix.OEMTool.UI;
 using VelneLin;
 using Xunit;
@@ -211,6 +212,15 @@ namespace EldaNixTests
             Get<ToolStripMenuItem>(oem, "disconnectToolStripMenuItem").PerformClick();
             Assert.False(app.Main._OnlineMode);
             Assert.Equal("WORKING OFFLINE", WorkingMode());
+
+            // A register that the controller doesn't hold refuses the write: the batch is not
+            // reported as written.
+            ComPackage refused = new ComPackage();
+            refused._controllerInfo.addr = 1;
+            refused._data.Add(new comDataRec(9999, "U16", 1));
+            System.Threading.Tasks.Task<EldaNix.OEMTool.ERROR_CODE> write = MykDll.Instance.WriteParameters(CancellationToken.None, null, refused);
+            Until(() => write.IsCompleted);
+            Assert.Equal(EldaNix.OEMTool.ERROR_CODE.COM_TIMEOUT, write.Result);
         }
     }
 }

@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using EldaNix;
 using LandeTec;
@@ -55,12 +58,45 @@ namespace EldaNixTests
             return d;
         }
 
-        static List<string[]> Report(byte reportType)
+        [Fact]
+        public void LanguageImportOfUnreadableWorkbookReportsBadFormatAndRestoresCulture()
+        {
+            CultureInfo it = new CultureInfo("it-IT"), original = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = it;
+            try
+            {
+                frmImportExportLanguage frm = new frmImportExportLanguage();
+                List<string> shown = OemToolFixture.Dialogs(() => OemToolFixture.Call(frm, "ImportLanguage2", SampleProject(), Path.Combine(Path.GetTempPath(), "none.xls")),
+                    f => f.DialogResult = DialogResult.OK);
+                Assert.Equal(new[] { "Error" }, shown);
+                Assert.Equal(it, Thread.CurrentThread.CurrentCulture);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = original;
+            }
+        }
+
+        static List<string[]> Report(byte reportType, EldaNixData project = null)
         {
             frmReport r = new frmReport();
             r.ReportType = reportType;
-            r.mcxDataReport = SampleProject();
+            r.mcxDataReport = project ?? SampleProject();
             return r.BuildReport();
+        }
+
+        [Fact]
+        public void ParameterReportsGoOnPastParameterWithoutMenuOrNumericDefault()
+        {
+            EldaNixData d = SampleProject();
+            d.ParamList.Insert(0, new Parameter { ParamID = 3, ParentID = 9, Label = "x01", Description = "Orphan", Min = "0", Max = "1", DefaultValue = "",
+                TextValues = "0=No;1=Yes", RW = 0, ModbusIndex = 301 });
+            foreach (ClassReport.ReportType type in new[] { ClassReport.ReportType.OEMTool, ClassReport.ReportType.PM_Config })
+            {
+                List<string[]> rows = Report((byte)type, d);
+                Assert.Equal(new[] { "x01", "r--", "r01" }, rows.Skip(1).Take(3).Select(r => r[0]));
+                Assert.Equal("", rows[1][4]);
+            }
         }
 
         [Fact]

@@ -305,6 +305,14 @@ namespace EldaNixTests
             Assert.Equal(csf, recent.Text);
             Dialogs(() => recent.PerformClick(), f => Answer(f, DialogResult.No));
             Assert.Equal("5", Param("r01").DefaultValue);
+
+            // Without analog input functions the project is still gathered whole, up to the
+            // digital inputs that follow.
+            Grid("dataGridViewAIFunctions").Rows.Clear();
+            Grid("dataGridViewDIConfig").Rows[2].Cells[Get<DataGridViewColumn>(app.Main, "DIConfigFunctionColumn").Index].Value = "Door switch";
+            app.Main.GetMcxDataClass();
+            Assert.Equal("", app.Main.mcxData.AnalogInputInstance.AIConfigList[0].VariableName);
+            Assert.Equal("DI_Door", app.Main.mcxData.DigitalInputInstance.DIConfigList[2].VariableName);
         }
 
         [Fact]

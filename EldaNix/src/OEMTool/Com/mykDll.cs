@@ -196,9 +196,10 @@ namespace EldaNix.OEMTool.Com
             }
             catch (Exception err)
             {
+                iDataToWrite._result = RESPONSE_RESULT.ERROR;
                 Console.WriteLine(err);
             }
-            return ERROR_CODE.SUCCEED;
+            return ComPackage.convertResponseRes2ErrorCod(iDataToWrite._result);
         }
 
         public bool ReadParam(byte ServerID, UInt16 Address, ref UInt32 ValueRead)

@@ -46,10 +46,9 @@ namespace EldaNix.OEMTool.Rapport
 
                     if (loadMode == 1)
                     {
-                        if (param1.ParentID != lastParentId)
+                        // A parameter whose menu is missing gets no heading row.
+                        if (param1.ParentID != lastParentId && mcxDataReport.MenuList.Exists(menuEl => menuEl.MenuID == param1.ParentID))
                         {
-                            // If no menu matches ParentID, temp is -1 and the indexer throws,
-                            // which stops the whole report via the catch.
                             int temp = mcxDataReport.MenuList.FindIndex(delegate (MenuElement menuEl) { return menuEl.MenuID == param1.ParentID; });
                             int menuParentID = mcxDataReport.MenuList[temp].ParentID;
                             int parentMenuIndex = mcxDataReport.MenuList.FindIndex(delegate (MenuElement menuEl) { return menuEl.MenuID == menuParentID; });
@@ -77,12 +76,13 @@ namespace EldaNix.OEMTool.Rapport
                         pValue = param1.DefaultValue.Substring(0, Math.Min(param1.DefaultValue.Length, param1.DefaultValue.IndexOf(",") + 1 + param1.Decimals));
 
                     // For enumerated parameters the default is shown as its matching "n=text"
-                    // entry. Convert.ToSingle throws on a non-numeric default, and if no entry
-                    // matches, the trimmed value stays.
-                    if (param1.TextValues != null && param1.TextValues != string.Empty)
+                    // entry. If the default is not a number or no entry matches, the trimmed
+                    // value stays.
+                    float defaultNumber;
+                    if (param1.TextValues != null && param1.TextValues != string.Empty && float.TryParse(param1.DefaultValue ?? "0", out defaultNumber))
                     {
                         string[] text_tab = param1.TextValues.Split(';');
-                        int defaultIndex = (int)Convert.ToSingle(param1.DefaultValue);
+                        int defaultIndex = (int)defaultNumber;
                         foreach (string str in text_tab)
                         {
                             if (str.StartsWith(defaultIndex.ToString() + "="))

@@ -66,7 +66,8 @@ namespace EldaNix.OEMTool.Utilities
         {
             try
             {
-                return (int)Convert.ToUInt32(DoubleValue);
+                // Read as a double and cut to an integer; values past int keep their 32 bits.
+                return (int)(long)Convert.ToDouble(DoubleValue);
             }
             catch (Exception)
             {
