@@ -208,8 +208,8 @@ namespace VelneLin
         MasterSocket = new TcpClient();
         IAsyncResult result = MasterSocket.BeginConnect(cHostName, iPort, null, null);
 
-        // Waits at most 5 s; on failure the exception is swallowed and MasterSocket stays non-null
-        // but unconnected.
+        // Waits at most 5 s; on failure the exception is swallowed and MasterSocket is dropped, so
+        // a connect that completes later can't leave a link whose replies nothing reads.
         bool success = result.AsyncWaitHandle.WaitOne(5000); //timeout 5 sec
         if (!success)
         {
@@ -229,6 +229,8 @@ namespace VelneLin
       }
       catch (Exception e)
       {
+        MasterSocket.Close();
+        MasterSocket = null;
       }
     }
 
