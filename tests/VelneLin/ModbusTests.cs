@@ -23,13 +23,17 @@ namespace VelneLinTests
             TestLink.ServeRegisters(slave)[200] = 11;
             slave.StartSlave();
             TModbusTCP master = new TModbusTCP();
-            try
+            Action connect = () =>
             {
                 for (int i = 0; i < 40 && !master.IsConnectedToSlave; i++)
                 {
                     Thread.Sleep(50);
                     master.Connect("127.0.0.1", port);
                 }
+            };
+            try
+            {
+                connect();
                 int v = 0;
                 Assert.Equal(0, master.ReadVar(1, 200, ref v));
                 Assert.Equal(11, v);
@@ -49,11 +53,7 @@ namespace VelneLinTests
                 for (int i = 0; i < 40 && sessions.Exists(t => t.IsAlive); i++)
                     Thread.Sleep(50);
                 Assert.DoesNotContain(sessions, t => t.IsAlive);
-                for (int i = 0; i < 40 && !master.IsConnectedToSlave; i++)
-                {
-                    Thread.Sleep(50);
-                    master.Connect("127.0.0.1", port);
-                }
+                connect();
                 Assert.Equal(0, master.ReadVar(1, 200, ref v));
 
                 // the slave hangs up: the master sees it
